@@ -1,0 +1,16 @@
+namespace Proxy.Common.Enums
+{
+    /// <summary>
+    /// Change state of an edited item. The values are explicit and have gaps, such as 5 and 99.
+    /// </summary>
+    public enum DataState
+    {
+        original = 0,
+        added = 1,
+        removed = 2,
+        updated = 3,
+        cancelled = 5,
+        unknown = 99
+    }
+
+}

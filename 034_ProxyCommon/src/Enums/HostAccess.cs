@@ -1,0 +1,12 @@
+namespace Proxy.Common.Enums
+{
+    /// <summary>
+    /// Host access mode.
+    /// </summary>
+    public enum HostAccess
+    {
+        accessPermit = 0,
+        accessLocked,
+        accessTime
+    }
+}

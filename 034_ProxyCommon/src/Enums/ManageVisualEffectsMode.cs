@@ -1,0 +1,12 @@
+namespace Proxy.Common.Enums
+{
+    /// <summary>
+    /// Visual effects management mode.
+    /// </summary>
+    public enum ManageVisualEffectsMode
+    {
+        manageAlways = 0,
+        managePermit = 1,
+        manageNever = 2
+    }
+}

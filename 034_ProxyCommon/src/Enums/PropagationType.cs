@@ -1,0 +1,14 @@
+using System;
+
+namespace Proxy.Common.Enums
+{
+    /// <summary>
+    /// Byte-sized. 0 applies to the object only.
+    /// </summary>
+    [Flags]
+    public enum PropagationType : byte
+    {
+        ThisObjectOnly = 0,
+        ThisGroupSubGroupsAndHosts = 1
+    }
+}

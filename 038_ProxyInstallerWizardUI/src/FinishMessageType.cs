@@ -1,0 +1,10 @@
+namespace ProxyInstallerWizardUI
+{
+    /// <summary>
+    /// Selects which closing message the finish page shows.
+    /// </summary>
+    public enum FinishMessageType
+    {
+        Complete, CompleteRebootRequired, ResumeRebootRequired
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Drawing;
+
+namespace Proxy.WebApps.ClientSDK.WebRC
+{
+    public class BitmapUtils
+    {
+        /// <summary>
+        /// Runs BitBlt with the given raster operation from the source bitmap into the
+        /// destination's device context. Returns the BitBlt result.
+        /// </summary>
+        public static bool InternalBitBlt(Bitmap destBitmap, int xDest, int yDest,
+            int width, int height, Bitmap sourceBitmap, int xSrc, int ySrc,
+            CopyPixelOperation operation)
+        {
+            bool bResult = false;
+            using (Graphics destGraphics = Graphics.FromImage(destBitmap))
+            using (Graphics sourceGraphics = Graphics.FromImage(sourceBitmap))
+            {
+                // Each GDI handle taken here has to be released or deleted below. Otherwise GDI
+                // handles leak on every call.
+                IntPtr destDC = destGraphics.GetHdc();
+                IntPtr destcompDC = GDI.CreateCompatibleDC(destDC);
+                IntPtr destHbitmap = destBitmap.GetHbitmap();
+                IntPtr destSelectedObject = GDI.SelectObject(destcompDC, destHbitmap);
+
+                IntPtr sourceDC = sourceGraphics.GetHdc();
+                IntPtr sourcecompDC = GDI.CreateCompatibleDC(sourceDC);
+                IntPtr sourceHbitmap = sourceBitmap.GetHbitmap();
+                IntPtr sourceSelectedObject = GDI.SelectObject(sourcecompDC, sourceHbitmap);
+
+                // The copy always starts at the origin of both bitmaps and covers the
+                // destination's full size. The position and size arguments are not passed to
+                // BitBlt.
+                bResult = GDI.BitBlt(destDC, 0, 0, destBitmap.Width, destBitmap.Height,
+                    sourcecompDC, 0, 0, (int)operation);
+
+                // The original objects are selected back into the memory DCs before the bitmaps
+                // are deleted, because GDI will not free a bitmap while it is still selected.
+                GDI.SelectObject(destcompDC, destSelectedObject);
+                GDI.SelectObject(sourcecompDC, sourceSelectedObject);
+                GDI.DeleteObject(destcompDC);
+                GDI.DeleteObject(sourcecompDC);
+                GDI.DeleteObject(destHbitmap);
+                GDI.DeleteObject(sourceHbitmap);
+
+                // The HDCs must be released before the Graphics objects are disposed at the end of
+                // the using block.
+                destGraphics.ReleaseHdc(destDC);
+                sourceGraphics.ReleaseHdc(sourceDC);
+
+                return bResult;
+            }
+        }
+    }
+}
