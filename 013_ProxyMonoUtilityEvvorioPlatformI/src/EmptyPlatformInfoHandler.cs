@@ -1,13 +1,13 @@
 using System;
 
-namespace Proxy.Mono.Utility.EvvorioPlatformInfo
+namespace Proxy.Mono.Utility.PrxPlatformInfo
 {
     /// <summary>
     /// Fallback used until a real handler is assigned to Global.Handler.
     /// </summary>
-    public class EmptyPlatformInfoHandler : IEvvorioPlatformInfoHandler
+    public class EmptyPlatformInfoHandler : IPrxPlatformInfoHandler
     {
-        #region IEvvorioPlatformInfoHandler Members
+        #region IPrxPlatformInfoHandler Members
 
         public string CurrentUsername
         {

@@ -1,7 +1,7 @@
-using Proxy.Mono.Utility.EvvorioPlatformInfo;
+using Proxy.Mono.Utility.PrxPlatformInfo;
 
 
-namespace Proxy.Mono.Utility.EvvorioPlatformInfo
+namespace Proxy.Mono.Utility.PrxPlatformInfo
 {
     /// <summary>
     /// Process-wide holder for the platform information provider; assignment is unsynchronized, so
@@ -13,9 +13,9 @@ namespace Proxy.Mono.Utility.EvvorioPlatformInfo
         /// Starts as the fallback handler, so reading Handler never yields null until someone
         /// assigns null; every member except WebProxyConfiguration then throws.
         /// </summary>
-        private static IEvvorioPlatformInfoHandler platform = new EmptyPlatformInfoHandler();
+        private static IPrxPlatformInfoHandler platform = new EmptyPlatformInfoHandler();
 
-        public static IEvvorioPlatformInfoHandler Handler
+        public static IPrxPlatformInfoHandler Handler
         {
             get { return platform; }
             set { platform = value; }

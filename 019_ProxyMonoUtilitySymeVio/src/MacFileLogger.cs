@@ -93,19 +93,18 @@ namespace Proxy.Mono.Utility.SymeVio
 		/// <param name="level">Level.</param>
 		private static int ConvertLogLevel(LogLevel level)
 		{
-			// The managed levels sit one step above the native ones: Trace maps to debug (0),
-			// DebugLevel to info (1), and so on; Critical and anything unlisted map to 5, the off
-			// level, so nothing is written to file.
+			// Each managed level maps to the native level of the same name; None and anything
+			// unlisted map to 5, the off level, so nothing is written to file.
 			switch (level) {
-				case LogLevel.Trace:
+				case LogLevel.Debug:
 					return 0;
-				case LogLevel.DebugLevel:
+				case LogLevel.Info:
 					return 1;
-				case LogLevel.InfoLevel:
+				case LogLevel.Warning:
 					return 2;
-				case LogLevel.WarningLevel:
+				case LogLevel.Error:
 					return 3;
-				case LogLevel.Critical:
+				case LogLevel.None:
 				default:
 					return 5;
 				}
@@ -131,6 +130,15 @@ namespace Proxy.Mono.Utility.SymeVio
 		/// -1 marks a module that has no native log opened.
 		/// </summary>
 		private int module_id = -1;
+
+		/// <summary>
+		/// The native log id of this module.
+		/// </summary>
+		public IntPtr LoggerContext
+		{
+			get { return new IntPtr(module_id); }
+			set { module_id = value.ToInt32(); }
+		}
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="MacFileLogger"/> class.

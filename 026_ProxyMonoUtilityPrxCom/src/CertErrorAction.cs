@@ -14,6 +14,10 @@ namespace Proxy.Mono.Utility.PrxCom
         ResumeSessionUntrusted,
         ResumeSessionTrusted,
         ResumeSessionTrustedAndTermProxy,
-        AbortSession
+        AbortSession,
+        // Secure cert error handling options
+        certReject,
+        certAcceptCertWithError,
+        certAcceptAny
     }
 }

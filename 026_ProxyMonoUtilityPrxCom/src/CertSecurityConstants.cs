@@ -15,12 +15,4 @@ namespace Proxy.Mono.Utility.PrxCom
         PKCS_7_NDR_ENCODING     = 0x00020000
 	}
 
-	// Secure cert error handling options
-	public enum CertErrorAction
-	{
-		certReject,
-		certAcceptCertWithError,
-		certAcceptAny
-	}
-
 }

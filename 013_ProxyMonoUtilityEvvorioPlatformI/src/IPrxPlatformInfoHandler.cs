@@ -1,6 +1,6 @@
 using System;
 
-namespace Proxy.Mono.Utility.EvvorioPlatformInfo
+namespace Proxy.Mono.Utility.PrxPlatformInfo
 {
     /// <summary>
     /// Address is null and Port is 0 when built with the parameterless constructor.
@@ -43,7 +43,7 @@ namespace Proxy.Mono.Utility.EvvorioPlatformInfo
         void ClearConnectMethodCache();
     }
 
-	public interface IEvvorioPlatformInfoHandler
+	public interface IPrxPlatformInfoHandler
 	{
 		string CurrentUsername { get; }
 		string MachineName { get; }
