@@ -311,9 +311,8 @@ namespace Proxy.Mono.Utility.SymeVio
         {
             try
             {
-                // Only the timestamp is taken. The arguments are not formatted, so nothing is
-                // written by this sink.
                 DateTime now = DateTime.Now;
+                System.Diagnostics.Trace.WriteLine(string.Format("{0:HH:mm:ss.fff} [{1}] {2}: {3}", now, threadId, module, string.Format(format, arguments)));
             }
             catch (FormatException)
             { }
