@@ -1,5 +1,5 @@
 using ProxyInterface;
-using ProxyLog;
+using Proxy.Log;
 
 namespace ProxyIdentityManager
 {

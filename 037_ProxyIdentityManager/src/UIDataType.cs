@@ -1,5 +1,5 @@
 using ProxyInterface;
-using ProxyLog;
+using Proxy.Log;
 using ProxyOnDemandMgrLib;
 using System.Web;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Proxy.Log.LogManager;
+using static Proxy.Log.LogManager;
 
 namespace ProxyInstallerWizardUI
 {

@@ -10,7 +10,7 @@ using Microsoft.Win32;
 using System.Net.Http;
 using System.Net;
 using ProxyServerConfigUtil;
-using Proxy.Log.LogManager;
+using static Proxy.Log.LogManager;
 using PrxCertificateLib;
 using BrandInfoManaged;
 

@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using Proxy.Identity.Log.LogManager;
+using static Proxy.Identity.Log.LogManager;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Proxy.Identity.PIMInterfaceLib

@@ -105,7 +105,7 @@ namespace Proxy.Common.Utils
             }
             else
             {
-                if (lastHostStatus == LastHostStatus.success)
+                if (lastHostStatus == LastHostStatus.Ok)
                 {
                     return "rdy";
                 }
@@ -164,7 +164,7 @@ namespace Proxy.Common.Utils
             }
             else
             {
-                if (lastHostStatus == LastHostStatus.success)
+                if (lastHostStatus == LastHostStatus.Ok)
                 {
                     return "yellow";
                 }

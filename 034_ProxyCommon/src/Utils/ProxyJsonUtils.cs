@@ -28,9 +28,9 @@ namespace Proxy.Common.Utils
                 gatewayprotocolExternal, additionalGatewayConfigs, hstSvcsEnabled, gatewayId, subscriptionName,
                 currentUserModeProfile, customProfileDef);
 
-            // Normal delivery gets indented, readable output; every other mode gets compact
+            // File delivery gets indented, readable output; every other mode gets compact
             // single-line JSON.
-            return jsonObject.ToString( mode == HODFileDeliveryMode.Normal
+            return jsonObject.ToString( mode == HODFileDeliveryMode.File
                 ? Newtonsoft.Json.Formatting.Indented
                 : Newtonsoft.Json.Formatting.None);
         }

@@ -1,4 +1,4 @@
-using Proxy.Log.LogManager;
+using static Proxy.Log.LogManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using System.Web.Security.AntiXss;
+using System.Text.Encodings.Web;
 using Proxy.Common.Enums;
 using ProxySDKv10;
 
@@ -351,7 +351,7 @@ namespace Proxy.Common.Utils
         /// </summary>
         public static string EncodeString(string input)
         {
-            return string.IsNullOrEmpty(input) ? input : AntiXssEncoder.HtmlEncode(input, false);
+            return string.IsNullOrEmpty(input) ? input : HtmlEncoder.Default.Encode(input);
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using Proxy.Log.LogManager;
+using static Proxy.Log.LogManager;
 using System;
 using System.Globalization;
 

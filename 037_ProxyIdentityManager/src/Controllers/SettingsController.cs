@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Mvc;
 using System.Security.Principal;
-using ProxyLog;
+using Proxy.Log;
 using ProxyInterface;
 using ProxyIdentityManager.Models;
 

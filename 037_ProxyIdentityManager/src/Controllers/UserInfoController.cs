@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.Mvc;
 using ProxyInterface;
-using ProxyLog;
+using Proxy.Log;
 
 namespace ProxyIdentityManager.Controllers
 {

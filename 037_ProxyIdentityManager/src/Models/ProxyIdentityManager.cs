@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 using ProxyIdentityManager.Models;
-using ProxyLog;
+using Proxy.Log;
 
 
 namespace ProxyIdentityManager.Models

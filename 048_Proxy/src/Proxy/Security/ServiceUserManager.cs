@@ -4,7 +4,7 @@ using System.Linq;
 using System.Security.Principal;
 using Proxy.Common.Utils;
 using Proxy.Entity.Web;
-using Proxy.Log.Manager;
+using Proxy.Log;
 
 namespace Proxy.Security
 {
