@@ -6,7 +6,6 @@ using System.Resources;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
-using Microsoft.Web.Administration;
 using Proxy;
 
 namespace ProxyHelperManaged

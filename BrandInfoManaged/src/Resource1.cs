@@ -1,0 +1,13 @@
+namespace BrandInfoManaged
+{
+    /// <summary>
+    /// The branding strings the programs show.
+    /// </summary>
+    public class Resource1
+    {
+        public static string ProductName
+        {
+            get { return "Proxy"; }
+        }
+    }
+}
