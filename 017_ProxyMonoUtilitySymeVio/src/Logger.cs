@@ -12,6 +12,12 @@ namespace Proxy.Mono.Utility.SymeVio
     /// </summary>
     public class Logger
     {
+        /// <summary>
+        /// Debug flags of the transports' connection and certificate-validation traces.
+        /// </summary>
+        public const UInt64 DefaultTestCorrelationID = 0x100;
+        public const UInt64 DefaultTrxCorrelationID = 0x1000;
+
         private string module;
 
         /// <summary>

@@ -18,6 +18,9 @@ namespace Proxy.Mono.Utility.PrxCom
         // Secure cert error handling options
         certReject,
         certAcceptCertWithError,
-        certAcceptAny
+        certAcceptAny,
+        // Recorded by the transports on the certificate error they met
+        CertErrorActionAllow,
+        Cancel
     }
 }

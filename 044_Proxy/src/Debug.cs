@@ -8,5 +8,10 @@ namespace Proxy
         /// used.
         /// </summary>
         public static Logger Log = new Logger("PrxTransportDisk");
+
+        /// <summary>
+        /// Log category of the recording reader.
+        /// </summary>
+        public const ulong recording = 1024;
     }
 }

@@ -100,7 +100,7 @@ namespace Proxy.Mono.Transport.TransportWebSockets
 
                 networkStream = tcpClient.GetStream();
 
-                if (Protocol == TransportProtocols.TP_WSS)
+                if (Protocol == TransportProtocols.WebsocketsSecure)
                 {
                     // The proxy tunnel is requested only for the TLS protocol; plain websocket
                     // through a proxy sends its request straight over the TCP connection to the
@@ -283,7 +283,7 @@ namespace Proxy.Mono.Transport.TransportWebSockets
         {
             Log.WriteInfo(TPWSOCK, "WebsocketHandshake Called");
             WebsocketConnection websocket;
-            if (Protocol == TransportProtocols.TP_WSS)
+            if (Protocol == TransportProtocols.WebsocketsSecure)
             {
                 // With TLS the websocket runs over the SSL stream and the last flag follows proxy
                 // use; without TLS it runs over the raw network stream and that flag is always
@@ -317,7 +317,7 @@ namespace Proxy.Mono.Transport.TransportWebSockets
             }
             var connection = new PeerConnection()
             {
-                Protocol = TransportProtocols.TP_WS,
+                Protocol = TransportProtocols.Websockets,
                 Address = new PeerAddress()
                 {
                     Name = remoteAddress,
@@ -478,7 +478,7 @@ namespace Proxy.Mono.Transport.TransportWebSockets
             {
                 if (instanceLogger == null)
                 {
-                    instanceLogger = new InstanceLogger(Utility.PrxDebug.Debug.Log, this);
+                    instanceLogger = new InstanceLogger(Debug.Log, this);
                 }
                 return instanceLogger;
             }

@@ -91,7 +91,7 @@ namespace Proxy.Mono.Transport.TransportDisk
     {
         public bool Empty { get { lock (ThisLock) { return (Messages.Count == 0); } } }
 
-        public bool WaitOne(int msTimeout)
+        public bool WaitOne(int msTimeout = Timeout.Infinite)
         {
             if (SignalEvent.WaitOne(msTimeout))
             {
@@ -146,7 +146,7 @@ namespace Proxy.Mono.Transport.TransportDisk
             return ret;
         }
 
-        public async Task<T> DequeueAsync(int msTimeout, CancellationToken cancellationToken = default)
+        public async Task<T> DequeueAsync(int msTimeout = Timeout.Infinite, CancellationToken cancellationToken = default)
         {
             T ret = default;
             try

@@ -179,7 +179,7 @@ namespace Proxy.Mono.Transport.TransportSSL
             SslException certError = null;
 
             // Validate certificate
-            bool isValid = validation.ValidateRemoteCertificate(certificate, chain, sslPolicyErrors, ref certError);
+            bool isValid = validation.ValidateRemoteCertificate(certificate, chain, sslPolicyErrors, out certError);
 
             // If have SslError during certificate validation - fill out the LastCertError. 
             // In that case - even if validation succeeded LastCertError is not null.

@@ -30,7 +30,7 @@ namespace Proxy.Mono.Transport.TransportSSL
         {
             // Any other protocol returns null, which lets the manager tell that this factory does
             // not serve it.
-            if (Protocol == TransportProtocols.TransportProtocolsSsl)
+            if (Protocol == TransportProtocols.SSL)
             {
                 return new TransportSSL();
             }
@@ -104,7 +104,7 @@ namespace Proxy.Mono.Transport.TransportSSL
         public static void Initialize()
         {
             TransportSSLFactory factory = new TransportSSLFactory(); 
-            TransportManager.Instance.RegisterTransportFactory(TransportProtocols.TransportProtocolsSsl, factory);
+            TransportManager.Instance.RegisterTransportFactory(TransportProtocols.SSL, factory);
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace Proxy.Mono.Transport.TransportSSL
         {
             get
             {
-                return TransportProtocols.TransportProtocolsSsl;
+                return TransportProtocols.SSL;
             }
         }
 
@@ -195,7 +195,7 @@ namespace Proxy.Mono.Transport.TransportSSL
             SslException certError = null;
 
             // Validate certificate
-            bool isValid = validation.ValidateRemoteCertificate(certificate, chain, sslPolicyErrors, ref certError);
+            bool isValid = validation.ValidateRemoteCertificate(certificate, chain, sslPolicyErrors, out certError);
 
             if (isValid)
             {
@@ -314,7 +314,7 @@ namespace Proxy.Mono.Transport.TransportSSL
 
             return new PeerConnection
                 {
-                    Protocol = TransportProtocols.TransportProtocolsTcp,
+                    Protocol = TransportProtocols.TCP,
                     Address = new PeerAddress
                     {
                         Name = address,
@@ -414,7 +414,7 @@ namespace Proxy.Mono.Transport.TransportSSL
             CertErrorWithAction = certError;
 
             // Validate inputs
-            if (protocol != TransportProtocols.TransportProtocolsSsl)
+            if (protocol != TransportProtocols.SSL)
             {
                 // Thrown before the try, so it reaches the caller as ArgumentException rather than
                 // being turned into BadProtocolTargetException.
