@@ -1,5 +1,4 @@
 namespace Proxy.Data {
-    using Proxy.Common.Network;
     using Proxy.Entity;
     using System;
     using System.ComponentModel.DataAnnotations;

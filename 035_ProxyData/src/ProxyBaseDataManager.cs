@@ -1,6 +1,5 @@
 using System;
 
-using ProxyDataModel;
 
 namespace Proxy.Data
 {

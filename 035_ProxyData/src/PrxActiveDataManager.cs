@@ -731,7 +731,7 @@ namespace Proxy.Data
                         Port = item.Port,
                         Protocol = item.Protocol,
                         StartTime = item.StartTime,
-                        Transience = (bool)item.Transience,
+                        Transience = Convert.ToBoolean(item.Transience),
                         WorkstationId = item.WorkstationId
                     };
                 }
@@ -784,7 +784,7 @@ namespace Proxy.Data
                         Id = item.Id,
                         Protocol = item.Protocol.Equals("IP") ? "UDP" : item.Protocol,
                         Port = (int)item.Port,
-                        Transience = (bool)item.Transience,
+                        Transience = Convert.ToBoolean(item.Transience),
                         DateTimeFormat = dateTimeFormat,
                         StartTime = item.StartTime.Add(localTimeOffset)
                     };

@@ -5,7 +5,6 @@ using System.Linq;
 using Proxy.Entity.Common;
 using Proxy.Entity.Web;
 using Proxy.PrxException;
-using ProxyDataModel;
 
 namespace Proxy.Data
 {
@@ -47,7 +46,7 @@ namespace Proxy.Data
                 // A null key asks the procedure for every configuration row rather than one key.
                 using (var result = Db.GetConfiguration(null))
                 {
-                    foreach(ProxyDataModel.PrxConfiguration row in result)
+                    foreach(PrxConfiguration row in result)
                     {
                         // Rows are added in result order. Nothing here removes duplicate keys.
                         config.Add(new ProxyConfig(row.ConfigKey, row.ConfigValue));
@@ -73,7 +72,7 @@ namespace Proxy.Data
             {
                 using (var result = Db.GetNetworkConfiguration())
                 {
-                    foreach (ProxyDataModel.PrxConfiguration row in result)
+                    foreach (PrxConfiguration row in result)
                     {
                         // Keys other than the three below are ignored. If a key appears twice, the
                         // last row read wins.
@@ -117,7 +116,7 @@ namespace Proxy.Data
                 // pair.
                 using (var result = Db.GetHodConfiguration())
                 {
-                    foreach (ProxyDataModel.PrxConfiguration row in result)
+                    foreach (PrxConfiguration row in result)
                     {
                         config.Add(new ProxyConfig(row.ConfigKey, row.ConfigValue));
                     }
@@ -145,7 +144,7 @@ namespace Proxy.Data
             {
                 using (var result = Db.GetAccessConfiguration())
                 {
-                    foreach (ProxyDataModel.PrxConfiguration row in result)
+                    foreach (PrxConfiguration row in result)
                     {
                         config.Add(new ProxyConfig(row.ConfigKey, row.ConfigValue));
                     }
@@ -173,7 +172,7 @@ namespace Proxy.Data
             {
                 using (var result = Db.GetRootUrlConfiguration())
                 {
-                    foreach (ProxyDataModel.PrxConfiguration row in result)
+                    foreach (PrxConfiguration row in result)
                     {
                         config.Add(new ProxyConfig(row.ConfigKey, row.ConfigValue));
                     }
@@ -201,7 +200,7 @@ namespace Proxy.Data
             {
                 using (var result = Db.GetWebConsoleConfiguration())
                 {
-                    foreach (ProxyDataModel.PrxConfiguration row in result)
+                    foreach (PrxConfiguration row in result)
                     {
                         config.Add(new ProxyConfig(row.ConfigKey, row.ConfigValue));
                     }
@@ -228,7 +227,7 @@ namespace Proxy.Data
             {
                 using (var result = Db.GetComponent())
                 {
-                    foreach (ProxyDataModel.PrxComponent row in result)
+                    foreach (PrxComponent row in result)
                     {
                         // The key is the numeric component type as text, for example "3" rather
                         // than an enum name, and the value is the row's PIMAPIKey.
@@ -277,7 +276,7 @@ namespace Proxy.Data
             {
                 // First throws when the key has no row. The failure is rethrown with the key in
                 // the message, so a missing key is an exception, not an empty string.
-                ProxyDataModel.PrxConfiguration configuration = Db.GetConfiguration(key).First();
+                PrxConfiguration configuration = Db.GetConfiguration(key).First();
                 return configuration.ConfigValue;
             }
             catch (Exception ex)
@@ -442,7 +441,7 @@ namespace Proxy.Data
                 // values are passed through unchanged.
                 using (var result = Db.GetHostedSubscription(pageNumber, pageSize, sortExpression, subscriptionName))
                 {
-                    foreach (ProxyDataModel.HostedSubscriptionView row in result)
+                    foreach (HostedSubscriptionView row in result)
                     {
                         // The procedure repeats the overall row count on every row of the page, so
                         // the first row is enough. If the query returns no rows, totalCount stays
@@ -482,7 +481,7 @@ namespace Proxy.Data
                 {
                     // Only the first matching row is used. No row becomes an exception, which the
                     // catch below rewraps as a general logo error.
-                    ProxyDataModel.HostedSubscriptionLogoView row = result.FirstOrDefault();
+                    HostedSubscriptionLogoView row = result.FirstOrDefault();
                     if (row != null)
                     {
                         return new HostedSubscriptionLogo()
@@ -571,7 +570,7 @@ namespace Proxy.Data
             {
                 TriggerRule triggerRule = null;
 
-                foreach (ProxyDataModel.PrxTriggerRuleView row in result)
+                foreach (PrxTriggerRuleView row in result)
                 {
                     // Every row of the page carries the same total count, so it is read from the
                     // first row. An empty page leaves totalCount at 0, and the returned collection
@@ -608,7 +607,7 @@ namespace Proxy.Data
             using (var result = Db.GetTriggerRuleById(ruleId))
             {
                 // Returns null rather than throwing when no rule has this id.
-                ProxyDataModel.PrxTriggerRule row = result.FirstOrDefault();
+                PrxTriggerRule row = result.FirstOrDefault();
                 if (row != null)
                 {
                     triggerRule = new TriggerRule()
@@ -636,7 +635,7 @@ namespace Proxy.Data
 
             using (var result = Db.GetTriggerParam(ruleId))
             {
-                foreach (ProxyDataModel.PrxTriggerParam row in result)
+                foreach (PrxTriggerParam row in result)
                 {
                     config.Add(new TriggerParam()
                     {
@@ -661,7 +660,7 @@ namespace Proxy.Data
 
             using (var result = Db.GetTriggerParamEx(ruleId))
             {
-                foreach (ProxyDataModel.PrxTriggerParam row in result)
+                foreach (PrxTriggerParam row in result)
                 {
                     config.Add(new TriggerParam()
                     {
@@ -687,7 +686,7 @@ namespace Proxy.Data
             
             using (var result = Db.GetTriggerAction(ruleId))
             {
-                foreach (ProxyDataModel.PrxTriggerParam row in result)
+                foreach (PrxTriggerParam row in result)
                 {
                     config.Add(new TriggerParam()
                     {

@@ -6,7 +6,6 @@ namespace Proxy.Data
     using System.Data.EntityClient;
     using System.Data.Objects;
     using System.Data.Objects.DataClasses;
-    using System.Data.Metadata.Edm;
     using System.Runtime.Serialization;
     
     

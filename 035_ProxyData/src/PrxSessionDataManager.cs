@@ -1,5 +1,4 @@
 using Proxy.Common.Utils;
-using Proxy.Data.Context;
 using Proxy.Entity.Web;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ using Proxy.Log;
 namespace ProxyDbHelper
 {
     /// <summary>
-    /// Installs, upgrades or removes the farm database. The schema is the embedded Schema.sql;
+    /// Installs, upgrades or removes the farm database. The schema is the embedded Schema.sql and DataFunctions.sql;
     /// SetParameter values and the schema version reach it as statement parameters.
     /// </summary>
     public class DatabaseInstaller
@@ -151,16 +151,12 @@ namespace ProxyDbHelper
         }
 
         /// <summary>
-        /// Runs Schema.sql in one transaction, so a failure leaves the database as it was.
+        /// Runs Schema.sql, then DataFunctions.sql (the data layer's tables and functions), in one
+        /// transaction, so a failure leaves the database as it was.
         /// </summary>
         private void RunSchemaScript()
         {
-            string script;
-            using (Stream stream = typeof(DatabaseInstaller).Assembly.GetManifestResourceStream("ProxyDbHelper.Schema.sql"))
-            using (StreamReader reader = new StreamReader(stream))
-            {
-                script = reader.ReadToEnd();
-            }
+            string script = ReadScript("ProxyDbHelper.Schema.sql");
             using (NpgsqlConnection conn = Util.OpenConnection(sqlServerAndInstance, sqlDatabaseName, authType, sqlUsername, sqlPassword))
             using (NpgsqlTransaction transaction = conn.BeginTransaction())
             {
@@ -171,9 +167,19 @@ namespace ProxyDbHelper
                 }
                 cmd.Parameters.AddWithValue("SchemaVersion", SchemaVersion.ToString());
                 cmd.ExecuteNonQuery();
+                new NpgsqlCommand(ReadScript("ProxyDbHelper.DataFunctions.sql"), conn, transaction).ExecuteNonQuery();
                 transaction.Commit();
             }
             LogManager.SymeVio.WriteInfo("Database {0} is at schema version {1}", sqlDatabaseName, SchemaVersion);
+        }
+
+        private static string ReadScript(string Name)
+        {
+            using (Stream stream = typeof(DatabaseInstaller).Assembly.GetManifestResourceStream(Name))
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
         }
 
         private void Progress(string Message)

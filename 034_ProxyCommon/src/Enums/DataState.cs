@@ -9,6 +9,7 @@ namespace Proxy.Common.Enums
         added = 1,
         removed = 2,
         updated = 3,
+        Unchanged = 4,
         cancelled = 5,
         unknown = 99
     }

@@ -7,6 +7,7 @@ namespace Proxy.Common.Enums
     {
         hostTypeInvalid = 0,
         HostTypeWorkstation,
-        HostTypeUser
+        HostTypeUser,
+        Proxy
     }
 }

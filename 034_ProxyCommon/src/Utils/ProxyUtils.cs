@@ -11,6 +11,7 @@ using System.Web;
 using System.Text.Encodings.Web;
 using Proxy.Common.Enums;
 using ProxySDKv10;
+using UserCategoryEnum = ProxySDKv10.UserCategoryEnum;
 
 namespace Proxy.Common.Utils
 {

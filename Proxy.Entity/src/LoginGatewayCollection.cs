@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Proxy.Entity
+{
+    public class LoginGatewayCollection : List<LoginGateway>
+    {
+    }
+}

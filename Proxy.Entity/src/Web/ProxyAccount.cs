@@ -1,0 +1,26 @@
+using System;
+using Proxy.Common.Enums;
+
+namespace Proxy.Entity.Web
+{
+    public class ProxyAccount
+    {
+        public string DisplayName { get; set; }
+
+        public string EmailAddress { get; set; }
+
+        public int IdentityId { get; set; }
+
+        public string AccountName { get; set; }
+
+        public string AccountAuthority { get; set; }
+
+        public string AccountId { get; set; }
+
+        public ProxyAccountType AccountType { get; set; }
+
+        public DateTime? LastLogin { get; set; }
+
+        public string AccountImage { get; set; }
+    }
+}
