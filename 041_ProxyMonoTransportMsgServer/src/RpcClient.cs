@@ -165,7 +165,7 @@ namespace Proxy.Mono.Transport.MsgServer
         {
             get
             {
-                if (instanceLogger == null) { instanceLogger = new InstanceLogger(Proxy.Mono.Utility.SymeVio.Debug.Log, this); }
+                if (instanceLogger == null) { instanceLogger = new InstanceLogger(Proxy.Debug.Log, this); }
                 return instanceLogger; 
             }
         }

@@ -19,6 +19,8 @@ namespace Proxy.Mono.Transport.PrxNetClient.Asf
         ASFMSG_MEDIUM_CONTROL = 0xF1,
         ASFMSG_INDEX = 0xFA,
         ASFMSG_MEDIUMSTART = 0xFB,
+        ASFMSG_MEDIUMSTOP = 0xFC,
+        ASFMSG_MEDIUMABORT = 0xFD,
         ASFMSG_TIME = 0xFE,
         ASFMSG_TICK = 0xFF
     }
@@ -28,10 +30,21 @@ namespace Proxy.Mono.Transport.PrxNetClient.Asf
     /// </summary>
     public enum SYSTEM_CONTROL_SUBCODE : byte
     {
+        SUBCODE_SYS_REQ_CONNECT = 1,
+        SUBCODE_SYS_REQ_APPOPTIONS = 2,
         SUBCODE_SYS_FYI_VERSION = 64,
         SUBCODE_SYS_FYI_ERRORCODE = 65,
         SUBCODE_SYS_FYI_APPSINKATTACHED = 66,
+        SUBCODE_SYS_FYI_ENDOFSESSION = 67,
         SUBCODE_SYS_FYI_SESSIONLENGTH = 68,
+        SUBCODE_SYS_FYI_APPOPTIONS = 69,
+        SUBCODE_SYS_FYI_NONFATALERROR = 70,
+        SUBCODE_SYS_FYI_VERSIONDETAIL = 71,
+        SUBCODE_SYS_FYI_USERID = 72,
+        SUBCODE_SYS_FYI_VIEWERENTEREDJOINT = 73,
+        SUBCODE_SYS_FYI_VIEWERLEFTJOINT = 74,
+        SUBCODE_SYS_FYI_HOSTMESSAGE = 75,
+        SUBCODE_SYS_FYI_TRIALINFO = 76,
         SUBCODE_SYS_SET_PLAYPOSITION = 80,
         SUBCODE_SYS_SET_PLAYLIMIT = 81
     }
@@ -41,7 +54,14 @@ namespace Proxy.Mono.Transport.PrxNetClient.Asf
     /// </summary>
     public enum MEDIUM_CONTROL_SUBCODE : byte
     {
-        SUBCODE_MED_REQ_START = 1
+        SUBCODE_MED_REQ_START = 1,
+        SUBCODE_MED_REQ_STOP = 2,
+        SUBCODE_MED_SET_COMPRESSION = 3,
+        SUBCODE_MED_FYI_ACTUAL_PROTOCOL = 4,
+        SUBCODE_MED_REQ_GRANT_CONTROL = 5,
+        SUBCODE_MED_REQ_RELEASE_CONTROL = 6,
+        SUBCODE_MED_FYI_CONTROLID = 7,
+        SUBCODE_MED_REQ_COMMAND_SUPPRESS = 8
     }
 
     /// <summary>
