@@ -145,5 +145,18 @@ namespace Proxy.Mono.Common.Host {
         DID_CMN_IHS_SERVICESENABLED = DID_CMN_IHS_V810_FIRST,       // GetSet HostServicesEnabled settings
 		DID_CMN_IHS_SENSITIVETOLOCKSCREEN,			// GetSet, Should our app respond to SessionChange events. Lock screensaver for instances
         DID_CMN_IHS_SHOWBUGPANEL,                   // GetSet, Enable/disable bug mode panel
+
+        /// <summary>
+        /// IDs from EDS_BIND_HTTPS_PROTOCOL through EDS_BIND_HTTPS_CACERT are the HTTPS binding
+        /// settings; the host leaves them out of its configuration report.
+        /// </summary>
+        EDS_BIND_HTTPS_PROTOCOL = 400,
+        EDS_BIND_HTTPS_CACERT = 401,
+        EDS_STREAMING_VARIABLES = 402,
+
+        /// <summary>
+        /// The highest ID the host's supported and locked setting arrays cover.
+        /// </summary>
+        EndOfList = EDS_STREAMING_VARIABLES,
     }
 }

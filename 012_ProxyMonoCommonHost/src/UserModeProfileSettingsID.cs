@@ -1,8 +1,9 @@
 namespace Proxy.Mono.Common.Host {
     /// <summary>
-    /// IDs start at 1 and line up with the IUserModeProfile members.
+    /// IDs line up with the IUserModeProfile members; the key, 0, is not settable.
     /// </summary>
     public enum UserModeProfileSettingsID {
+        DID_CMN_IUP_KEY=0,
         DID_CMN_IUP_DESCRIPTION=1,
         DID_CMN_IUP_IMAGETYPE=2,
         DID_CMN_IUP_IMAGEQUALITY=3,

@@ -156,14 +156,14 @@ namespace Proxy.Mono.Host.PhServer
 
 			// Recording and replay modes mark the host status as transient and initialise its
 			// recording GUID. Other modes leave transience unchanged.
-			if (ServerMode == HostServerMode.Recording)
+			if (ServerMode == HostServerMode.LoadTestSimulationNonTransient)
 			{
-				status.Transience = HostTransience.Recording;
+				status.Transience = HostTransience.hostLoadTestSimulationRecordingID;
 				status.InitTransientHostRecordingGUID();
 			}
-			else if (ServerMode == HostServerMode.ReplayRecording)
+			else if (ServerMode == HostServerMode.LoadTestSimulation)
 			{
-				status.Transience = HostTransience.ReplayRecording;
+				status.Transience = HostTransience.hostLoadTestSimulation;
 				status.InitTransientHostRecordingGUID();
 			}
 			
@@ -363,7 +363,7 @@ namespace Proxy.Mono.Host.PhServer
 			}
 
 			// Status changed goes false. Server is not able to get new application.
-			status.State = HostState.Offline;
+			status.State = HostState.stateRunningDisabled;
 
 			// Drops the reverse-connected session, if any, with HostSuspended.
 			TerminateConnection(unchecked((int)ErrorCodes.HostSuspended));
@@ -384,7 +384,7 @@ namespace Proxy.Mono.Host.PhServer
 				suspend_ = false;
 			}
 
-			status.State = HostState.Configured;
+			status.State = HostState.stateRunningNotConnected;
 
 			statrpt.UpdateStatusReportConfiguration();
 		}
@@ -461,7 +461,7 @@ namespace Proxy.Mono.Host.PhServer
 			{
 				using (new SimpleLock(ref thisLock_))
 				{
-					if (acceptingApp || Status.Instance.State == HostState.Connected)
+					if (acceptingApp || Status.Instance.State == HostState.stateRunningConnected)
 					{
 						tooManyApps = true;
 					}
@@ -524,7 +524,7 @@ namespace Proxy.Mono.Host.PhServer
 					// The waiter is woken before the state becomes Connected.
 					SignalReverseConnection(newClientApp.CurrentConnection.Reference);
 
-					Status.Instance.State = HostState.Connected;
+					Status.Instance.State = HostState.stateRunningConnected;
 				}
 			}
 			finally
@@ -561,7 +561,7 @@ namespace Proxy.Mono.Host.PhServer
 			// Only the reverse-connected session resets host state and active users.
 			if (hostApplication.Application == "rev-cRC2")
 			{
-				Status.Instance.State = HostState.Configured;
+				Status.Instance.State = HostState.stateRunningNotConnected;
 				ActiveUsers.Instance.ClientApplicationDisconnected();
 			}
 		}
@@ -593,7 +593,7 @@ namespace Proxy.Mono.Host.PhServer
 			{
 				// The error is sent outside the lock.
 				hostApplication.SendError(hr);
-				Status.Instance.State = HostState.Configured;
+				Status.Instance.State = HostState.stateRunningNotConnected;
 			}
 		}
 
@@ -606,8 +606,8 @@ namespace Proxy.Mono.Host.PhServer
 		{
 			SettingsID settingsId = (SettingsID)ID;
 
-			// A machine name change rebuilds the network name template from StationName.
-			if (settingsId == SettingsID.MachineName)
+			// A station name change rebuilds the network name template from StationName.
+			if (settingsId == SettingsID.DID_CMN_IHS_STATIONNAME)
 			{
 				ServerMgr.Instance.SetNetworkNameTemplate(settings.StationName);
 			}

@@ -84,7 +84,7 @@ namespace Proxy.Mono.Host.PhServer
         public void StatusReportShutdown()
         {
             Log.WriteInfo(0x40000UL, "StatusReporting: StatusReportShutdown entered");
-            status.State = HostState.OfflineUnknown;
+            status.State = HostState.stateNotRunning;
             this.UpdateStatusReportInternal(16);
             StopThread();
             using (new SimpleLock(ref CritSec_, true))
@@ -453,18 +453,18 @@ namespace Proxy.Mono.Host.PhServer
                 // Figure out the state of the module (StatusReportingModuleState) and set it.
                 if (KnownGateways_.Count() == 0)
                 {
-                    if (Server.Instance.ServerMode == HostServerMode.ClusterTS ||
-                        Server.Instance.ServerMode == HostServerMode.ClusterDC)
+                    if (Server.Instance.ServerMode == HostServerMode.TerminalServicesSession ||
+                        Server.Instance.ServerMode == HostServerMode.TransientVDI)
                     {
-                        this.statusReportingModuleState_ = StatusReportingModuleState.CONFIGERROR;
+                        this.statusReportingModuleState_ = StatusReportingModuleState.error;
                     }
                     else if (settings.ConnectByGateway)
                     {
-                        this.statusReportingModuleState_ = StatusReportingModuleState.CONFIGERROR;
+                        this.statusReportingModuleState_ = StatusReportingModuleState.error;
                     }
                     else
                     {
-                        this.statusReportingModuleState_ = StatusReportingModuleState.PROGRESSING;
+                        this.statusReportingModuleState_ = StatusReportingModuleState.ok;
                     }
                 }
                 else
@@ -520,15 +520,15 @@ namespace Proxy.Mono.Host.PhServer
                     // Initializing takes priority over errors until every entry has a real result.
                     if (nInitializing > 0)
                     {
-                        this.statusReportingModuleState_ = StatusReportingModuleState.INITIALIZING;
+                        this.statusReportingModuleState_ = StatusReportingModuleState.initializing;
                     }
                     else if (nErrorResults > 0)
                     {
-                        this.statusReportingModuleState_ = StatusReportingModuleState.CONFIGERROR;
+                        this.statusReportingModuleState_ = StatusReportingModuleState.error;
                     }
                     else
                     {
-                        this.statusReportingModuleState_ = StatusReportingModuleState.PROGRESSING;
+                        this.statusReportingModuleState_ = StatusReportingModuleState.ok;
                     }
                 }
                 Log.WriteInfo(0x40000UL, "StatusReporting: ReEvaluateStatusReportingModuleState new state = {0}, previous state = {1}", this.statusReportingModuleState_, prev);
@@ -622,7 +622,7 @@ namespace Proxy.Mono.Host.PhServer
 
                 if (!bFinished)
                 {
-                    nPort = settings.Protocols.ComputePortHint(strProtocol, ref strHint);
+                    nPort = settings.Protocols.ComputePortHint(strProtocol, out strHint);
                     if (nPort != 0 && nPort != uint.MaxValue)
                     {
                         ProtocolAndPort pp = new ProtocolAndPort(strProtocol, (int) nPort);
@@ -646,7 +646,7 @@ namespace Proxy.Mono.Host.PhServer
                 Log.WriteWarning(0x40000UL, "GlobalGetBestConnectToSessionParameters doesn't have any suggestions");
             }
 
-            return (bSuccess) ? HRESULT.S_OK : HRESULT.E_VPRX_MS_FAILURE_TO_RESOLVE_MASTER;
+            return (bSuccess) ? HRESULT.S_OK : HRESULT.E_NETSESSION_CANNOT_RESOLVE_SPECIFIER;
         }
 
         private bool StatusReportGetBestConnectToSessionViaGatewayParameters(
@@ -702,7 +702,7 @@ namespace Proxy.Mono.Host.PhServer
                                 pServer, securityModel, gwsIdentity);
                             ProxyUserAccount pSid = null;
                             if (gwsIdentity.Length > 0 && statrptLookupIdentityString(gwsIdentity, out pSid) && 
-                                Server.Instance.ServerMode != HostServerMode.ClusterDC)
+                                Server.Instance.ServerMode != HostServerMode.TransientVDI)
                             {
                                 pItem.config.SecurityModelInternal = securityModel = pItem.securityModel = 2;
                                 statrptAddSidToAllSecurityDescriptors(pSid);
@@ -768,7 +768,7 @@ namespace Proxy.Mono.Host.PhServer
 	        // mode or flagging anything.
 	        if ((dwEvent & 16) != 0)
                 {
-                    if (Server.Instance.ServerMode == HostServerMode.ClusterTS)
+                    if (Server.Instance.ServerMode == HostServerMode.TerminalServicesSession)
                     {
                         Log.WriteInfo(0x40000UL, "StatusReporting: UpdateStatusReport(STATUSREPORT_SHUTDOWN) short-circuited because we're a TS instance");
                         return;
@@ -818,7 +818,7 @@ namespace Proxy.Mono.Host.PhServer
             //
             // Flush settings to disk
             //
-            settings.NotifySettingsChanged(SettingsID.EvalPolicy);
+            settings.NotifySettingsChanged(SettingsID.DID_CMN_IHS_SYNCHRONIZESETTINGS);
 		    Log.WriteInfo(0x40000UL, "StatusReporting: UpdateStatusReport(0x{0:X}) - completed flush of settings to disk", dwEvent);
 	        }
         }
@@ -1251,7 +1251,7 @@ namespace Proxy.Mono.Host.PhServer
 		    string bstrProtocolAndPort = (new ProtocolAndPort(pItem.protocol, pItem.port)).ToString();
             Log.WriteInfo(0x40000UL, "StatusReporting: ResolveGatewaySpecifier({0}, {1}, {2})...", bstrKey, bstrProtocolAndPort, bstrGWSpecifier);
 		    string wszInfo = bstrGWSpecifier + " via " + bstrProtocolAndPort;
-		    Fire_OnStatusReportingProgressEvent((int) ReportingModuleEventCode.BEGIN_RESOLVE_TO_MASTER, wszInfo);
+		    Fire_OnStatusReportingProgressEvent((int) ReportingModuleEventCode.resolvename, wszInfo);
 
             int hr = HRESULT.S_OK;
 
@@ -1267,7 +1267,7 @@ namespace Proxy.Mono.Host.PhServer
                     hr = HRESULT.S_OK;
 
 				    string bstrWorkstationID = "";
-				    UpdateGWConfigWithStatus((int) HOST_STATUS_REPORTING_API_PROGRESS.RESOLVE_TO_MASTER_RESULT, 
+				    UpdateGWConfigWithStatus((int) ReportingModuleEventCode.resolvename_result, 
 									  bstrGWSpecifier,
 									  bstrProtocolAndPort,
 									  pItem.config,
@@ -1287,7 +1287,7 @@ namespace Proxy.Mono.Host.PhServer
 
                     Log.WriteInfo(0x40000UL, "StatusReporting: UpdateKnownGatewayAddresses resolving ({0},{1}) for GWConfig[{2}] -> failed hr=0x{3:X}, retry in {4} ms", bstrProtocolAndPort, bstrGWSpecifier, pItem.config.GatewayGUID, hr, retryDelay);
 				    string wszSharedSecret = "";
-				    UpdateGWConfigWithStatus((int) HOST_STATUS_REPORTING_API_PROGRESS.RESOLVE_TO_MASTER_RESULT, 
+				    UpdateGWConfigWithStatus((int) ReportingModuleEventCode.resolvename_result, 
 									  bstrGWSpecifier,
 									  bstrProtocolAndPort,
 									  pItem.config,
@@ -1329,7 +1329,7 @@ namespace Proxy.Mono.Host.PhServer
                     string addr = pItem.config.Address;
                     string bstrProtocolAndPort = (new ProtocolAndPort(pItem.protocol, pItem.port)).ToString();
 
-                    UpdateGWConfigWithStatus((int)HOST_STATUS_REPORTING_API_PROGRESS.CONNECT_TO_MASTER_RESULT,
+                    UpdateGWConfigWithStatus((int)ReportingModuleEventCode.connectto_result,
                         pItem.stationSpecifier,
                         bstrProtocolAndPort,
                         pItem.config,
@@ -1384,7 +1384,7 @@ namespace Proxy.Mono.Host.PhServer
                     string bstrAuthenticatedIdentity = server.CurrentConnection.Peer.UserName;
                     string NetworkAddress = server.CurrentConnection.Peer.Address;
                     string bstrProtocolAndPort = (new ProtocolAndPort(found.protocol, found.port)).ToString();
-                    UpdateGWConfigWithStatus((int)HOST_STATUS_REPORTING_API_PROGRESS.CONNECT_TO_MASTER_RESULT,
+                    UpdateGWConfigWithStatus((int)ReportingModuleEventCode.connectto_result,
                                       found.stationSpecifier,
                                       bstrProtocolAndPort,
                                       found.config,
@@ -1425,7 +1425,7 @@ namespace Proxy.Mono.Host.PhServer
             Log.WriteInfo(0x40000UL, "StatusReporting: StartReverseConnect({0}, {1})...", bstrProtocolAndPort, bstrGWSpecifier);
             String wszInfo = bstrGWSpecifier + " via " + bstrProtocolAndPort;
 
-            Fire_OnStatusReportingProgressEvent((int)ReportingModuleEventCode.BEGIN_CONNECT_TO_MASTER, wszInfo);
+            Fire_OnStatusReportingProgressEvent((int)ReportingModuleEventCode.connectto, wszInfo);
 
             // The in-flight item is published here so the connection callbacks can find it.
             // ProcessMessageServerConnectionError takes and clears it, and the first
@@ -1436,22 +1436,22 @@ namespace Proxy.Mono.Host.PhServer
             int nControlMode = pItem.controlMode;
             // In cluster modes every entry is forced to always use a control connection, and this
             // is written back to the config.
-            if (nControlMode != (int)STAT_RPT_CONTROLMODE.ALWAYS_CONTROL_CONNECTION)
+            if (nControlMode != (int)GatewayControlMode.controlmodeAlways)
             {
-                if (Server.Instance.ServerMode == HostServerMode.ClusterTS || Server.Instance.ServerMode == HostServerMode.ClusterDC)
+                if (Server.Instance.ServerMode == HostServerMode.TerminalServicesSession || Server.Instance.ServerMode == HostServerMode.TransientVDI)
                 {
                     Log.WriteInfo(0x40000UL, "StatusReporting: marking GWConfig {0} as controlmodeAlways due to transient mode", pItem.key);
-                    pItem.config.ControlModeInternal = nControlMode = pItem.controlMode = (int)STAT_RPT_CONTROLMODE.ALWAYS_CONTROL_CONNECTION;
+                    pItem.config.ControlModeInternal = nControlMode = pItem.controlMode = (int)GatewayControlMode.controlmodeAlways;
                 }
             }
             // A non-persistent host keeps only the authenticated security model and otherwise uses
             // none.
-            if (status.Transience != HostTransience.Persistent)
+            if (status.Transience != HostTransience.hostNormal)
             {
                 int nSecurityModel = pItem.securityModel;
-                if (nSecurityModel != (int)HOST_SECURITY_MODEL.USE_AUTHENTIC)
+                if (nSecurityModel != (int)GatewaySecurityModel.securityModelWindows)
                 {
-                    pItem.config.SecurityModelInternal = nSecurityModel = pItem.securityModel = (int)HOST_SECURITY_MODEL.USE_NONE;
+                    pItem.config.SecurityModelInternal = nSecurityModel = pItem.securityModel = (int)GatewaySecurityModel.securityModelNew;
                 }
             }
             var pCertError = pItem.config.CertError;
@@ -1516,7 +1516,7 @@ namespace Proxy.Mono.Host.PhServer
             {
                 using (new SimpleLock(ref CritSec_, true ))
                 {
-                    UpdateGWConfigWithStatus((int) HOST_STATUS_REPORTING_API_PROGRESS.CONNECT_TO_MASTER_RESULT, 
+                    UpdateGWConfigWithStatus((int) ReportingModuleEventCode.connectto_result, 
                                  bstrGWSpecifier,
                                  bstrProtocolAndPort,
                                  pItem.config,
@@ -1545,7 +1545,7 @@ namespace Proxy.Mono.Host.PhServer
 		   
 		    String wszInfo = bstrGWSpecifier + " via " + bstrProtocolAndPort;
 
-		    Fire_OnStatusReportingProgressEvent((int) ReportingModuleEventCode.BEGIN_REPORT_DATA_TO_MASTER, wszInfo);
+		    Fire_OnStatusReportingProgressEvent((int) ReportingModuleEventCode.ping, wszInfo);
 
             HostMessageServer pMessageServer = HostMessageServerManager.Instance.FindControlConnectionByReference(bstrKey);
 		
@@ -1563,7 +1563,7 @@ namespace Proxy.Mono.Host.PhServer
                 }
                 string bstrStationNameT = bstrMyListenerNameT.ToString();
                 Log.WriteInfo(0x40000UL, "StatusReporting: SendRpcToGateway({0}, {1}) computed stationname={2}", bstrProtocol, bstrGWSpecifier, bstrStationNameT); 
-                pMessageServer.DirectAccessASF.ReplaceFyiUserID(bstrStationNameT, WorkstationConfig.Instance.WorkstationId);
+                pMessageServer.DirectAccessASF.ReplaceFyiUserID(bstrStationNameT, WorkstationConfig.Instance.WorkstationId.ToString());
 
                 RpcClient rpc = new RpcClient(pMessageServer, 101);
                 int hr = rpc.Invoke();
@@ -1678,14 +1678,14 @@ namespace Proxy.Mono.Host.PhServer
                 return;         // no change in this info - no update
             }
 
-            if (action == CertErrorAction.Forbid)
+            if (action == CertErrorAction.certReject)
             {
-                pICertError.Action = CertErrorAction.Forbid;
+                pICertError.Action = CertErrorAction.certReject;
                 config.CertErrorInternal = pICertError;
             }
             else
             {
-                pICertError.Action = CertErrorAction.Undecided;
+                pICertError.Action = CertErrorAction.None;
                 config.CertErrorInternal = pICertError;     // update to remember
             }
         }
@@ -1869,7 +1869,7 @@ namespace Proxy.Mono.Host.PhServer
                             int nsError = CheckForEarlierDuplicateGatewayConfig(pItem, nn);
                             // The duplicate check only looks at earlier indices, so list order
                             // (taken from the settings order) decides which entry owns a gateway.
-                            if (nsError == (int)nsErrorOperation.DropControlConnection)		// earlier existing and has a  control connection - drop it!
+                            if (nsError == (int)GWCONFIG_DUPLICATE_ENUM.DUPLICATE_DROPCONTROLCONNECTION)		// earlier existing and has a  control connection - drop it!
                             {
                                 nAction = ActionCode.dropcontrolconnection;
                                 pItem.state = (g_bInShutdownMode) ? ActiveGatewayConfigState.completed : ActiveGatewayConfigState.idle;
@@ -1877,7 +1877,7 @@ namespace Proxy.Mono.Host.PhServer
                                 Log.WriteInfo(0x40000UL, "StatusReporting Thread loop[{0}]: need to drop existing control connection for GWConfig[1]", nn, pItem.config.GatewayGUID);
                                 break;
                             }
-                            else if (nsError == (int)nsErrorOperation.SetIdle)
+                            else if (nsError == (int)GWCONFIG_DUPLICATE_ENUM.DUPLICATE_MARKLATERASIDLE)
                             {
                                 // ERROR: We already have an equivalent item in the list.
                                 if (g_bInShutdownMode)
@@ -1891,7 +1891,7 @@ namespace Proxy.Mono.Host.PhServer
                                     pItem.state = ActiveGatewayConfigState.idle;
                                 }
                                 pItem.lastReport = dwNow;
-                                UpdateGWConfigWithStatus((int)HOST_STATUS_REPORTING_API_PROGRESS.CONNECT_TO_MASTER_RESULT,
+                                UpdateGWConfigWithStatus((int)ReportingModuleEventCode.connectto_result,
                                                     pGWSpecifier,
                                                     strPortProtocol,
                                                     pItem.config,
@@ -1907,7 +1907,7 @@ namespace Proxy.Mono.Host.PhServer
                                 pItem = null;
                                 continue;
                             }
-                            else if (nsError == (int)nsErrorOperation.PostponeStatusReport)
+                            else if (nsError == (int)GWCONFIG_DUPLICATE_ENUM.DUPLICATE_POSTPONE)
                             {
                                 Log.WriteInfo(0x40000UL, "StatusReporting Thread loop[{0}]: GWConfig[{1}] needs status report, but earlier GWConfig is processing", nn, pItem.config.GatewayGUID);
                                 dwWait = Math.Min(dwWait, 60000u);
@@ -2074,7 +2074,7 @@ namespace Proxy.Mono.Host.PhServer
                             // Report that the thread is going to wait.
                             //
 
-                            Fire_OnStatusReportingProgressEvent((int) ReportingModuleEventCode.IDLE, "");
+                            Fire_OnStatusReportingProgressEvent((int) ReportingModuleEventCode.idle, "");
                             // On a timeout WaitAny returns WaitHandle.WaitTimeout, which is 258;
                             // otherwise it returns the lowest signalled index. Shutdown stays set
                             // once raised, so later waits return 1 at once.
@@ -2168,14 +2168,14 @@ namespace Proxy.Mono.Host.PhServer
                         {
                             Log.WriteInfo(0x40000UL, "StatusReporting: CheckForEarlierDuplicateGatewayConfig GWConfig[{0}] triggered control connection drop due to GWConfig[{1}]",
                                         pItem.config.GatewayGUID, pOtherItem.config.GatewayGUID);
-                            ret = System.Math.Max(ret, (int) nsErrorOperation.DropControlConnection);
+                            ret = System.Math.Max(ret, (int) GWCONFIG_DUPLICATE_ENUM.DUPLICATE_DROPCONTROLCONNECTION);
                             break;
                         }
                         else
                         {
                             Log.WriteInfo(0x40000UL, "StatusReporting: CheckForEarlierDuplicateGatewayConfig GWConfig[{0}] marked idle due to GWConfig[{1}]",
                                         pItem.config.GatewayGUID, pOtherItem.config.GatewayGUID );
-                            ret = System.Math.Max(ret, (int) nsErrorOperation.SetIdle);
+                            ret = System.Math.Max(ret, (int) GWCONFIG_DUPLICATE_ENUM.DUPLICATE_MARKLATERASIDLE);
                             break;
                         }
                     }
@@ -2185,7 +2185,7 @@ namespace Proxy.Mono.Host.PhServer
                                   pItem.config.GatewayGUID, pOtherItem.config.GatewayGUID, pOtherItem.msgServerKey);
                         // The earlier entry still has a connection pending, so this one waits; the
                         // caller retries within 60000 ms.
-                        ret = System.Math.Max(ret, (int) nsErrorOperation.PostponeStatusReport);
+                        ret = System.Math.Max(ret, (int) GWCONFIG_DUPLICATE_ENUM.DUPLICATE_POSTPONE);
                     }
                     else if (pItem.isCtrlConnection && (pOtherItem.state != ActiveGatewayConfigState.idle && pOtherItem.state != ActiveGatewayConfigState.completed))
                     {
@@ -2193,7 +2193,7 @@ namespace Proxy.Mono.Host.PhServer
                                         pItem.config.GatewayGUID, pOtherItem.config.GatewayGUID);
                         // This entry has a control connection, but the earlier one is still
                         // mid-report, so the decision waits until that report finishes.
-                        ret = System.Math.Max(ret, (int) nsErrorOperation.PostponeStatusReport);
+                        ret = System.Math.Max(ret, (int) GWCONFIG_DUPLICATE_ENUM.DUPLICATE_POSTPONE);
                     }
                 }
             }

@@ -37,7 +37,7 @@ namespace Proxy.Mono.Host.PhServer
 			get
 			{
 				if (instanceLogger == null)
-					instanceLogger = new InstanceLogger(Mono.Host.PhServer.Debug.Log, this);
+					instanceLogger = new InstanceLogger(Debug.Log, this);
 				return instanceLogger;
 			}
 		}
@@ -80,7 +80,7 @@ namespace Proxy.Mono.Host.PhServer
 					if (pICertError == null)
 					{
 						pICertError = new ProxyCertError();
-						pICertError.Action = CertErrorAction.Disconnect;
+						pICertError.Action = CertErrorAction.AbortSession;
 						pICertError.Error = unchecked((int)0xC004C02E);
 					}
 				}

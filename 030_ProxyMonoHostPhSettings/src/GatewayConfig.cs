@@ -160,7 +160,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bstrGatewayName = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.AS_GATEWAY_VIEW_COL_NAME);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYDISPLAYNAME);
                     }
                 }
             }
@@ -186,7 +186,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bstrGatewayStationSpecifier = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_StationSpecifier);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYSTATIONSPECIFIER);
                     }
                 }
             }
@@ -211,7 +211,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bstrGatewayAddress = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_Address);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYNETWORKADDRESS);
                     }
                 }
             }
@@ -272,7 +272,7 @@ namespace Proxy.Mono.Host.PhSettings
                         // handlers see the cleared state.
                         ClearDerivedFields();
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_Protocol);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYPROTOCOL);
                     }
                 }
             }
@@ -311,7 +311,7 @@ namespace Proxy.Mono.Host.PhSettings
                         c.Unlock();
                         // A port change reports the Protocol ID, so listeners treat protocol and
                         // port as one setting.
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_Protocol);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYPROTOCOL);
                     }
                 }
             }
@@ -345,7 +345,7 @@ namespace Proxy.Mono.Host.PhSettings
                         // the event is still raised.
                         EnforceGWConfigControlModeForProtocol();
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_ControlMode);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYCONTROLMODE);
                     }
                 }
             }
@@ -367,7 +367,7 @@ namespace Proxy.Mono.Host.PhSettings
                         m_lGatewayControlMode = value;
                         EnforceGWConfigControlModeForProtocol();
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_ControlMode_Internal);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYCONTROLMODEEX);
                     }
                 }
             }
@@ -392,7 +392,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bstrGatewayGUID = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_Authentication);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYAUTHENTICATEDIDENTITY);
                     }
                 }
             }
@@ -417,7 +417,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bstrGatewayAuthenticatedIdentity = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_Authentication);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYAUTHENTICATEDIDENTITY);
                     }
                 }
             }
@@ -442,7 +442,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bstrGatewaySharedSecret = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_SharedSecret);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYSHAREDSECRET);
                     }
                 }
             }
@@ -461,7 +461,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_ftGatewayLastUpdate = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_LastUpdate);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYLASTUPDATE);
                     }
                 }
             }
@@ -480,7 +480,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_ftGatewayLastConnect = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_LastConnect);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYLASTCONNECT);
                     }
                 }
             }
@@ -499,7 +499,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_lGatewayLastStatus = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_Status);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYLASTSTATUS);
                     }
                 }
             }
@@ -518,7 +518,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_lGatewaySecurityModel = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_SecurityModel);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYSECURITYMODEL);
                     }
                 }
             }
@@ -539,7 +539,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_lGatewaySecurityModel = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_SecurityModel_Internal);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYSECURITYMODELEX);
                     }
                 }
             }
@@ -557,7 +557,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bGatewayIsConnectionActive = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_IsConnectionActive);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYISCONNECTIONACTIVE);
                     }
                 }
             }
@@ -575,7 +575,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bGatewayIsDuplicate = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_IsDuplicate);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYISDUPLICATE);
                     }
                 }
             }
@@ -594,7 +594,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_lGatewayOrdinal = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_Ordinal);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYORDINAL);
                     }
                 }
             }
@@ -615,7 +615,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_spGatewayCertError = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_CertError);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYCERTERROR);
                     }
                 }
             }
@@ -636,7 +636,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_spGatewayCertError = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_CertError_Internal);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYCERTERROREX);
                     }
                 }
             }
@@ -654,7 +654,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_bGatewayIsControlConnection = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_IsControlConnection);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYISCONTROLCONNECTION);
                     }
                 }
             }
@@ -676,7 +676,7 @@ namespace Proxy.Mono.Host.PhSettings
                     {
                         m_lGatewayStatusReportingProtocol = value;
                         c.Unlock();
-                        NotifySettingsChanged(GatewayConfigSettingsID.GatewayConfigSettingsID_StatusReportingProtocol);
+                        NotifySettingsChanged(GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYSTATUSREPORTINGPROTOCOL);
                     }
                 }
             }

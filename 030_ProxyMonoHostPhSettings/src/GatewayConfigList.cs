@@ -99,7 +99,7 @@ namespace Proxy.Mono.Host.PhSettings
             // The handler is attached outside the lock, and a gateway inserted twice gets two
             // handlers.
             gateway.SettingsChanged += new GatewayConfig.OnChanged(gateway_SettingsChanged);
-            NotifySettingsChanged(SettingsID.SettingsID_PROXY_GATEWAYS);
+            NotifySettingsChanged(SettingsID.DID_CMN_IHS_GATEWAYCONFIGS);
         }
 
         public int
@@ -142,7 +142,7 @@ namespace Proxy.Mono.Host.PhSettings
 
             if (changed)
             {
-                NotifySettingsChanged(SettingsID.SettingsID_PROXY_GATEWAYS);
+                NotifySettingsChanged(SettingsID.DID_CMN_IHS_GATEWAYCONFIGS);
             }
             return error;
         }
@@ -173,7 +173,7 @@ namespace Proxy.Mono.Host.PhSettings
             }
             if (changed)
             {
-                NotifySettingsChanged(SettingsID.SettingsID_PROXY_GATEWAYS);
+                NotifySettingsChanged(SettingsID.DID_CMN_IHS_GATEWAYCONFIGS);
             }
             return error;
         }
@@ -203,7 +203,7 @@ namespace Proxy.Mono.Host.PhSettings
             }
             if (changed)
             {
-                NotifySettingsChanged(SettingsID.SettingsID_PROXY_GATEWAYS);
+                NotifySettingsChanged(SettingsID.DID_CMN_IHS_GATEWAYCONFIGS);
             }
             return error;
         }
@@ -231,7 +231,7 @@ namespace Proxy.Mono.Host.PhSettings
             }
             if (changed)
             {
-                NotifySettingsChanged(SettingsID.SettingsID_PROXY_GATEWAYS);
+                NotifySettingsChanged(SettingsID.DID_CMN_IHS_GATEWAYCONFIGS);
             }
 
             return error;
@@ -247,24 +247,24 @@ namespace Proxy.Mono.Host.PhSettings
             // single-gateway.
             switch (((GatewayConfigSettingsID)ID))
             {
-                case GatewayConfigSettingsID.AS_GATEWAY_VIEW_COL_NAME:
-                case GatewayConfigSettingsID.GatewayConfigSettingsID_Address:
-                    notify = SettingsID.SettingsID_PROXY_GATEWAY;
+                case GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYDISPLAYNAME:
+                case GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYNETWORKADDRESS:
+                    notify = SettingsID.DID_CMN_IHS_GATEWAYCONFIGSEX;
                     break;
-                case GatewayConfigSettingsID.GatewayConfigSettingsID_SecurityModel:
-                    notify = SettingsID.SettingsID_PROXY_GATEWAYS;
+                case GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYSECURITYMODEL:
+                    notify = SettingsID.DID_CMN_IHS_GATEWAYCONFIGS;
                     break;
-                case GatewayConfigSettingsID.GatewayConfigSettingsID_Ordinal:
+                case GatewayConfigSettingsID.DID_CMN_IGC_GATEWAYORDINAL:
                     // An Ordinal set from outside resorts the list at once; this runs on the
                     // thread of the setter that raised it.
                     Reorder();
-                    notify = SettingsID.SettingsID_PROXY_GATEWAYS;
+                    notify = SettingsID.DID_CMN_IHS_GATEWAYCONFIGS;
                     break;
                 default:
-                    if (ID >= (int)GatewayConfigSettingsID.GatewayConfigSettingsID_Internal)
-                        notify = SettingsID.SettingsID_PROXY_GATEWAY;
+                    if (ID >= (int)GatewayConfigSettingsID.DID_CMN_IGC_BEGIN_NON_USER_EDITABLE_PROPERTIES)
+                        notify = SettingsID.DID_CMN_IHS_GATEWAYCONFIGSEX;
                     else
-                        notify = SettingsID.SettingsID_PROXY_GATEWAYS;
+                        notify = SettingsID.DID_CMN_IHS_GATEWAYCONFIGS;
                     break;
             }
             NotifySettingsChanged(notify);

@@ -68,7 +68,7 @@ namespace Proxy.Mono.Host.PhSettings
                         {
                             m_ListenerAddressBindings = value;
                             l.Unlock();
-                            this.NotifySettingsChanged(ProtocolDescriptorSettingsID.PROTOCOL_LISTENERADDRESSBINDINGS);
+                            this.NotifySettingsChanged(ProtocolDescriptorSettingsID.DID_CMN_IRD4_LISTENERADDRESSBINDINGS);
                         }
                     }
                 }
@@ -87,7 +87,7 @@ namespace Proxy.Mono.Host.PhSettings
                       {
                           m_IsEnabled = value;
                           l.Unlock();
-                          this.NotifySettingsChanged(ProtocolDescriptorSettingsID.PROTOCOL_ENABLED);
+                          this.NotifySettingsChanged(ProtocolDescriptorSettingsID.DID_CMN_IRD_ISENABLED);
                       }
                   }
               }
@@ -107,7 +107,7 @@ namespace Proxy.Mono.Host.PhSettings
                       {
                           m_Port = value;
                           l.Unlock();
-                          this.NotifySettingsChanged(ProtocolDescriptorSettingsID.PROTOCOL_PORT);
+                          this.NotifySettingsChanged(ProtocolDescriptorSettingsID.DID_CMN_IRD2_PORT);
                       }
                   }
               }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Proxy.Mono.Common.Host;
-using Proxy.Mono.Config;
-using Proxy.Mono.NetClient;
 using Proxy.Mono.Transport.MsgServer;
 using Proxy.Mono.Utility.PrxCom;
 
@@ -13,7 +11,7 @@ namespace Proxy.Mono.Host.PhSettings
 
     /// <summary>
     /// List of protocol descriptors guarded by m_crit; raises SettingsChanged with
-    /// SettingsID.Protocols whenever a protocol is inserted or one of its own settings changes.
+    /// SettingsID.DID_CMN_IHS_PROTOCOLS whenever a protocol is inserted or one of its own settings changes.
     /// </summary>
     public class ProtocolDescriptorList : List<ProtocolDescriptor>
     {
@@ -69,13 +67,13 @@ namespace Proxy.Mono.Host.PhSettings
             // Subscription and notification happen after the lock is released, so handlers run
             // without m_crit held.
             protocol.SettingsChanged += new ProtocolDescriptor.OnChanged(protocol_SettingsChanged);
-            NotifySettingsChanged(SettingsID.Protocols);
+            NotifySettingsChanged(SettingsID.DID_CMN_IHS_PROTOCOLS);
         }
 
 
         private void protocol_SettingsChanged(int ID)
         {
-            NotifySettingsChanged(SettingsID.Protocols);
+            NotifySettingsChanged(SettingsID.DID_CMN_IHS_PROTOCOLS);
         }
 
 

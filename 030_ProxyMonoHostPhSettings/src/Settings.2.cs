@@ -7,6 +7,7 @@ using Proxy.Mono.Transport.MsgServer;
 using Proxy.Mono.Utility.PrxCom;
 using Proxy.Mono.Utility.PrxConfig;
 using Proxy.Mono.Utility.PrxPlatformInfo;
+using PrxPlatformInfo = Proxy.Mono.Utility.PrxPlatformInfo;
 
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
@@ -539,7 +540,7 @@ namespace Proxy.Mono.Host.PhSettings
             // Dirty is not passed on. Every other ID is republished through NotifySettingsChanged.
             switch (settingsID)
             {
-                case SettingsID.Dirty:
+                case SettingsID.DID_CMN_IHS_NONE:
                     break;
 
                 default:
@@ -630,7 +631,7 @@ namespace Proxy.Mono.Host.PhSettings
             // is forwarded.
             switch (settingsID)
             {
-                case SettingsID.Dirty:
+                case SettingsID.DID_CMN_IHS_NONE:
                     break;
 
                 default:
@@ -655,7 +656,7 @@ namespace Proxy.Mono.Host.PhSettings
             // is forwarded.
             switch (settingsID)
             {
-                case SettingsID.Dirty:
+                case SettingsID.DID_CMN_IHS_NONE:
                     break;
 
                 default:
@@ -698,7 +699,7 @@ namespace Proxy.Mono.Host.PhSettings
                         // m_crit is held. NotifySettingsChanged takes m_crit itself.
                         s.Unlock();
 
-                        NotifySettingsChanged(SettingsID.Data);
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS7_EXTENSIONTAGS);
                     }                    
                 }
             }
@@ -858,7 +859,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                             s.Unlock();
 
-                            NotifySettingsChanged(SettingsID.StationID);
+                            NotifySettingsChanged(SettingsID.DID_CMN_IHS_WORKSTATIONID);
                         }
                     }
                 }
@@ -888,7 +889,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                         s.Unlock();
 
-                        NotifySettingsChanged(SettingsID.StationName);
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS_STATIONNAME);
                     }
                 }
             }
@@ -937,7 +938,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                         s.Unlock();
 
-                        NotifySettingsChanged(SettingsID.Permission);
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS_PERMISSION);
                     }
                 }
             }
@@ -957,7 +958,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                         s.Unlock();
 
-                        NotifySettingsChanged(SettingsID.GrantTime);
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS_GRANTTIME);
                     }
                 }
             }
@@ -977,7 +978,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                         s.Unlock();
 
-                        NotifySettingsChanged(SettingsID.RequestTime);
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS_REQUESTTIME);
                     }
                 }
             }
@@ -1078,7 +1079,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                         s.Unlock();
 
-                        NotifySettingsChanged(SettingsID.CurrentUserModeProfile);
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS4_CURRENTUSERMODEPROFILE);
                     }
                 }
             }
@@ -1117,7 +1118,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                         s.Unlock();
 
-                        NotifySettingsChanged(SettingsID.HostNotifications);
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS4_HOSTNOTIFICATIONS);
                     }
                 }
             }
@@ -1153,8 +1154,8 @@ namespace Proxy.Mono.Host.PhSettings
                         m_ShowBugPanel = value;
                         s.Unlock();
 
-                        // This change is published under SettingsID.MarketingRevision.
-                        NotifySettingsChanged(SettingsID.MarketingRevision);
+                        // This change is published under SettingsID.DID_CMN_IHS_SHOWBUGPANEL.
+                        NotifySettingsChanged(SettingsID.DID_CMN_IHS_SHOWBUGPANEL);
                     }
                 }
             }

@@ -8,10 +8,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
-using Proxy.Mono.Common.Com;
-using Proxy.Mono.Config;
-using Proxy.Mono.Log;
-using Proxy.Mono.NetClient;
 using Proxy.Mono.Transport.MsgServer;
 using Proxy.Mono.Utility.PrxCom;
 

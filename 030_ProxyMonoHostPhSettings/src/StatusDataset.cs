@@ -1,6 +1,5 @@
 using System;
 
-using Proxy.Mono.Common.Transport;
 using Proxy.Mono.Transport.MsgServer;
 using Proxy.Mono.Utility.PrxCom;
 using Proxy.Mono.Utility.PrxConfig;
@@ -267,7 +266,7 @@ namespace Proxy.Mono.Host.PhSettings
       record.AddField( GetFieldIndex("authPackageName"),  Status.Instance.AuthPackageName) ;
       record.AddField( GetFieldIndex("isgatewaybased"),    Status.Instance.IsGatewayBasedConnection);
       record.AddField( GetFieldIndex("clientwksid"),        Status.Instance.ClientWorkstationID);
-      record.AddField( GetFieldIndex("clientpsid"),         Status.Instance.ClientProcessID);
+      record.AddField( GetFieldIndex("clientpsid"),         Status.Instance.ClientProcessID.ToString("B"));
       record.AddField( GetFieldIndex("appid"),              Status.Instance.ApplicationID);
       // The enum is cast to uint to match the 'i' type declared for this column.
       record.AddField(GetFieldIndex("statrptstate"), (uint)Status.Instance.StatusReportingState) ;

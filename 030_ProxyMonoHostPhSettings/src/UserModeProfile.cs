@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 
 using Proxy.Mono.Utility.PrxPlatformInfo;
 using Proxy.Mono.Common.Host;
-using Proxy.Mono.Common.Transport;
 using Proxy.Mono.Transport.MsgServer;
 using Proxy.Mono.Utility.PrxCom;
 
@@ -123,7 +122,7 @@ namespace Proxy.Mono.Host.PhSettings
             // The lock is released before notifying. List handlers then run without this profile's
             // lock held.
             V.Unlock();
-            NotifySettingsChanged(UserModeProfileSettingsID.DID_ST_IMAGETYPE);
+            NotifySettingsChanged(UserModeProfileSettingsID.DID_CMN_IUP_IMAGETYPE);
           }
         }
       }
@@ -141,7 +140,7 @@ namespace Proxy.Mono.Host.PhSettings
           {
             m_ImageQuality = value;
             V.Unlock();
-            NotifySettingsChanged(UserModeProfileSettingsID.DID_ST_IMAGEQUALITY);
+            NotifySettingsChanged(UserModeProfileSettingsID.DID_CMN_IUP_IMAGEQUALITY);
           }
         }
       }
@@ -159,7 +158,7 @@ namespace Proxy.Mono.Host.PhSettings
           {
             m_ForegroundPollingFrequency = value;
             V.Unlock();
-            NotifySettingsChanged(UserModeProfileSettingsID.DID_ST_FGPOLLINGFREQ);
+            NotifySettingsChanged(UserModeProfileSettingsID.DID_CMN_IUP_FGPOLLINGFREQUENCY);
           }
         }
       }
@@ -177,7 +176,7 @@ namespace Proxy.Mono.Host.PhSettings
           {
             m_BackgroundPollingFrequency = value;
             V.Unlock();
-            NotifySettingsChanged(UserModeProfileSettingsID.DID_ST_BGPOLLINGFREQ);
+            NotifySettingsChanged(UserModeProfileSettingsID.DID_CMN_IUP_BGPOLLINGFREQUENCY);
           }
         }
       }
@@ -195,7 +194,7 @@ namespace Proxy.Mono.Host.PhSettings
           {
             m_CaptureFrequency = value;
             V.Unlock();
-            NotifySettingsChanged(UserModeProfileSettingsID.DID_ST_CAPTUREFREQ);
+            NotifySettingsChanged(UserModeProfileSettingsID.DID_CMN_IUP_CAPTUREFREQUENCY);
           }
         }
       }
@@ -213,7 +212,7 @@ namespace Proxy.Mono.Host.PhSettings
           {
             m_BandwidthLimit = value;
             V.Unlock();
-            NotifySettingsChanged(UserModeProfileSettingsID.DID_ST_BANDWIDTHLIMIT);
+            NotifySettingsChanged(UserModeProfileSettingsID.DID_CMN_IUP_BANDWIDTHLIMIT);
           }
         }
       }
@@ -234,7 +233,7 @@ namespace Proxy.Mono.Host.PhSettings
     public delegate void OnChanged(int ID);
 
     /// <summary>
-    /// Raised with SettingsID.DID_USERPROFILES when a profile is inserted or any contained profile
+    /// Raised with SettingsID.DID_CMN_IHS4_USERMODEPROFILES when a profile is inserted or any contained profile
     /// changes.
     /// </summary>
     public event OnChanged SettingsChanged;
@@ -375,7 +374,7 @@ namespace Proxy.Mono.Host.PhSettings
 
         profile.SettingsChanged += profile_SettingsChanged;
 
-        NotifySettingsChanged(SettingsID.DID_USERPROFILES);
+        NotifySettingsChanged(SettingsID.DID_CMN_IHS4_USERMODEPROFILES);
       }
     }
 
@@ -406,7 +405,7 @@ namespace Proxy.Mono.Host.PhSettings
 
     private void profile_SettingsChanged(int ID)
     {
-      NotifySettingsChanged(SettingsID.DID_USERPROFILES);
+      NotifySettingsChanged(SettingsID.DID_CMN_IHS4_USERMODEPROFILES);
     }
 
     public void NotifySettingsChanged(SettingsID ID)
@@ -444,14 +443,14 @@ namespace Proxy.Mono.Host.PhSettings
     /// </remarks>
     public static SchemaField[] Schema =
     {
-        new SchemaField("key",                's', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_KEY)),
-        new SchemaField("description",        's', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_DESCRIPTION)),
-        new SchemaField("imagetype",          'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_IMAGETYPE)),
-        new SchemaField("imagequality",       'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_IMAGEQUALITY)),
-        new SchemaField("fgpollingfrequency", 'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_FGPOLLINGFREQ)),
-        new SchemaField("bgpollingfrequency", 'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_BGPOLLINGFREQ)),
-        new SchemaField("capturefrequency",   'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_CAPTUREFREQ)),
-        new SchemaField("bandwidthlimit",     'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_ST_BANDWIDTHLIMIT))
+        new SchemaField("key",                's', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_KEY)),
+        new SchemaField("description",        's', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_DESCRIPTION)),
+        new SchemaField("imagetype",          'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_IMAGETYPE)),
+        new SchemaField("imagequality",       'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_IMAGEQUALITY)),
+        new SchemaField("fgpollingfrequency", 'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_FGPOLLINGFREQUENCY)),
+        new SchemaField("bgpollingfrequency", 'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_BGPOLLINGFREQUENCY)),
+        new SchemaField("capturefrequency",   'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_CAPTUREFREQUENCY)),
+        new SchemaField("bandwidthlimit",     'i', Convert.ToUInt32(UserModeProfileSettingsID.DID_CMN_IUP_BANDWIDTHLIMIT))
     };
 
 

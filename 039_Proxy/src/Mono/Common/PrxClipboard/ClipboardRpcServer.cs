@@ -2,7 +2,6 @@ using Proxy.Mono.Transport.MsgServer;
 using Proxy.Mono.Utility.PrxCom;
 using Proxy.Mono.Common.PrxDataObject;
 using System.Threading.Tasks;
-using Ux = Proxy.Mono.Utility.SymeVio.UtilityEventId;
 using Proxy.Mono.Utility.SymeVio;
 
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Proxy.Mono.Utility.PrxCom;
 using Proxy.Mono.Utility.SymeVio;
 using Proxy.Mono.Transport.MsgServer;
-using Ux = Proxy.Mono.Utility.SymeVio.UtilityEventId;
 
 namespace Proxy.Mono.Common.PrxClipboard
 {

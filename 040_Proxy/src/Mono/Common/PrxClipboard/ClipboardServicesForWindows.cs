@@ -66,7 +66,9 @@ namespace Proxy.Mono.Common.PrxClipboard
         public int CaptureLocalClipboard(out Mono.Common.PrxDataObject.ProxyDataObject dataobj)
         {
             ProxyDataObjectForWindows obj = new ProxyDataObjectForWindows();
-            obj.CacheClipboardString(CurrentContentString);
+            // Nothing copied yet gives an empty data object.
+            if (CurrentContentString != null)
+                obj.CacheClipboardString(CurrentContentString);
             dataobj = obj;
             return 0;
         }

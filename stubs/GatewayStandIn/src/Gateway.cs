@@ -1,0 +1,128 @@
+// Stand-in for the gateway service, the server that commands hosts (the real one is a Windows
+// service that can't run here). On loopback it opens a host's control connection (application
+// "cHD", which the host serves as "sHD") under the key of the host's gateway configuration, makes
+// the calls a gateway makes on it (the host interface RPCs HostRpcServer answers, the host's
+// settings and status datasets), and takes the host's status reports over that connection,
+// answering every RPC the host sends it with S_OK.
+using System;
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
+
+using Proxy.Mono.Transport.MsgServer;
+using Proxy.Mono.Transport.PrxNetClient;
+using Proxy.Mono.Transport.PrxNetClient.Asf;
+using Proxy.Mono.Utility.PrxCom;
+
+namespace GatewayStandIn
+{
+    public class Gateway
+    {
+        /// <summary>
+        /// Functions of the host interface (HostRpcServer) this stand-in calls.
+        /// </summary>
+        public const uint FnSetAppName = 8;
+        public const uint FnStopHostInstance = 21;
+
+        /// <summary>
+        /// Functions the host invokes on the gateway: its status reporting's progress report
+        /// (RPCID.HOSTINTERFACE_NSM_ON_STATUS_REPORT_PROGRESS) and its status report over a
+        /// control connection.
+        /// </summary>
+        public const uint FnStatusReportProgress = 15;
+        public const uint FnStatusReport = 101;
+
+        private readonly TimeSpan timeout_;
+        private readonly RpcDirectory rpcdirectory_ = new RpcDirectory();
+
+        public Gateway(TimeSpan timeout)
+        {
+            timeout_ = timeout;
+            rpcdirectory_.RegisterServer((uint)Const.MSG_SLOT_RPC, new Answer(this));
+        }
+
+        /// <summary>
+        /// The functions the hosts invoked on this gateway, in order.
+        /// </summary>
+        public BlockingCollection<uint> ReceivedFunctions { get; } = new BlockingCollection<uint>();
+
+        /// <summary>
+        /// Opens a control connection to the host listening on port; reference is the key of the
+        /// host's gateway configuration for this gateway ("" for none).
+        /// </summary>
+        public async Task<MessageServer> ConnectAsync(int port, string reference)
+        {
+            var server = new MessageServer();
+            server.RegisterRequestTarget(Const.MSG_SLOT_RPC, new RpcServer(rpcdirectory_));
+            // Protocol 7 sessions carry version 2 message headers, as on the host's side.
+            server.ProtocolVersionForV2Headers = 7;
+            var connected = new TaskCompletionSource<bool>();
+            server.ConnectSucceeded += (sender, e) => connected.TrySetResult(true);
+            server.ConnectFailed += (sender, e) => connected.TrySetException(e.Exception);
+            server.Disconnected += (sender, e) => connected.TrySetException(new PrxNetClientException("Disconnected."));
+            var application = new ClientApplication();
+            server.SetApplication(application);
+            application.Connect("TCP", port, "cHD", "127.0.0.1", reference, ItemNameType.Name, "", "", "",
+                                MediumType.StreamHttpPull, MediumType.StreamHttpPush, 7, null);
+            await connected.Task.TimeoutAfter(timeout_);
+            return server;
+        }
+
+        /// <summary>
+        /// Invokes function on the host and returns the call, its ResultCode and ResultParams
+        /// filled in.
+        /// </summary>
+        public async Task<RpcClient> InvokeAsync(MessageServer host, uint function, params object[] args)
+        {
+            var rpc = new RpcClient(host, function);
+            foreach (object arg in args)
+            {
+                if (arg is string)
+                    rpc.AddParam((string)arg);
+                else if (arg is long)
+                    rpc.AddParam((long)arg);
+                else
+                    rpc.AddParam((int)arg);
+            }
+            await rpc.InvokeAsync().TimeoutAfter(timeout_);
+            return rpc;
+        }
+
+        public async Task<RecordSet> ReadAsync(MessageServer host, string dataset)
+        {
+            var table = new RemoteTable(host);
+            table.SetDataset(dataset, "");
+            Task<RecordSet> read = table.EnumerateAsync();
+            await read.TimeoutAfter(timeout_);
+            return read.Result;
+        }
+
+        public async Task<int> WriteAsync(MessageServer host, string dataset, uint flags, Record record)
+        {
+            var table = new RemoteTable(host);
+            table.SetDataset(dataset, "");
+            Task<int> write = table.SetRecordAsync(flags, record);
+            await write.TimeoutAfter(timeout_);
+            return write.Result;
+        }
+
+        /// <summary>
+        /// The gateway's own RPC interface: records each function and answers S_OK.
+        /// </summary>
+        private class Answer : IMsgSrvRequestTarget
+        {
+            private readonly Gateway gateway_;
+
+            public Answer(Gateway gateway)
+            {
+                gateway_ = gateway;
+            }
+
+            public int Request(Message request, IMsgSrvReplyTarget replyTarget)
+            {
+                var command = new RpcCommand(request);
+                gateway_.ReceivedFunctions.Add(command.Function);
+                return RpcServer.Reply(HRESULT.S_OK, request.ID, replyTarget);
+            }
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using GatewayStandIn;
+using Proxy.Mono.Common.PrxClipboard;
+using Proxy.Mono.Host.PhSettings;
+using Proxy.Mono.Transport.MsgServer;
+using Proxy.Mono.Transport.PrxNetClient;
+using Proxy.Mono.Transport.PrxNetClient.Asf;
+using Proxy.Mono.Transport.TransportTCP;
+using Proxy.Mono.Utility.PrxCom;
+using Xunit;
+using Record = Proxy.Mono.Utility.PrxCom.Record;
+
+namespace Host.Tests
+{
+    public class HostAgentTests : IDisposable
+    {
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+        readonly string home = Path.Combine(Path.GetTempPath(), "host-tests-" + Guid.NewGuid().ToString("N"));
+        readonly Gateway gateway = new Gateway(Timeout);
+
+        public HostAgentTests()
+        {
+            Directory.CreateDirectory(home);
+            TransportTCP.Initialize();
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(home, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public async Task HostListensOnItsPortAndStopsWhenTheGatewayAsks()
+        {
+            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            {
+                MessageServer control = await gateway.ConnectAsync(host.Port, "");
+
+                RpcClient stop = await gateway.InvokeAsync(control, Gateway.FnStopHostInstance);
+
+                Assert.Equal(HRESULT.S_OK, stop.ResultCode);
+                Assert.True(host.WaitForExit(Timeout), "the host did not stop");
+                Assert.Equal(0, host.ExitCode);
+                using (var client = new TcpClient())
+                {
+                    Assert.ThrowsAny<SocketException>(() => client.Connect("127.0.0.1", host.Port));
+                }
+            }
+        }
+
+        [Fact]
+        public async Task GatewayReceivesTheHostsStatusReports()
+        {
+            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            {
+                // The gateway enters itself in the host's gateway list; the host's status
+                // reporting takes it up and reports its progress to the connected gateway.
+                MessageServer control = await gateway.ConnectAsync(host.Port, "");
+                var entry = new Record();
+                entry.AddField(GatewayConfigDataset.GetFieldIndex("station"), "127.0.0.1");
+                entry.AddField(GatewayConfigDataset.GetFieldIndex("protocol"), "TCP|" + ClosedPort());
+                Assert.Equal(HRESULT.S_OK, await gateway.WriteAsync(control, "gatewayconfig", PrxCfgSetOption.PRXCFG_CREATE, entry));
+
+                DateTime end = DateTime.UtcNow + Timeout;
+                uint function;
+                do
+                {
+                    Assert.True(gateway.ReceivedFunctions.TryTake(out function, end - DateTime.UtcNow), "no status report arrived");
+                }
+                while (function != Gateway.FnStatusReportProgress && DateTime.UtcNow < end);
+                Assert.Equal(Gateway.FnStatusReportProgress, function);
+            }
+        }
+
+        [Fact]
+        public async Task SettingTheGatewayWritesIsStillThereAfterARestart()
+        {
+            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            {
+                MessageServer control = await gateway.ConnectAsync(host.Port, "");
+                var settings = new Record();
+                settings.AddField(SettingsDataset.GetFieldIndex("stationname"), "renamed-station");
+                Assert.Equal(HRESULT.S_OK, await gateway.WriteAsync(control, "settings", PrxCfgSetOption.PRXCFG_OVERWRITE, settings));
+                await gateway.InvokeAsync(control, Gateway.FnStopHostInstance);
+                Assert.True(host.WaitForExit(Timeout), "the host did not stop");
+            }
+
+            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            {
+                MessageServer control = await gateway.ConnectAsync(host.Port, "");
+                string name;
+                Assert.True((await gateway.ReadAsync(control, "settings")).Single().GetField(SettingsDataset.GetFieldIndex("stationname"), out name));
+                Assert.Equal("renamed-station", name);
+            }
+        }
+
+        [Fact]
+        public async Task ConnectionForAnApplicationNoOneRegisteredIsRefused()
+        {
+            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            {
+                // Remote control ("cRC2", served by "sRC2") has no host application.
+                var viewer = new MessageServer();
+                var refused = new TaskCompletionSource<bool>();
+                viewer.ConnectSucceeded += (sender, e) => refused.TrySetResult(false);
+                viewer.ConnectFailed += (sender, e) => refused.TrySetResult(true);
+                viewer.Disconnected += (sender, e) => refused.TrySetResult(true);
+                viewer.Connect("TCP", host.Port, "cRC2", "127.0.0.1", ItemNameType.SCREEN, "", "", "", MediumType.Tcp, MediumType.Stream, 0x82);
+
+                Assert.True(await WithTimeout(refused.Task), "the session was accepted");
+            }
+        }
+
+        [Fact]
+        public void BadCommandLineEndsWithOne()
+        {
+            Assert.Equal(1, HostProcess.Run(home, "--port x", Timeout));
+            Assert.Equal(1, HostProcess.Run(home, "--nosuchoption 1", Timeout));
+            Assert.Equal(1, HostProcess.Run(home, "--ver", Timeout));
+        }
+
+        static int ClosedPort()
+        {
+            var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        static async Task<T> WithTimeout<T>(Task<T> task)
+        {
+            await task.TimeoutAfter(Timeout);
+            return task.Result;
+        }
+    }
+}
