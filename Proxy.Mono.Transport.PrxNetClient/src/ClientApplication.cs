@@ -20,8 +20,8 @@ namespace Proxy.Mono.Transport.PrxNetClient
     /// written while it is stopped waits for the next start, unless ResetOutgoingStream drops it.
     /// The incoming medium (ReadableStream) is asked for with RequestStartIncoming; when the peer
     /// starts it, MediumStart then BeginReading are raised and IncomingStream is read from. A
-    /// medium started again replaces IncomingStream (the old one ends), so a reader rebuilt on
-    /// BeginReading reads the new medium.
+    /// medium started again after a stop replaces IncomingStream (the old one ends), so a reader
+    /// rebuilt on BeginReading reads the new medium; a start while it runs keeps the stream.
     ///
     /// Events are raised on the session's reader thread (ConnectSucceeded of the serving side
     /// on the thread that calls LocalSinkAttached).
@@ -53,7 +53,7 @@ namespace Proxy.Mono.Transport.PrxNetClient
         readonly MemoryStream pendingOutgoing = new MemoryStream();
         CancellationTokenSource connectCancellation;
         bool outgoingStarted;
-        bool incomingStartedOnce;
+        bool incomingStopped;
         bool connectSucceededFired;
         bool disconnectedFired;
         bool closedLocally;
@@ -613,6 +613,7 @@ namespace Proxy.Mono.Transport.PrxNetClient
                 case ASF_MESSAGE_TYPES.ASFMSG_MEDIUMSTOP:
                 case ASF_MESSAGE_TYPES.ASFMSG_MEDIUMABORT:
                     Log.WriteDebug(Debug.TraceLevel, "Peer stopped medium {0}", (MediumType)message[1]);
+                    incomingStopped = true;
                     break;
 
                 case ASF_MESSAGE_TYPES.ASFMSG_MEDIUM_CONTROL:
@@ -635,13 +636,15 @@ namespace Proxy.Mono.Transport.PrxNetClient
         {
             lock (stateLock)
             {
-                if (incomingStartedOnce)
+                if (incomingStopped)
                 {
-                    // The medium starts again: the old stream ends and a new one takes its place.
+                    // The medium starts again after a stop: the old stream ends and a new one
+                    // takes its place. A start while it runs (the peer answering a second request
+                    // to start) keeps the stream, which the reader may be in the middle of.
                     incoming.CompleteWriting();
                     incoming = new RingBufferStream(65536, true);
                 }
-                incomingStartedOnce = true;
+                incomingStopped = false;
             }
             if (!noEvents)
             {

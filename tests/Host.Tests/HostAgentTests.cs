@@ -100,6 +100,39 @@ namespace Host.Tests
         }
 
         [Fact]
+        public async Task ClipboardServerAnswersAClipboardLink()
+        {
+            var viewerClipboard = new ClipboardServicesForWindows();
+            ClipboardServer.Instance.Init(viewerClipboard);
+            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            {
+                var link = new ClipboardMessageServer();
+                var connected = new TaskCompletionSource<bool>();
+                link.ConnectSucceeded += (sender, e) => connected.TrySetResult(true);
+                link.ConnectFailed += (sender, e) => connected.TrySetException(e.Exception);
+                link.Connect("TCP", host.Port, "cCL", "127.0.0.1", ItemNameType.Name, "", "", "", MediumType.StreamCp, MediumType.StreamPc, 4);
+                await connected.Task.TimeoutAfter(Timeout);
+
+                // Copied here and put to the host, which fetches it in the background; then the
+                // host's clipboard is read back until it holds the text. The reads wait a while so
+                // they don't overlap the host's fetch (a read back replaces the data object the
+                // host fetches from here).
+                viewerClipboard.SendClipboardString("copied on the viewer");
+                Assert.Equal(HRESULT.S_OK, await WithTimeout(link.PutClipboard()));
+                DateTime end = DateTime.UtcNow + Timeout;
+                do
+                {
+                    viewerClipboard.SendClipboardString(null);
+                    await Task.Delay(500);
+                    Assert.Equal(HRESULT.S_OK, await WithTimeout(link.GetClipboard()));
+                }
+                while (viewerClipboard.CurrentContentString == null && DateTime.UtcNow < end);
+
+                Assert.Equal("copied on the viewer", viewerClipboard.CurrentContentString?.TrimEnd('\0'));
+            }
+        }
+
+        [Fact]
         public async Task ConnectionForAnApplicationNoOneRegisteredIsRefused()
         {
             using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
