@@ -67,14 +67,40 @@ namespace Host.Tests
                 Assert.Equal(HRESULT.S_OK, await gateway.WriteAsync(control, "gatewayconfig", PrxCfgSetOption.PRXCFG_CREATE, entry));
 
                 DateTime end = DateTime.UtcNow + Timeout;
-                uint function;
+                Assert.True(TakeUntil(Gateway.FnStatusReportProgress, end), "no progress report arrived");
+
+                // Once the host has taken the entry up (its status is no longer 1, "in
+                // progress"), the gateway opens its control connection under the entry's key,
+                // marks it and asks for the status: the host reports it over that connection,
+                // naming itself by its station name.
+                Record taken;
+                int status;
+                string key, station;
                 do
                 {
-                    Assert.True(gateway.ReceivedFunctions.TryTake(out function, end - DateTime.UtcNow), "no status report arrived");
+                    await Task.Delay(100);
+                    taken = (await gateway.ReadAsync(control, "gatewayconfig")).Single();
                 }
-                while (function != Gateway.FnStatusReportProgress && DateTime.UtcNow < end);
-                Assert.Equal(Gateway.FnStatusReportProgress, function);
+                while (taken.GetField(GatewayConfigDataset.GetFieldIndex("laststatus"), out status) && status == 1 && DateTime.UtcNow < end);
+                Assert.True(taken.GetField(GatewayConfigDataset.GetFieldIndex("key"), out key));
+                MessageServer reporting = await gateway.ConnectAsync(host.Port, key);
+                await gateway.InvokeAsync(reporting, Gateway.FnMarkAsGWSControlConnection);
+                await gateway.InvokeAsync(reporting, Gateway.FnResendHostStatusToGateways);
+                Assert.True(TakeUntil(Gateway.FnStatusReport, end), "no status report arrived");
+                Assert.True((await gateway.ReadAsync(control, "settings")).Single().GetField(SettingsDataset.GetFieldIndex("stationname"), out station));
+                Assert.Equal(station, reporting.CurrentConnection.Peer.DisplayName);
             }
+        }
+
+        bool TakeUntil(uint wanted, DateTime end)
+        {
+            uint function;
+            while (DateTime.UtcNow < end && gateway.ReceivedFunctions.TryTake(out function, end - DateTime.UtcNow))
+            {
+                if (function == wanted)
+                    return true;
+            }
+            return false;
         }
 
         [Fact]

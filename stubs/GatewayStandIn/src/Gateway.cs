@@ -21,6 +21,8 @@ namespace GatewayStandIn
         /// Functions of the host interface (HostRpcServer) this stand-in calls.
         /// </summary>
         public const uint FnSetAppName = 8;
+        public const uint FnMarkAsGWSControlConnection = 9;
+        public const uint FnResendHostStatusToGateways = 10;
         public const uint FnStopHostInstance = 21;
 
         /// <summary>
