@@ -53,7 +53,7 @@ namespace Session.Tests
             string path = Path.GetTempFileName();
             try
             {
-                File.WriteAllBytes(path, Recording());
+                File.WriteAllBytes(path, Transport.Tests.RecordingFile.Recording(new byte[] { 3, (byte)'a', (byte)'b', (byte)'c' }));
                 var viewer = new RecordingViewer();
                 var session = new ClientSession();
                 var connected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -79,62 +79,6 @@ namespace Session.Tests
             {
                 File.Delete(path);
             }
-        }
-
-        static byte[] Index(FILEOP op, byte[] value)
-        {
-            return Concat(new byte[] { 0xFA, (byte)(1 + value.Length), (byte)op }, value);
-        }
-
-        static byte[] Time(uint milliseconds)
-        {
-            return Concat(new byte[] { 0xFE }, BitConverter.GetBytes(milliseconds));
-        }
-
-        /// <summary>
-        /// The recording of 044's tests: a header, block A at 0 ms ("abc" and a tick), block B at
-        /// 100 ms ("de"), and a one-level index.
-        /// </summary>
-        static byte[] Recording()
-        {
-            var header = new List<byte[]>
-            {
-                Index(FILEOP.FILEOP_FILETYPE, BitConverter.GetBytes((ushort)0)),
-                Index(FILEOP.FILEOP_VERSION, BitConverter.GetBytes(3u)),
-                Index(FILEOP.FILEOP_MIN_VERSION, BitConverter.GetBytes(3u)),
-                Index(FILEOP.FILEOP_SLOTS_PER_NODE, BitConverter.GetBytes(2u)),
-                Index(FILEOP.FILEOP_ELAPSED_TIME, BitConverter.GetBytes(50u)),
-                null,
-                Index(FILEOP.FILEOP_END_OF_HEADER, new byte[0]),
-            };
-            int headerLength = 0;
-            foreach (byte[] message in header)
-            {
-                headerLength += message == null ? 7 : message.Length;
-            }
-
-            byte[] blockA = Concat(new byte[] { 0xFB, 1 }, Time(0), new byte[] { 3, (byte)'a', (byte)'b', (byte)'c' }, new byte[] { 0xFF, 10 });
-            byte[] blockB = Concat(new byte[] { 0xFB, 1 }, Time(100), new byte[] { 2, (byte)'d', (byte)'e' });
-            long blockAPosition = headerLength;
-            long blockBPosition = blockAPosition + blockA.Length;
-            long nodeMessage = blockBPosition + blockB.Length;
-            byte[] node = Concat(new byte[] { 0, 2 },
-                                 BitConverter.GetBytes((uint)blockAPosition), BitConverter.GetBytes(0u),
-                                 BitConverter.GetBytes((uint)blockBPosition), BitConverter.GetBytes(10u));
-            header[5] = Index(FILEOP.FILEOP_ROOT_NODE_POS, BitConverter.GetBytes((uint)(nodeMessage + 3)));
-
-            var parts = new List<byte[]>(header) { blockA, blockB, Index(FILEOP.FILEOP_NODE, node) };
-            return Concat(parts.ToArray());
-        }
-
-        static byte[] Concat(params byte[][] parts)
-        {
-            var all = new List<byte>();
-            foreach (byte[] part in parts)
-            {
-                all.AddRange(part);
-            }
-            return all.ToArray();
         }
     }
 }
