@@ -1094,14 +1094,19 @@ CREATE OR REPLACE FUNCTION GetNetworkConfiguration() RETURNS TABLE (ConfigKey te
     SELECT g.SettingName::text, coalesce(g.SettingValue, '') FROM PrxGatewaySetting g WHERE g.SettingName = 'TrustedDeviceList';
 $$ LANGUAGE sql STABLE;
 
+-- The configuration keys that start with the prefix, for the readers below.
+CREATE OR REPLACE FUNCTION PrxConfigurationByPrefix(pprefix text) RETURNS TABLE (ConfigKey text, ConfigValue text) AS $$
+    SELECT c.ConfigKey::text, coalesce(c.ConfigValue, '') FROM PrxConfiguration c WHERE c.ConfigKey ILIKE pprefix || '%' ORDER BY c.ConfigKey;
+$$ LANGUAGE sql STABLE;
+
 -- The host-on-demand keys (named Hod...).
 CREATE OR REPLACE FUNCTION GetHodConfiguration() RETURNS TABLE (ConfigKey text, ConfigValue text) AS $$
-    SELECT c.ConfigKey::text, coalesce(c.ConfigValue, '') FROM PrxConfiguration c WHERE c.ConfigKey ILIKE 'Hod%' ORDER BY c.ConfigKey;
+    SELECT * FROM PrxConfigurationByPrefix('Hod');
 $$ LANGUAGE sql STABLE;
 
 -- The access port keys (named Access...).
 CREATE OR REPLACE FUNCTION GetAccessConfiguration() RETURNS TABLE (ConfigKey text, ConfigValue text) AS $$
-    SELECT c.ConfigKey::text, coalesce(c.ConfigValue, '') FROM PrxConfiguration c WHERE c.ConfigKey ILIKE 'Access%' ORDER BY c.ConfigKey;
+    SELECT * FROM PrxConfigurationByPrefix('Access');
 $$ LANGUAGE sql STABLE;
 
 -- The components' root addresses (the PIM settings named ...Root...).
@@ -1111,7 +1116,7 @@ $$ LANGUAGE sql STABLE;
 
 -- The web console keys (named WebConsole...).
 CREATE OR REPLACE FUNCTION GetWebConsoleConfiguration() RETURNS TABLE (ConfigKey text, ConfigValue text) AS $$
-    SELECT c.ConfigKey::text, coalesce(c.ConfigValue, '') FROM PrxConfiguration c WHERE c.ConfigKey ILIKE 'WebConsole%' ORDER BY c.ConfigKey;
+    SELECT * FROM PrxConfigurationByPrefix('WebConsole');
 $$ LANGUAGE sql STABLE;
 
 -- Adds the key or sets its value.
