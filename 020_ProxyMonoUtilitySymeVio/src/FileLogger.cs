@@ -84,14 +84,17 @@ namespace Proxy.Mono.Utility.SymeVio
 			DateTime CurrentDate = DateTime.Now;
 
 			// CreateNew throws IOException if the file already exists. The name only has
-			// one-second resolution, e.g. "ProxyMigrate-yyyy-MM-dd--HH-mm-ss.log", so two loggers
-			// with the same base started in the same second collide. FileShare.None keeps other
-			// handles out while this one is open.
-			this.logWriter = new StreamWriter(
-					new FileStream(string.Format("{0}{3}{2}-{1:yyyy-MM-dd}--{1:HH-mm-ss}.log", FileLogger.GetLogFilePath(), CurrentDate, fileNameBase, Path.DirectorySeparatorChar), 
-						FileMode.CreateNew, 
-						FileAccess.Write, 
-						FileShare.None));
+			// one-second resolution, e.g. "ProxyMigrate-yyyy-MM-dd--HH-mm-ss.log", so a logger
+			// with the same base started in the same second takes the next free "-N" suffix.
+			// FileShare.None keeps other handles out while this one is open.
+			string name = string.Format("{0}{3}{2}-{1:yyyy-MM-dd}--{1:HH-mm-ss}", FileLogger.GetLogFilePath(), CurrentDate, fileNameBase, Path.DirectorySeparatorChar);
+			for (int n = 1; this.logWriter == null; n++) {
+				string path = n == 1 ? name + ".log" : name + "-" + n + ".log";
+				try {
+					this.logWriter = new StreamWriter(new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None));
+				} catch (IOException) when (File.Exists(path)) {
+				}
+			}
 
 			// Flush on every WriteLine so entries already written reach disk even if the process
 			// dies.

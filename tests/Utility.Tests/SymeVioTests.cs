@@ -46,6 +46,29 @@ namespace Utility.Tests
         }
 
         [Fact]
+        public void TwoFileLoggersWithOneBaseInTheSameSecondEachWriteTheirOwnLog()
+        {
+            string name = "UtilityTests" + Guid.NewGuid().ToString("N");
+            // Start just after a second turns, so both loggers are made in the same second.
+            System.Threading.Thread.Sleep(1000 - DateTime.Now.Millisecond);
+            var ready = new System.Threading.Barrier(2);
+            var writers = Enumerable.Range(1, 2).Select(i => new System.Threading.Thread(() =>
+            {
+                ready.SignalAndWait();
+                new FileLogger(name).WriteError("m", 0, "logger {0}", i);
+            })).ToList();
+            writers.ForEach(t => t.Start());
+            writers.ForEach(t => t.Join());
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            string[] files = Directory.GetFiles(LogFolder(), name + "-*.log");
+            Assert.Single(files.Select(f => Path.GetFileName(f).Substring(0, name.Length + 21)).Distinct());
+            Assert.Equal(new[] { " --[ERR]-- logger 1", " --[ERR]-- logger 2" },
+                files.Select(f => File.ReadAllLines(f).Single().Substring(23)).OrderBy(l => l));
+        }
+
+        [Fact]
         public void DebugWithFlagsNeedsTheLevelAndOneOfTheBits()
         {
             var sink = new RecordingSink();
