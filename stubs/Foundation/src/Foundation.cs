@@ -15,6 +15,14 @@ namespace Foundation
 
     public class NSObject : IDisposable
     {
+        /// <summary>
+        /// There is no main-thread run loop here: the action runs at once, on the caller's thread.
+        /// </summary>
+        public void InvokeOnMainThread(Action action)
+        {
+            action();
+        }
+
         public virtual void Dispose()
         {
         }

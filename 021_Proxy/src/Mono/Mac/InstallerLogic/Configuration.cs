@@ -3,7 +3,6 @@ using System.IO;
 using Proxy.Mono.Utility.SymeVio;
 using Foundation;
 using System.Diagnostics;
-using AppKit;
 
 namespace Proxy.Mono.Mac.InstallerLogic
 {
