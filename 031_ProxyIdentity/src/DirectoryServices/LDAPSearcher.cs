@@ -30,8 +30,7 @@ namespace Proxy.Identity.DirectoryServices
 
         /// <summary>
         /// Never throws on lookup failure. When the machine is not in a domain, CurrentDomainName
-        /// stays null and DomainHash stays empty, and SearchGroup will then throw on
-        /// CurrentDomainName.
+        /// stays null and DomainHash stays empty.
         /// </summary>
         public LDAPSearcher(bool useLDAPS)
         {
@@ -105,7 +104,7 @@ namespace Proxy.Identity.DirectoryServices
 
                         // Every attribute is matched as a prefix ("{0}*"). Because the text is
                         // escaped first, characters in it cannot change the filter's structure.
-                        string filterQuery = string.Format("( &(&(objectCategory=person)(objectClass=user)) (|(samAccountName={0}*)(userPrincipalName={0}*)(cn={0}*)(givenName={0}*)(sn={0}*)) )", EscapeInputString(text));
+                        string filterQuery = string.Format("(&(&(objectCategory=person)(objectClass=user))(|(samAccountName={0}*)(userPrincipalName={0}*)(cn={0}*)(givenName={0}*)(sn={0}*)))", EscapeInputString(text));
                         search.Filter = filterQuery;
                         search.SearchScope = SearchScope.Subtree;
                         search.SizeLimit = limit;
@@ -161,17 +160,17 @@ namespace Proxy.Identity.DirectoryServices
                         }
 
                         string filterQuery = string.Empty;
-                        // The comparison uses CurrentDomainName, which is null when the machine is
-                        // not domain-joined, and this line then throws NullReferenceException.
-                        if (this.CurrentDomainName.Equals(domainName, StringComparison.CurrentCultureIgnoreCase))
+                        // CurrentDomainName is null when the machine is not domain-joined: every
+                        // domain is then another domain.
+                        if (string.Equals(this.CurrentDomainName, domainName, StringComparison.CurrentCultureIgnoreCase))
                         {
                             // current domain: any security group
-                            filterQuery = string.Format("( &(&(objectCategory=group)(objectClass=group)) (groupType:1.2.840.113556.1.4.803:={0}) (|(samAccountName={1}*)(cn={1}*)) )", Convert.ToInt32(ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_SECURITY_ENABLED), EscapeInputString(text) );
+                            filterQuery = string.Format("(&(&(objectCategory=group)(objectClass=group))(groupType:1.2.840.113556.1.4.803:={0})(|(samAccountName={1}*)(cn={1}*)))", Convert.ToInt32(ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_SECURITY_ENABLED), EscapeInputString(text) );
                         }
                         else
                         {
                             // other domain: global and universal security groups only
-                            filterQuery = string.Format("( |( &(&(objectCategory=group)(objectClass=group)) (groupType:1.2.840.113556.1.4.803:={0}) (|(samAccountName={2}*)(cn={2}*)) ) ( &(&(objectCategory=group)(objectClass=group)) (groupType:1.2.840.113556.1.4.803:={1}) (|(samAccountName={2}*)(cn={2}*)) ) )", Convert.ToInt32(ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_GLOBAL_GROUP|ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_SECURITY_ENABLED), Convert.ToInt32(ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_UNIVERSAL_GROUP| ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_SECURITY_ENABLED), EscapeInputString(text));
+                            filterQuery = string.Format("(|(&(&(objectCategory=group)(objectClass=group))(groupType:1.2.840.113556.1.4.803:={0})(|(samAccountName={2}*)(cn={2}*)))(&(&(objectCategory=group)(objectClass=group))(groupType:1.2.840.113556.1.4.803:={1})(|(samAccountName={2}*)(cn={2}*))))", Convert.ToInt32(ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_GLOBAL_GROUP|ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_SECURITY_ENABLED), Convert.ToInt32(ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_UNIVERSAL_GROUP| ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_SECURITY_ENABLED), EscapeInputString(text));
                         }
 
                         search.Filter = filterQuery;

@@ -204,8 +204,7 @@ namespace Proxy.Identity.PIMInterfaceLib
         {
             // serverURL always ends in '/' when non-empty, so the path is appended directly; with
             // an empty serverURL this becomes a relative path.
-            var client = new UserInfoClient(configuration.serverURL + "core/connect/userinfo");
-            var response = await client.GetAsync(token);
+            var response = await new HttpClient().GetUserInfoAsync(new UserInfoRequest { Address = configuration.serverURL + "core/connect/userinfo", Token = token });
             if (response.IsError)
             {
                 LogManager.SymeVio.WriteInfo("GetUserInfoClaims: error! {0}", response.Error);
@@ -224,11 +223,8 @@ namespace Proxy.Identity.PIMInterfaceLib
         /// </summary>
         private async Task<Tuple<string, string>> RefreshToken(string token)
         {
-            var client = new TokenClient(configuration.serverURL + "core/connect/token", configuration.PIMAPIClient, configuration.PIMAPIKey);
-            var data = new Dictionary<string, string>();
-            data.Add("grant_type", "refresh_token");
-            data.Add("refresh_token", token);
-            var response = await client.RequestAsync(data);
+            var response = await new HttpClient().RequestRefreshTokenAsync(new RefreshTokenRequest { Address = configuration.serverURL + "core/connect/token",
+                ClientId = configuration.PIMAPIClient, ClientSecret = configuration.PIMAPIKey, ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader, RefreshToken = token });
             if (response.IsError)
             {
                 LogManager.SymeVio.WriteInfo("RefreshToken: error! {0}", response.Error);
@@ -939,7 +935,7 @@ namespace Proxy.Identity.PIMInterfaceLib
                                         {
                                             account.emailAddress = String.Empty;
                                         }
-                                        account.accountID = new SecurityIdentifier((byte[])result.Properties["objectsid"][0], 0).ToString();
+                                        account.accountID = result.Properties["objectsid"][0] is byte[] sid ? new SecurityIdentifier(sid, 0).ToString() : result.Properties["objectsid"][0].ToString();
                                         account.authority = Authority;
                                         results.Add(account);
                                         if (results.Count >= SizeLimit)
@@ -1011,7 +1007,7 @@ namespace Proxy.Identity.PIMInterfaceLib
                                         }
                                         try
                                         {
-                                            account.accountID = new SecurityIdentifier((byte[])result.Properties["objectsid"][0], 0).ToString();
+                                            account.accountID = result.Properties["objectsid"][0] is byte[] sid ? new SecurityIdentifier(sid, 0).ToString() : result.Properties["objectsid"][0].ToString();
                                         }
                                         catch (Exception)
                                         {
@@ -1137,7 +1133,7 @@ namespace Proxy.Identity.PIMInterfaceLib
                             search.PropertiesToLoad.AddRange(sc.Cast<string>().ToArray<string>());
                             // The machine name is escaped before being put into the LDAP filter so
                             // special characters cannot change the query.
-                            string filter = String.Format("( &(objectCategory=Computer)(name={0}))",
+                            string filter = String.Format("(&(objectCategory=Computer)(name={0}))",
                                                                         ldapSearcher.EscapeInputString(MachineName));
                             search.Filter = filter;
                             search.SearchScope = SearchScope.Subtree;
@@ -1199,7 +1195,7 @@ namespace Proxy.Identity.PIMInterfaceLib
                             StringCollection sc = new StringCollection();
                             sc.Add("memberOf");
                             search.PropertiesToLoad.AddRange(sc.Cast<string>().ToArray<string>());
-                            string filter = String.Format("( &(objectCategory=Computer)(name={0}))",
+                            string filter = String.Format("(&(objectCategory=Computer)(name={0}))",
                                                                         ldapSearcher.EscapeInputString(MachineName));
                             search.Filter = filter;
                             search.SearchScope = SearchScope.Subtree;
