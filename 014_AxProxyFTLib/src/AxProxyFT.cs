@@ -673,7 +673,7 @@ namespace AxProxyFTLib
         }
 
         /// <summary>
-        /// The event types below that are not EventHandler come from the interop assembly. Their
+        /// The event types below that are not EventHandler stand beside the forwarder. Their
         /// argument classes carry the data the control sends with the event.
         /// </summary>
         public event _ProxyFTEvents_onConnectFailedEventHandler onConnectFailed

@@ -261,21 +261,9 @@ namespace AxPRXHALib {
 
     public delegate void _ProxyHAEvents_onChatTextToClientEventHandler(object sender, _ProxyHAEvents_onChatTextToClientEvent e);
 
-    public delegate void _ProxyHAEvents_onConnectFailedEventHandler(object sender, _ProxyHAEvents_onConnectFailedEvent e);
-
-    public delegate void _ProxyHAEvents_onConnectProgressEventHandler(object sender, _ProxyHAEvents_onConnectProgressEvent e);
-
-    public delegate void _ProxyHAEvents_onCtrlConnectionChangedEventHandler(object sender, _ProxyHAEvents_onCtrlConnectionChangedEvent e);
-
-    public delegate void _ProxyHAEvents_onDisconnectEventHandler(object sender, _ProxyHAEvents_onDisconnectEvent e);
-
-    public delegate void _ProxyHAEvents_onExchangeIDsEventHandler(object sender, _ProxyHAEvents_onExchangeIDsEvent e);
-
     public delegate void _ProxyHAEvents_onHostReportChangedEventHandler(object sender, _ProxyHAEvents_onHostReportChangedEvent e);
 
     public delegate void _ProxyHAEvents_onHostStatusReportProgressEventHandler(object sender, _ProxyHAEvents_onHostStatusReportProgressEvent e);
-
-    public delegate void _ProxyHAEvents_onSettingsChangedEventHandler(object sender, _ProxyHAEvents_onSettingsChangedEvent e);
 
     public delegate void _ProxyHAEvents_onTestGatewayConnectionReportEventHandler(object sender, _ProxyHAEvents_onTestGatewayConnectionReportEvent e);
     #endregion
