@@ -1233,3 +1233,55 @@ namespace GardaTro
 
     }
 }
+
+namespace GardaTro
+{
+    /// <summary>
+    /// The start. With /export it opens the export dialog, which turns a recording (and its audio)
+    /// into a video file; otherwise the player window, which plays a recording in step with its
+    /// audio file. Both need their ActiveX controls, which only Windows can create.
+    /// </summary>
+    static class Program
+    {
+        const string Usage = "usage: GardaTro <recording file or URL> [audio file]\n" +
+                             "       GardaTro /export <recording URL> <output video file> [audio file or URL [audio start in seconds]]";
+
+        [STAThread]
+        static int Main(string[] args)
+        {
+            bool export = args.Length > 0 && args[0] == "/export";
+            if (args.Length == 0 || (export && args.Length < 3))
+            {
+                Console.Error.WriteLine(Usage);
+                return 1;
+            }
+
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            if (export)
+            {
+                ExportDialog dialog = new ExportDialog();
+                dialog.SetVideoFromURL(args[1]);
+                dialog.SetOutputFile(args[2]);
+                if (args.Length > 3)
+                    dialog.SetAudio(args[3], args.Length > 4 ? int.Parse(args[4]) : 0);
+                Application.Run(dialog);
+            }
+            else
+            {
+                Application.Run(new PlayerForm(args[0], args.Length > 1 ? args[1] : null));
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// The text shown for a result code the controls report (a failed connection, a
+        /// disconnect, an encoding error): the code in hex and the system's message for it.
+        /// </summary>
+        internal static string GetProxyErrorInfo(int hr)
+        {
+            Exception error = System.Runtime.InteropServices.Marshal.GetExceptionForHR(hr);
+            return String.Format("0x{0:x8} {1}", hr, error != null ? error.Message : "").TrimEnd();
+        }
+    }
+}
