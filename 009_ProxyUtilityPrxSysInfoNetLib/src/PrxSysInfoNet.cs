@@ -10,7 +10,7 @@ using Microsoft.Web.Administration;
 using System.Web.Configuration;
 
 
-using System.Data.SqlClient;
+using Npgsql;
 using System.IO;
 
 namespace Proxy.Utility.PrxSysInfoNetLib 
@@ -155,12 +155,18 @@ namespace Proxy.Utility.PrxSysInfoNetLib
 
         public static string GenerateConnectionString(string DbInstanceName, bool SqlAuthentication, string Username, string Password, string DbName = "")
         {
-            SqlConnectionStringBuilder sqlBuilder = new SqlConnectionStringBuilder();
+            NpgsqlConnectionStringBuilder sqlBuilder = new NpgsqlConnectionStringBuilder();
 
             // The timeout is in seconds, so a slow or unreachable instance can hold up the report
             // for up to two minutes before the open fails.
-            sqlBuilder.ConnectTimeout = 120;
-            sqlBuilder.DataSource = DbInstanceName;
+            sqlBuilder.Timeout = 120;
+            // The instance is "host" or "host,port".
+            string[] hostAndPort = DbInstanceName.Split(',');
+            sqlBuilder.Host = hostAndPort[0].Trim();
+            if (hostAndPort.Length > 1)
+            {
+                sqlBuilder.Port = int.Parse(hostAndPort[1].Trim());
+            }
 
             // Only an empty string falls back to the default database name. A null DbName is
             // passed through to InitialCatalog unchanged.
@@ -169,14 +175,16 @@ namespace Proxy.Utility.PrxSysInfoNetLib
                 DbName = "RemoteControlGatewayDb";
             }
 
-            sqlBuilder.InitialCatalog = DbName;
+            sqlBuilder.Database = DbName;
 
-            // When SqlAuthentication is false, Windows authentication is requested and the UserID
-            // and Password set below do not take part in the login.
-            sqlBuilder.IntegratedSecurity = !SqlAuthentication;
-  
-            sqlBuilder.UserID = Username;
-            sqlBuilder.Password = Password;
+            // When SqlAuthentication is false, Windows authentication is requested (the login named
+            // after the account, its password from the file PGPASSFILE names) and the Username and
+            // Password do not take part in the login.
+            if (SqlAuthentication)
+            {
+                sqlBuilder.Username = Username;
+                sqlBuilder.Password = Password;
+            }
  
             return sqlBuilder.ToString();
         }
@@ -186,13 +194,12 @@ namespace Proxy.Utility.PrxSysInfoNetLib
         /// become empty strings through Convert.ToString. An empty result leaves the collection
         /// untouched.
         /// </summary>
-        private static void ReadSetting(SqlCommand command, string settingNameColumn, string settingValueColumn, ref ProxyNameValuePairCollection settingCollection)
+        private static void ReadSetting(NpgsqlCommand command, string settingNameColumn, string settingValueColumn, ref ProxyNameValuePairCollection settingCollection)
         {
-            using (SqlDataReader reader = command.ExecuteReader())
+            using (NpgsqlDataReader reader = command.ExecuteReader())
             {
                 // Each result set is read to the end and closed here so the next command can run
-                // on the same connection. SqlClient allows only one open reader per connection
-                // unless multiple active result sets are enabled.
+                // on the same connection, which allows only one open reader at a time.
                 if (reader.HasRows)
                 {
                     while (reader.Read())
@@ -211,9 +218,9 @@ namespace Proxy.Utility.PrxSysInfoNetLib
         /// Builds one ProxyRow per result row, holding the listed columns in the order given. A
         /// column name missing from the result throws from the reader indexer.
         /// </summary>
-        private static void ReadMultiSetting(SqlCommand command, string[] settingValueColumn, ref ProxyRowCollection rowCollection)
+        private static void ReadMultiSetting(NpgsqlCommand command, string[] settingValueColumn, ref ProxyRowCollection rowCollection)
         {
-            using (SqlDataReader reader = command.ExecuteReader())
+            using (NpgsqlDataReader reader = command.ExecuteReader())
             {
                 if (reader.HasRows)
                 {
@@ -253,7 +260,7 @@ namespace Proxy.Utility.PrxSysInfoNetLib
             // Password throws here, before any connection is attempted.
             ReportFile.OutputString("Password", (Password.Length>0?"**********":""), Indent_);
 
-            SqlConnection conn = new SqlConnection();
+            NpgsqlConnection conn = new NpgsqlConnection();
 
             // Any nonzero SQLAuthenticationType selects SQL authentication, matching the "SQL"
             // label written above for values greater than zero. A negative value still takes this
@@ -261,21 +268,12 @@ namespace Proxy.Utility.PrxSysInfoNetLib
             if (SQLAuthenticationType != 0)
             {
                 // SQL Authentication
-                conn.ConnectionString = PrxSysInfoNet.GenerateConnectionString(SQLInstance, true, "", "", SQLDatabase);
-
-                // Create credentials
-                System.Security.SecureString passWord = new System.Security.SecureString();
-                foreach (char c in Password.ToCharArray()) passWord.AppendChar(c);
-                // SqlCredential requires a read-only SecureString, so the password must be sealed
-                // here before the credential is built.
-                passWord.MakeReadOnly();
-                conn.Credential = new SqlCredential(Username, passWord);
+                conn.ConnectionString = PrxSysInfoNet.GenerateConnectionString(SQLInstance, true, Username, Password, SQLDatabase);
             }
             else
             {
-                // For integrated security the user and password are still written into the
-                // connection string. With IntegratedSecurity set to true, SqlClient logs in with
-                // the process's Windows identity and does not use them.
+                // For integrated security the user and password are passed on but not used: the
+                // login is the process's account.
                 conn.ConnectionString = PrxSysInfoNet.GenerateConnectionString(SQLInstance, false, Username, Password, SQLDatabase);
             }
 
@@ -296,7 +294,7 @@ namespace Proxy.Utility.PrxSysInfoNetLib
 
             ReportFile.OutputSectionHeading("PrxComponent", "", 0);
             ProxyRowCollection settingMultiCollection = new ProxyRowCollection();
-            PrxSysInfoNet.ReadMultiSetting(new SqlCommand("Select * from PrxComponent")
+            PrxSysInfoNet.ReadMultiSetting(new NpgsqlCommand("Select * from PrxComponent")
             {
                 Connection = conn,
                 CommandType = System.Data.CommandType.Text
@@ -324,7 +322,7 @@ namespace Proxy.Utility.PrxSysInfoNetLib
 
             ReportFile.OutputSectionHeading("PrxConfiguration", "", 0);
             ProxyNameValuePairCollection settingCollection = new ProxyNameValuePairCollection();
-            PrxSysInfoNet.ReadSetting(new SqlCommand("Select * from PrxConfiguration") { 
+            PrxSysInfoNet.ReadSetting(new NpgsqlCommand("Select * from PrxConfiguration") { 
                 Connection = conn, 
                 CommandType = System.Data.CommandType.Text 
             }
@@ -343,7 +341,7 @@ namespace Proxy.Utility.PrxSysInfoNetLib
             settingCollection = new ProxyNameValuePairCollection();
             // Only the listed identity settings are read. Any other rows in this table stay out of
             // the report.
-            PrxSysInfoNet.ReadSetting(new SqlCommand("Select * from PrxPIMSetting where SettingName in ('IdentityManagerRoot', 'WebConsoleRootInternal', 'WebConsoleRootExternal', 'ExternalLoginAllowed', 'RequireLDAPS', 'UseAzureAD', 'AzureADDomain', 'AllowMasterSSO', 'UseLocalDomain', 'PreferUPNname')")
+            PrxSysInfoNet.ReadSetting(new NpgsqlCommand("Select * from PrxPIMSetting where SettingName in ('IdentityManagerRoot', 'WebConsoleRootInternal', 'WebConsoleRootExternal', 'ExternalLoginAllowed', 'RequireLDAPS', 'UseAzureAD', 'AzureADDomain', 'AllowMasterSSO', 'UseLocalDomain', 'PreferUPNname')")
             {
                 Connection = conn,
                 CommandType = System.Data.CommandType.Text
@@ -361,7 +359,7 @@ namespace Proxy.Utility.PrxSysInfoNetLib
 
             ReportFile.OutputSectionHeading("PrxGatewaySetting", "", 0);
             settingCollection = new ProxyNameValuePairCollection();
-            PrxSysInfoNet.ReadSetting(new SqlCommand("Select * from PrxGatewaySetting")
+            PrxSysInfoNet.ReadSetting(new NpgsqlCommand("Select * from PrxGatewaySetting")
             {
                 Connection = conn,
                 CommandType = System.Data.CommandType.Text
@@ -379,7 +377,7 @@ namespace Proxy.Utility.PrxSysInfoNetLib
 
             ReportFile.OutputSectionHeading("PrxGatewayProtStatus", "", 0);
             settingMultiCollection = new ProxyRowCollection();
-            PrxSysInfoNet.ReadMultiSetting(new SqlCommand("Select * from PrxGatewayProtStatus")
+            PrxSysInfoNet.ReadMultiSetting(new NpgsqlCommand("Select * from PrxGatewayProtStatus")
             {
                 Connection = conn,
                 CommandType = System.Data.CommandType.Text

@@ -93,7 +93,7 @@ namespace ProxyHelperManaged
             catch (Exception ex)
             {
                 msi.Log(ex);
-                if (msi.ShowErrorDialog(MessageBoxFlags.MB_OKCANCEL, "Error while configuring the {0} website: {1}\r\n\r\nClick OK to continue, or CANCEL to abort the installation", WebSiteName, ex.Message) == (uint)MessageBoxResults.MB_OK)
+                if (msi.ShowErrorDialog(MessageBoxFlags.MB_OKCANCEL, "Error while configuring the {0} website: {1}\r\n\r\nClick OK to continue, or CANCEL to abort the installation", WebSiteName, ex.Message) == (uint)MessageResult.IDOK)
                 {
                     return;
                 }
@@ -141,7 +141,7 @@ namespace ProxyHelperManaged
             }
             catch (Exception ex)
             {
-                if (msi.ShowErrorDialog(MessageBoxFlags.MB_OKCANCEL, "Error while renaming web site {0} to {1}. Click OK to continue, or CANCEL to abort the installation", CurrentWebSiteName, NewWebSiteName) == (uint)MessageBoxResults.MB_OK)
+                if (msi.ShowErrorDialog(MessageBoxFlags.MB_OKCANCEL, "Error while renaming web site {0} to {1}. Click OK to continue, or CANCEL to abort the installation", CurrentWebSiteName, NewWebSiteName) == (uint)MessageResult.IDOK)
                 {
                     return;
                 }
@@ -206,7 +206,7 @@ namespace ProxyHelperManaged
             }
             catch (Exception ex)
             {
-                if (msi.ShowErrorDialog(MessageBoxFlags.MB_OKCANCEL, "Error while renaming application pool {0} to {1}. Click OK to continue, or CANCEL to abort the installation", CurrentAppPoolName, NewAppPoolName) == (uint)MessageBoxResults.MB_OK)
+                if (msi.ShowErrorDialog(MessageBoxFlags.MB_OKCANCEL, "Error while renaming application pool {0} to {1}. Click OK to continue, or CANCEL to abort the installation", CurrentAppPoolName, NewAppPoolName) == (uint)MessageResult.IDOK)
                 {
                     return;
                 }
@@ -587,7 +587,7 @@ namespace ProxyHelperManaged
             }
             catch (Exception ex)
             {
-                msi.Log("Error deleting web site {0}: {1]", WebSiteId, ex.Message);
+                msi.Log("Error deleting web site {0}: {1}", WebSiteId, ex.Message);
             }
         }
 
@@ -644,7 +644,10 @@ namespace ProxyHelperManaged
         {
             try
             {
-                string name = Server.Sites[AppPoolName].Name;
+                if (Server.ApplicationPools[AppPoolName] == null)
+                {
+                    return false;
+                }
             }
             catch (Exception ex)
             {
@@ -872,26 +875,20 @@ namespace ProxyHelperManaged
         private List<string> GetInstalledComponents()
         {
             List<string> returnValue = new List<string>();
-            IntPtr keyHandle;
+            //Open RegKey For Reads (64-bit view)
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry64)
+                .OpenSubKey("Software\\Microsoft\\InetStp\\Components");
 
-            //Open RegKey For Reads
-            int retVal = RegOpenKeyExW(new IntPtr((int)HKEY_LOCAL_MACHINE),
-                                       "Software\\Microsoft\\InetStp\\Components",
-                                       0,
-                                       KEY_WOW64_64KEY | 0x00020019, // KEY_READ
-                                       out keyHandle);
-
-            if (retVal == 0)
+            if (key != null)
             {
-                returnValue.AddRange(GetRegValueNames(keyHandle));
+                returnValue.AddRange(key.GetValueNames());
                 msi.Log("Installed components: {0}", string.Join(",", returnValue.ToArray()));
 
-                RegCloseKey(keyHandle);
+                key.Close();
             }
             else
             {
-                //If failed print the returned error designator
-                msi.Log("Error: RegOpenKeyExW failed: {0}", retVal);
+                msi.Log("Error: the IIS components key can't be opened");
             }
 
             return returnValue;

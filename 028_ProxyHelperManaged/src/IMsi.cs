@@ -16,7 +16,7 @@ namespace ProxyHelperManaged
         void ReportDiagnostic(string Caption, string MessageFmt, params object[] Arguments);
         bool SetProperty(string PropertyName, string PropertyValue);
         /// <summary>
-        /// Returns one of the MessageBoxButtons result codes.
+        /// Returns one of the MessageResult codes.
         /// </summary>
         uint ShowErrorDialog(MessageBoxFlags MBFlags, string Format, params object[] Arguments);
     }

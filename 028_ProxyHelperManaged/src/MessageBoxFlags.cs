@@ -56,7 +56,7 @@ namespace ProxyHelperManaged
     /// <summary>
     /// These are dialog result codes, starting at 1, rather than button styles.
     /// </summary>
-    public enum MessageBoxButtons
+    public enum MessageResult
     {
         IDOK = 1,
         IDCANCEL,

@@ -35,7 +35,7 @@ namespace ProxyHelperManaged
                         if (str != null)
                         {
                             string szGuid = (string)str;
-                            if (rkHostID.GetValueKind(null) == RegistryValueKind.String)
+                            if (rkHostID.GetValueKind("") == RegistryValueKind.String)
                             {
                                 // The default value holds the 32-character hex form of
                                 // ToByteArray, not the usual dashed text.

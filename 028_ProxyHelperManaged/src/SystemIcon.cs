@@ -28,6 +28,15 @@ namespace ProxyHelperManaged
         [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
         public static extern int SHGetStockIconInfo(uint siid, uint uFlags, ref SHSTOCKICONINFO sii);
 
+        /// <summary>
+        /// The flags for a large or a small icon (SHGSI_ICON, with SHGSI_SMALLICON).
+        /// </summary>
+        public enum SystemIconSize : uint
+        {
+            Large = SHGSI_ICON,
+            Small = SHGSI_ICON | SHGSI_SMALLICON
+        }
+
         public const uint SIID_INFO = 79;
         public const uint SIID_ERROR = 80;
         public const uint SHGSI_ICON = 0x000000100;     // get icon

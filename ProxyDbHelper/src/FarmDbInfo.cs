@@ -8,7 +8,7 @@ namespace ProxyDbHelper
     /// Reads and writes the farm tables of an installed farm database. Each call opens its own
     /// connection.
     /// </summary>
-    public class FarmDbInfo
+    public partial class FarmDbInfo
     {
         private PrxDbConnectionInfo connectionInfo;
 

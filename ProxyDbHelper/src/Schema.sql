@@ -40,6 +40,36 @@ CREATE TABLE IF NOT EXISTS PrxGatewayProtStatus (
     ProtocolStatus integer
 );
 
+-- The gateway's protocols ("SSL", "TCP", ...) as the installer and the configuration checker set them.
+CREATE TABLE IF NOT EXISTS PrxGatewayProtocol (
+    ProtocolName varchar(32) NOT NULL PRIMARY KEY,
+    Enabled boolean NOT NULL DEFAULT false,
+    Port integer NOT NULL DEFAULT 0,
+    ServerAccessMode integer NOT NULL DEFAULT 0,
+    ServerAccessModeHost integer NOT NULL DEFAULT 0,
+    ServerRestrictions text NOT NULL DEFAULT '',
+    ServerRestrictionsHost text NOT NULL DEFAULT ''
+);
+
+-- The gateway's SSL certificate: one row, CertificateId 1.
+CREATE TABLE IF NOT EXISTS PrxGatewayCertificate (
+    CertificateId smallint NOT NULL PRIMARY KEY,
+    CertificateFQDN varchar(256),
+    Thumbprint varchar(128),
+    CreationDate timestamp,
+    ExpirationDate timestamp,
+    CertificatePassword text,
+    CertificateType varchar(32),
+    CertificateData bytea
+);
+
+-- The schema compatibility version each component's installer must find.
+INSERT INTO PrxConfiguration (ConfigKey, ConfigValue) VALUES
+    ('CompatibleVersionGateway', '1003706'),
+    ('CompatibleVersionWebConsole', '1003706'),
+    ('CompatibleVersionIdentityManager', '1003516')
+ON CONFLICT (ConfigKey) DO UPDATE SET ConfigValue = EXCLUDED.ConfigValue;
+
 -- The settings the components read and fill in once they know their addresses.
 INSERT INTO PrxPIMSetting (SettingName, SettingValue) VALUES
     ('IdentityManagerRoot', ''),

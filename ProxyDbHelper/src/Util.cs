@@ -9,7 +9,7 @@ namespace ProxyDbHelper
     /// Server-level checks and connections. PostgreSQL stands in for SQL Server: the server is
     /// "host" or "host,port", or a socket folder such as /tmp.
     /// </summary>
-    public static class Util
+    public static partial class Util
     {
         /// <summary>
         /// Npgsql stands in for SQL Server Management Objects; its version is returned, so the
@@ -144,7 +144,8 @@ namespace ProxyDbHelper
         }
 
         /// <summary>
-        /// Pooling is off so that no idle connection keeps a database from being dropped.
+        /// Pooling is off so that no idle connection keeps a database from being dropped. A refused
+        /// login throws ProxySqlLoginFailed.
         /// </summary>
         internal static NpgsqlConnection OpenConnection(string SqlServerAndInstance, string DatabaseName, SqlAuthenticationType AuthType, string SqlUsername, string SqlPassword)
         {
@@ -163,7 +164,14 @@ namespace ProxyDbHelper
                 csb.Password = SqlPassword;
             }
             NpgsqlConnection conn = new NpgsqlConnection(csb.ConnectionString);
-            conn.Open();
+            try
+            {
+                conn.Open();
+            }
+            catch (PostgresException e) when (e.SqlState == "28P01" || e.SqlState == "28000")
+            {
+                throw new ProxySqlLoginFailed(e.Message, e);
+            }
             return conn;
         }
     }
