@@ -356,7 +356,7 @@ namespace Proxy.Data
         /// <param name="accountType"></param>
         /// <param name="lastLogin"></param>
         /// <returns></returns>
-        public int SaveAccount(string AccountName, string accountId, string accountAuthority, ProxyAccountType accountType, DateTime? lastLogin)
+        public int SaveAccount(string AccountName, string accountId, string accountAuthority, ProxyAccountType accountType, DateTime? lastLogin = null)
         {
             // This is an output parameter seeded with 0. The procedure writes the identity of the
             // new or existing account, and the cast throws if it is left null.
@@ -467,7 +467,7 @@ namespace Proxy.Data
         /// <param name="identityId"></param>
         /// <param name="rightTypeId"></param>
         /// <param name="contextId"></param>
-        public void RemoveSecurity(int identityId, ProxySecurityType rightTypeId, Guid? contextId)
+        public void RemoveSecurity(int identityId, ProxySecurityType rightTypeId, Guid? contextId = null)
         {
             // The enum is narrowed to byte for the procedure, so ProxySecurityType values must fit
             // in 0–255.

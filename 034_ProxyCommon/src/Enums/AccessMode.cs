@@ -7,5 +7,9 @@ namespace Proxy.Common.Enums
     {
         grantAllExcept = 0,
         denyAllExcept = 1,
+        // The names the gateway SDK (047) and its security library (048) use.
+        // The restriction list holds the granted (deny all except) or denied (grant all except) entries.
+        PrxAccessGranted = denyAllExcept,
+        PrxAccessDenied = grantAllExcept,
     }
 }

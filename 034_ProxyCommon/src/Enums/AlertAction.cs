@@ -6,6 +6,9 @@ namespace Proxy.Common.Enums
     public enum AlertAction
     {
         actionSendEmail = 0,
-        actionBeginRecording
+        actionBeginRecording,
+        // The names the gateway SDK (047) and its security library (048) use.
+        SendEmail = actionSendEmail,
+        BeginRecording = actionBeginRecording
     }
 }

@@ -17,5 +17,18 @@ namespace Proxy.Common.Enums
         paramtypeWksKey,
         paramtypeEnum,
         paramtypeFile,
+        // The names the gateway SDK (047) and its security library (048) use.
+        String = paramtypeString,
+        Int = paramtypeInteger,
+        time_utc = paramtypeDateTime,
+        HostAddress = paramtypeIPAddress,
+        Duration = paramtypeDurationSeconds,
+        Protocol = paramtypeProtocolAndPort,
+        Bool = paramtypeBoolean,
+        Flags = paramtypeFlags,
+        WorkstationID = paramtypeGuidFormatted,
+        HostKey = paramtypeWksKey,
+        Enum = paramtypeEnum,
+        PathName = paramtypeFile,
     }
 }

@@ -11,7 +11,17 @@ namespace Proxy.Common.Enums
         updated = 3,
         Unchanged = 4,
         cancelled = 5,
-        unknown = 99
+        unknown = 99,
+        // The names the gateway SDK (047) and its security library (048) use.
+        None = original,
+        New = added,
+        Created = added,
+        Removed = removed,
+        Deleted = removed,
+        Modified = updated,
+        Changed = updated,
+        Existing = Unchanged,
+        Ok = Unchanged
     }
 
 }

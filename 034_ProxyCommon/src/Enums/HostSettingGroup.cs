@@ -19,7 +19,24 @@ namespace Proxy.Common.Enums
         About,
         Diagnostics,
         Licenses,
-        HostReports
+        HostReports,
+        // The names the gateway SDK (047) and its security library (048) use.
+        HostStatus = Status,
+        Features = Options,
+        Appearance = Options,
+        Authentication = Security,
+        // Key suppression, locking, reboot and logout on disconnect.
+        Session = 15,
+        VisualEffects = Effects,
+        Compression = Effects,
+        Networking = Protocols,
+        Connection = Protocols,
+        ProxyGateway = Gateways,
+        Codec = Screen,
+        ScreenCapture = Screen,
+        Citrix = TerminalServices,
+        TSSettings = TerminalServices,
+        ExtensionTags = Tags
     }
 
 }

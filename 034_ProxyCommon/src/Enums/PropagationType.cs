@@ -9,6 +9,8 @@ namespace Proxy.Common.Enums
     public enum PropagationType : byte
     {
         ThisObjectOnly = 0,
-        ThisGroupSubGroupsAndHosts = 1
+        ThisGroupSubGroupsAndHosts = 1,
+        // The names the gateway SDK (047) and its security library (048) use.
+        None = ThisObjectOnly
     }
 }

@@ -8,6 +8,12 @@ namespace Proxy.Common.Enums
         acctypeInvalid = -1,//Illegal
         acctypeUser = 0,//COUser Object
         acctypeGroup,//COGroup Object
-        acctypeUnknown = 99
+        acctypeUnknown = 99,
+        // The names the gateway SDK (047) and its security library (048) use.
+        User = acctypeUser,
+        Group = acctypeGroup,
+        Unknown = acctypeUnknown,
+        // The signed-in account whose own maximum access a rights object carries.
+        OtherUserAccount = 2
     }
 }

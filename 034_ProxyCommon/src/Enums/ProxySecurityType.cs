@@ -17,6 +17,15 @@ namespace Proxy.Common.Enums
         sectypeHostAdmin = 10,
         sectypeHostSettings = 11,
         sectypeHostTSUsers = 12,
-        sectypeGatewayAutoRecording = 13
+        sectypeGatewayAutoRecording = 13,
+        // The names the gateway SDK (047) and its security library (048) use.
+        GatewayData = sectypeGatewayDataServices,
+        GatewaySettings = sectypeGatewaySettings,
+        GatewayOperations = sectypeGatewayOperations,
+        GroupGroup = sectypeGroupGroupAccess,
+        GroupHost = sectypeGroupHostAccess,
+        GroupSession = sectypeGroupSessionAccess,
+        WksHost = sectypeWorkstationHostAccess,
+        WksSession = sectypeWorkstationSessionAccess
     }
 }

@@ -7,6 +7,9 @@ namespace Proxy.Common.Enums
     {
         Condition = 0,
         ExtraCondition = 1,
-        Action = 2
+        Action = 2,
+        // The names the gateway SDK (047) and its security library (048) use.
+        CollectionParameter = Condition,
+        ExtraCollectionParameter = ExtraCondition
     }
 }

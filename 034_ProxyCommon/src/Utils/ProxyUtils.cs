@@ -12,6 +12,7 @@ using System.Text.Encodings.Web;
 using Proxy.Common.Enums;
 using ProxySDKv10;
 using UserCategoryEnum = ProxySDKv10.UserCategoryEnum;
+using ProxyAccountType = Proxy.Common.Enums.ProxyAccountType;
 
 namespace Proxy.Common.Utils
 {

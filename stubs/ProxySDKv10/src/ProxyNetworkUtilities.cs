@@ -6,17 +6,6 @@ using System.Net;
 
 namespace ProxySDKv10
 {
-    public enum UserCategoryEnum : int
-    {
-        usercatUnknown = -1,
-        usercatSystem = 0,
-        usercatAdministrator = 1,
-        usercatMaster = 2,
-        usercatPersonal = 3,
-        usercatLimitedAdmin = 4,
-        usercatLast = 4,
-    }
-
     public interface IProxyNetworkUtilities
     {
         int EvaluateLocalNetworkAddressWithExceptions(string bstrInputIPAddress, string bstrLocalNetworkAddresses, string bstrLocalNetworkAddressExceptions);

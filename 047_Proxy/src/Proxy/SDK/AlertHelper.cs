@@ -370,7 +370,7 @@ namespace Proxy.SDK
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "acctype", AlertParamDataType.Enum, typeof(ProxyAccountType), typeof(ProxyAccountType), 32),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "email", AlertParamDataType.String, 1, 512, 16),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "dispname", AlertParamDataType.String, 1, 512, 8),
-            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "category", AlertParamDataType.Enum, typeof(UserCategoryEnum), typeof(UserCategoryEnum), 1),
+            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "category", AlertParamDataType.Enum, typeof(ProxySDKv10.UserCategoryEnum), typeof(ProxySDKv10.UserCategoryEnum), 1),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "groupids", AlertParamDataType.String, 1, int.MaxValue, 2),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "wksid", AlertParamDataType.WorkstationID, 1, 38, 4),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectAccounts, "station", AlertParamDataType.String, 1, 80, 4),
@@ -426,7 +426,7 @@ namespace Proxy.SDK
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveMasters, "hasinputcontrol", AlertParamDataType.Bool, null, null, 1),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveMasters, "enumservice", AlertParamDataType.Enum, typeof(HostService), typeof(HostService)),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveMasters, "programname", AlertParamDataType.String, 1, 128),
-            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveMasters, "category", AlertParamDataType.Enum, typeof(UserCategoryEnum), typeof(UserCategoryEnum)),
+            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveMasters, "category", AlertParamDataType.Enum, typeof(ProxySDKv10.UserCategoryEnum), typeof(ProxySDKv10.UserCategoryEnum)),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveMasters, "start", AlertParamDataType.time_utc)
         };
 
@@ -438,7 +438,7 @@ namespace Proxy.SDK
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveClients, "protocol", AlertParamDataType.Protocol),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveClients, "address", AlertParamDataType.HostAddress, 1, 64),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveClients, "application", AlertParamDataType.String, 1, 128),
-            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveClients, "category", AlertParamDataType.Enum, typeof(UserCategoryEnum), typeof(UserCategoryEnum)),
+            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveClients, "category", AlertParamDataType.Enum, typeof(ProxySDKv10.UserCategoryEnum), typeof(ProxySDKv10.UserCategoryEnum)),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveClients, "start", AlertParamDataType.time_utc)
         };
 
@@ -491,7 +491,7 @@ namespace Proxy.SDK
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "accountid", AlertParamDataType.String, 1, 128),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "licensecount", AlertParamDataType.Int, 1, int.MaxValue, 1),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "authenticated", AlertParamDataType.String, 1, 255),
-            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "category", AlertParamDataType.Enum, typeof(UserCategoryEnum), typeof(UserCategoryEnum)),
+            new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "category", AlertParamDataType.Enum, typeof(ProxySDKv10.UserCategoryEnum), typeof(ProxySDKv10.UserCategoryEnum)),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "address", AlertParamDataType.HostAddress, 1, 64),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "workstationid", AlertParamDataType.WorkstationID, 1, 38),
             new AlertParamDescriptor(ProxySDKv10.GatewayCollection.collectActiveConcurrentUsers, "starttime", AlertParamDataType.time_utc),

@@ -15,6 +15,14 @@ namespace Proxy.SDK
         public bool CanRender;
 
         /// <summary>
+        /// A parameter without value limits (MinValue and MaxValue null).
+        /// </summary>
+        public AlertParamDescriptor(ProxySDKv10.GatewayCollection collect, string paramName, AlertParamDataType dataType)
+            : this(collect, paramName, dataType, null, null)
+        {
+        }
+
+        /// <summary>
         /// Defaults PropChangedFlag to 0 and CanRender to true; ParamKeyword is never set by any
         /// constructor and stays null.
         /// </summary>

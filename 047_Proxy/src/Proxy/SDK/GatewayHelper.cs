@@ -1,10 +1,8 @@
 using System;
 using Proxy.Common;
-using Proxy.Common.Constants;
 using Proxy.Common.Enums;
 using Proxy.Data;
 using Proxy.Entity.Common;
-using Proxy.Entity.RequestModel;
 using Proxy.Entity.Web;
 using Proxy.PrxException;
 using ProxySDKv10;
@@ -14,15 +12,14 @@ namespace Proxy.SDK
     public class GatewayHelper : HelperBase
     {
         /// <summary>
-        /// Never throws. Any failure creating the COM object or looking up the message returns
-        /// "Unknown error".
+        /// Never throws. Any failure looking up the message returns "Unknown error".
         /// </summary>
         public static string GetProxyErrorInfo(int code)
         {
             string lRetval = "Unknown error";
             try
             {
-                var lErrorInfo = (ProxyErrorInfo)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("F63231E2-2910-11E2-A0AC-005056C00008")));
+                var lErrorInfo = new ProxyErrorInfo();
                 lRetval = lErrorInfo.MessageForID((uint)code);
                 // CRLF line breaks are turned into spaces so the message stays on one line.
                 lRetval = lRetval.Replace("\r\n", " ");

@@ -67,6 +67,27 @@ namespace Proxy.SDK
 		public const string m_AllHostGroupId = "5C11BD82-CFAA-11DE-847B-005056C00008";
 		#endregion Private Data
 
+		public GatewayManager()
+		{
+			m_SymeVio = LogManager.SymeVio;
+			m_ConnectedState = GateWayConnectedState.NotConnected;
+			m_GatewayRightsList = new Dictionary<string, Dictionary<int, string>>();
+			m_SettingHelper = new SettingHelper();
+			m_GWHelper = new GatewayHelper();
+			m_Helper = new CommonHelper();
+
+			m_ProxyGW = new ProxySDKv10.ProxyGW();
+			m_ProxyGW.onConnectSucceeded += m_ProxyGW_onConnectSucceeded;
+			m_ProxyGW.onConnectProgress += m_ProxyGW_onConnectProgress;
+			m_ProxyGW.onConnectFailed += m_ProxyGW_onConnectFailed;
+			m_ProxyGW.onDisconnect += m_ProxyGW_onDisconnect;
+			m_ProxyGW.onGroupDataChanged += m_ProxyGW_onGroupDataChanged;
+			m_ProxyGW.onRecordingDataChanged += m_ProxyGW_onRecordingDataChanged;
+			m_ProxyGW.onSettingsDataChanged += m_ProxyGW_onSettingsDataChanged;
+			m_ProxyGW.onLicenseDataChanged += m_ProxyGW_onLicenseDataChanged;
+			m_ProxyGW.onGatewayReportDataChanged += m_ProxyGW_onGatewayReportDataChanged;
+		}
+
 		#region Public Properties
 
 		public String GatewayName
@@ -94,8 +115,8 @@ namespace Proxy.SDK
 			get { return m_GatewayConnectError; }
 		}
 
-		private UserCategoryEnum m_UserCategory;
-		public UserCategoryEnum UserCategory
+		private ProxySDKv10.UserCategoryEnum m_UserCategory;
+		public ProxySDKv10.UserCategoryEnum UserCategory
 		{
 			get { return m_UserCategory; }
 		}
@@ -202,6 +223,12 @@ namespace Proxy.SDK
 			}
 		}
 
+		// A listener's address list (a VARIANT holding a string array) holds the same entries.
+		private static bool SameList(object current, string[] list)
+		{
+			return ((current as string[]) ?? new string[0]).SequenceEqual(list ?? new string[0]);
+		}
+
 		private bool CheckPermission(int enumMask, int accessMask)
 		{
 			return (enumMask == (accessMask & enumMask) ? true : false);
@@ -255,6 +282,60 @@ namespace Proxy.SDK
 		#endregion Events to resfresh cache
 
 		#region Connection Events
+		// Signed in: who the account is, the gateway's name and rights lists, the all-hosts group,
+		// and the change notifications the cache handlers above need. A gateway the account can
+		// reach no group of fails the connection.
+		void m_ProxyGW_onConnectSucceeded()
+		{
+			try
+			{
+				ProxySDKv10.IProxyGWActiveConcurrentUser _user = m_ProxyGW.currentAuthenticatedUser;
+				ProxySDKv10.IProxyStation _station = m_ProxyGW.currentStation;
+				lock (syncObj)
+				{
+					m_ConnectedState = GateWayConnectedState.Connected;
+					m_UserCategory = _user.userCategory;
+					m_identityId = int.Parse(_user.identityID);
+					m_tokenId = int.Parse(_user.tokenID);
+					m_accountId = _user.accountID;
+					m_accountName = _user.authenticated;
+					m_GatewayName = ReadSettings().gatewayName;
+					m_GatewayDisplayName = _station.displayName;
+					m_Protocol = _station.protocol;
+				}
+				m_SymeVio.WriteInfo("Received onConnectSucceeded event: {0} signed in to {1}", m_accountName, m_GatewayName);
+
+				ReadEnumerations();
+				m_AllHostGroupName = GetGWGroup(Guid.Parse(m_AllHostGroupId)).groupName;
+
+				foreach (ProxySDKv10.GatewayCollection _collection in new[] { ProxySDKv10.GatewayCollection.collectGroups, ProxySDKv10.GatewayCollection.collectActiveRecordings,
+					ProxySDKv10.GatewayCollection.collectSettings, ProxySDKv10.GatewayCollection.collectLicenses, ProxySDKv10.GatewayCollection.collectGatewayReports })
+				{
+					m_ProxyGW.enableChangeNotifications(_collection, -1, string.Empty, 1);
+				}
+			}
+			catch (Exception ex)
+			{
+				int _hr = Marshal.GetHRForException(ex);
+				lock (syncObj)
+				{
+					m_ConnectedState = GateWayConnectedState.ConnectError;
+					m_GatewayConnectError = ex.Message;
+				}
+				m_SymeVio.WriteException(new ProxySDKException("Error in onConnectSucceeded event handler.", ex, _hr, GatewayHelper.GetProxyErrorInfo(_hr)));
+				if (ProxyConnectFailedEvent != null)
+				{
+					ProxyConnectFailedEvent(this, new ProxyEventArgs(_hr, m_GatewayConnectError));
+				}
+				return;
+			}
+
+			if (ProxyConnectSucceededEvent != null)
+			{
+				ProxyConnectSucceededEvent(this, null);
+			}
+		}
+
 		void m_ProxyGW_onConnectProgress(int hr)
 		{
 			lock (syncObj)
@@ -334,7 +415,7 @@ namespace Proxy.SDK
 						ProxySysInfo _report = new ProxySysInfo
 						{
 							FileName = "",
-							ReportType = HostReportType._HTREPORT_SYSINFO,
+							ReportType = HostReportType.hostreportSysInfo,
 							SizeBytes = 0,
 							Generated = _dt,
 							Status = _status,
@@ -488,7 +569,10 @@ namespace Proxy.SDK
 			}
 			finally
 			{
-				Marshal.ReleaseComObject(m_ProxyGW);
+				if (Marshal.IsComObject(m_ProxyGW))
+				{
+					Marshal.ReleaseComObject(m_ProxyGW);
+				}
 			}
 		}
 
@@ -606,7 +690,7 @@ namespace Proxy.SDK
 				ProxySDKv10.IProxyGWGroup _pcParentGroup = GetGWGroup(parentGroupId);
 				if (_pcParentGroup != null)
 				{
-					return Guid.Parse(_pcParentGroup.addGroup(groupName, groupDescription, groupType).groupID);
+					return Guid.Parse(_pcParentGroup.addGroup(groupName, groupDescription, (ProxySDKv10.GroupType)groupType).groupID);
 				}
 				else
 				{
@@ -1089,7 +1173,7 @@ namespace Proxy.SDK
 						FileName = _gatewayReport.filename,
 						ReportType = (HostReportType)_gatewayReport.reportType,
 						SizeBytes = _gatewayReport.sizeBytes,
-						Generated = _gatewayReport.dateTime,
+						Generated = (DateTime)_gatewayReport.dateTime,
 						Status = _gatewayReport.status,
 						DateTimeFormat = dateFormat
 					};
@@ -1528,9 +1612,9 @@ namespace Proxy.SDK
 					}
 
 					_gwsetting = String.Empty;
-					if (_iGwSettings.HostManagementPolicy != (ProxySDKv10.PolicySetting)((int)gwSetting.HostManagement.Value))
+					if (_iGwSettings.HostManagementPolicy != (ProxySDKv10.HostManagementPolicy)((int)gwSetting.HostManagement.Value))
 					{
-						_iGwSettings.HostManagementPolicy = (ProxySDKv10.PolicySetting)((int)gwSetting.HostManagement.Value);
+						_iGwSettings.HostManagementPolicy = (ProxySDKv10.HostManagementPolicy)((int)gwSetting.HostManagement.Value);
 					}
 
 					if (_iGwSettings.globalHostGroupingGroup != gwSetting.DefaultManagedGroupId.Value)
@@ -1631,9 +1715,9 @@ namespace Proxy.SDK
 					}
 
 					_gwsetting = String.Empty;
-					if (_iGwSettings.auditFileRollover != (ProxySDKv10.AuditFileRollOver)((int)gwSetting.AuditFileRollover.Value))
+					if (_iGwSettings.auditFileRollover != (ProxySDKv10.AuditRollover)((int)gwSetting.AuditFileRollover.Value))
 					{
-						_iGwSettings.auditFileRollover = (ProxySDKv10.AuditFileRollOver)((int)gwSetting.AuditFileRollover.Value);
+						_iGwSettings.auditFileRollover = (ProxySDKv10.AuditRollover)((int)gwSetting.AuditFileRollover.Value);
 					}
 
 					if (_iGwSettings.auditOnlyLogFailures != ((gwSetting.AuditOnlyLogFailures.Value == true) ? 1 : 0))
@@ -1789,9 +1873,9 @@ namespace Proxy.SDK
 							_iGwSettings.currentUserModeProfile.imageQuality = gwSetting.CurrentUserModeProfile.Value.ImageQuality;
 						}
 
-						if (_iGwSettings.currentUserModeProfile.imageType != (ProxySDKv10.ImageType)(int)gwSetting.CurrentUserModeProfile.Value.ImageType)
+						if (_iGwSettings.currentUserModeProfile.imageType != (ProxySDKv10.UserModeImageType)(int)gwSetting.CurrentUserModeProfile.Value.ImageType)
 						{
-							_iGwSettings.currentUserModeProfile.imageType = (ProxySDKv10.ImageType)(int)gwSetting.CurrentUserModeProfile.Value.ImageType;
+							_iGwSettings.currentUserModeProfile.imageType = (ProxySDKv10.UserModeImageType)(int)gwSetting.CurrentUserModeProfile.Value.ImageType;
 						}
 					}
 				}
@@ -1832,22 +1916,22 @@ namespace Proxy.SDK
 								_prod.isEnabled = (gwSetting.UDPProtocol.Value.IsEnabled == true) ? 1 : 0;
 							}
 
-							if (_prod.serverAccessMode != (ProxySDKv10.CertAccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessMode))
+							if (_prod.serverAccessMode != (ProxySDKv10.AccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessMode))
 							{
-								_prod.serverAccessMode = (ProxySDKv10.CertAccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessMode);
+								_prod.serverAccessMode = (ProxySDKv10.AccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessMode);
 							}
 
-							if (_prod.serverRestrictions != (string)gwSetting.UDPProtocol.Value.ServerRestrictionsList)
+							if (!SameList(_prod.serverRestrictions, gwSetting.UDPProtocol.Value.ServerRestrictionsList))
 							{
 								_prod.serverRestrictions = gwSetting.UDPProtocol.Value.ServerRestrictionsList;
 							}
 
-							if (_prod.serverAccessModeHost != (ProxySDKv10.HostAccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessModeHost))
+							if (_prod.serverAccessModeHost != (ProxySDKv10.AccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessModeHost))
 							{
-								_prod.serverAccessModeHost = (ProxySDKv10.HostAccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessModeHost);
+								_prod.serverAccessModeHost = (ProxySDKv10.AccessMode)((int)gwSetting.UDPProtocol.Value.ServerAccessModeHost);
 							}
 
-							if (_prod.serverRestrictionsHost != (string)gwSetting.UDPProtocol.Value.ServerRestrictionsHostList)
+							if (!SameList(_prod.serverRestrictionsHost, gwSetting.UDPProtocol.Value.ServerRestrictionsHostList))
 							{
 								_prod.serverRestrictionsHost = gwSetting.UDPProtocol.Value.ServerRestrictionsHostList;
 							}
@@ -1866,27 +1950,27 @@ namespace Proxy.SDK
 								_prod.isEnabled = (gwSetting.SSLProtocol.Value.IsEnabled == true) ? 1 : 0;
 							}
 
-							if (_prod.serverAccessMode != (ProxySDKv10.CertAccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessMode))
+							if (_prod.serverAccessMode != (ProxySDKv10.AccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessMode))
 							{
-								_prod.serverAccessMode = (ProxySDKv10.CertAccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessMode);
+								_prod.serverAccessMode = (ProxySDKv10.AccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessMode);
 							}
 
-							if (_prod.serverRestrictions != (string)gwSetting.SSLProtocol.Value.ServerRestrictionsList)
+							if (!SameList(_prod.serverRestrictions, gwSetting.SSLProtocol.Value.ServerRestrictionsList))
 							{
 								_prod.serverRestrictions = gwSetting.SSLProtocol.Value.ServerRestrictionsList;
 							}
 
-							if (_prod.serverAccessModeHost != (ProxySDKv10.HostAccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessModeHost))
+							if (_prod.serverAccessModeHost != (ProxySDKv10.AccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessModeHost))
 							{
-								_prod.serverAccessModeHost = (ProxySDKv10.HostAccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessModeHost);
+								_prod.serverAccessModeHost = (ProxySDKv10.AccessMode)((int)gwSetting.SSLProtocol.Value.ServerAccessModeHost);
 							}
 
-							if (_prod.serverRestrictionsHost != (string)gwSetting.SSLProtocol.Value.ServerRestrictionsHostList)
+							if (!SameList(_prod.serverRestrictionsHost, gwSetting.SSLProtocol.Value.ServerRestrictionsHostList))
 							{
 								_prod.serverRestrictionsHost = gwSetting.SSLProtocol.Value.ServerRestrictionsHostList;
 							}
 
-							if (_prod.listenerAddressBindings != (string)gwSetting.SSLProtocol.Value.AddressBindingList)
+							if (!SameList(_prod.listenerAddressBindings, gwSetting.SSLProtocol.Value.AddressBindingList))
 							{
 								_prod.listenerAddressBindings = gwSetting.SSLProtocol.Value.AddressBindingList;
 							}
@@ -1904,27 +1988,27 @@ namespace Proxy.SDK
 								_prod.isEnabled = (gwSetting.TCPProtocol.Value.IsEnabled == true) ? 1 : 0;
 							}
 
-							if (_prod.serverAccessMode != (ProxySDKv10.CertAccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessMode))
+							if (_prod.serverAccessMode != (ProxySDKv10.AccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessMode))
 							{
-								_prod.serverAccessMode = (ProxySDKv10.CertAccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessMode);
+								_prod.serverAccessMode = (ProxySDKv10.AccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessMode);
 							}
 
-							if (_prod.serverRestrictions != (string)gwSetting.TCPProtocol.Value.ServerRestrictionsList)
+							if (!SameList(_prod.serverRestrictions, gwSetting.TCPProtocol.Value.ServerRestrictionsList))
 							{
 								_prod.serverRestrictions = gwSetting.TCPProtocol.Value.ServerRestrictionsList;
 							}
 
-							if (_prod.serverAccessModeHost != (ProxySDKv10.HostAccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessModeHost))
+							if (_prod.serverAccessModeHost != (ProxySDKv10.AccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessModeHost))
 							{
-								_prod.serverAccessModeHost = (ProxySDKv10.HostAccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessModeHost);
+								_prod.serverAccessModeHost = (ProxySDKv10.AccessMode)((int)gwSetting.TCPProtocol.Value.ServerAccessModeHost);
 							}
 
-							if (_prod.serverRestrictionsHost != (string)gwSetting.TCPProtocol.Value.ServerRestrictionsHostList)
+							if (!SameList(_prod.serverRestrictionsHost, gwSetting.TCPProtocol.Value.ServerRestrictionsHostList))
 							{
 								_prod.serverRestrictionsHost = gwSetting.TCPProtocol.Value.ServerRestrictionsHostList;
 							}
 
-							if (_prod.listenerAddressBindings != (string)gwSetting.TCPProtocol.Value.AddressBindingList)
+							if (!SameList(_prod.listenerAddressBindings, gwSetting.TCPProtocol.Value.AddressBindingList))
 							{
 								_prod.listenerAddressBindings = gwSetting.TCPProtocol.Value.AddressBindingList;
 							}
@@ -1978,9 +2062,9 @@ namespace Proxy.SDK
 						}
 					}
 
-					if (_iGwSettings.globalHostGroupingPolicy != (ProxySDKv10.PolicySetting)((int)gwSetting.HostGroupingRules.GlobalHostGroupingPolicy))
+					if (_iGwSettings.globalHostGroupingPolicy != (ProxySDKv10.HostGroupingPolicy)((int)gwSetting.HostGroupingRules.GlobalHostGroupingPolicy))
 					{
-						_iGwSettings.globalHostGroupingPolicy = (ProxySDKv10.PolicySetting)((int)gwSetting.HostGroupingRules.GlobalHostGroupingPolicy);
+						_iGwSettings.globalHostGroupingPolicy = (ProxySDKv10.HostGroupingPolicy)((int)gwSetting.HostGroupingRules.GlobalHostGroupingPolicy);
 					}
 				}
 
@@ -2001,7 +2085,7 @@ namespace Proxy.SDK
 						ProxySDKv10.ProxyUserAccounts _users = new ProxySDKv10.ProxyUserAccounts();
 						foreach (ProxyAccount user in gwSetting.AutoRecordingUsers.Value)
 						{
-							_users.addItemByName(user.AccountName, user.AccountId, user.AccountAuthority, user.AccountType, user.EmailAddress, user.DisplayName);
+							_users.addItemByName(user.AccountName, user.AccountId, user.AccountAuthority, (ProxySDKv10.ProxyAccountType)user.AccountType, user.EmailAddress, user.DisplayName);
 						}
 
 						_iGwSettings.autoRecordingUsers = _users;
@@ -2020,7 +2104,7 @@ namespace Proxy.SDK
 						_iGwSettings.webConsoleGatewayMessage = gwSetting.WebConsoleGatewayMessage.Value;
 					}
 
-					if (_iGwSettings.webConsoleDefaultTableSize != (string)gwSetting.WebConsoleDefaultTableSize.Value)
+					if (_iGwSettings.webConsoleDefaultTableSize != gwSetting.WebConsoleDefaultTableSize.Value)
 					{
 						_iGwSettings.webConsoleDefaultTableSize = gwSetting.WebConsoleDefaultTableSize.Value;
 					}
@@ -2064,9 +2148,9 @@ namespace Proxy.SDK
 						_iGwSettings.onDemandAppsCustomURL = gwSetting.OnDemandAppsCustomURL.Value;
 					}
 
-					if (_iGwSettings.onDemandAppsMode != (ProxySDKv10.UrlMode)((int)gwSetting.OnDemandAppsUrlMode.Value))
+					if (_iGwSettings.onDemandAppsMode != (ProxySDKv10.OnDemandAppsModeEnum)((int)gwSetting.OnDemandAppsUrlMode.Value))
 					{
-						_iGwSettings.onDemandAppsMode = (ProxySDKv10.UrlMode)((int)gwSetting.OnDemandAppsUrlMode.Value);
+						_iGwSettings.onDemandAppsMode = (ProxySDKv10.OnDemandAppsModeEnum)((int)gwSetting.OnDemandAppsUrlMode.Value);
 					}
 				}
 
@@ -2077,9 +2161,9 @@ namespace Proxy.SDK
 						_iGwSettings.hodStationName = gwSetting.HodStationName.Value;
 					}
 
-					if (_iGwSettings.hodPermissionToConnect != (ProxySDKv10.HodPermissionToConnectCodes)((int)gwSetting.HodPermissionToConnect.Value))
+					if (_iGwSettings.hodPermissionToConnect != (ProxySDKv10.HostPermission)((int)gwSetting.HodPermissionToConnect.Value))
 					{
-						_iGwSettings.hodPermissionToConnect = (ProxySDKv10.HodPermissionToConnectCodes)((int)gwSetting.HodPermissionToConnect.Value);
+						_iGwSettings.hodPermissionToConnect = (ProxySDKv10.HostPermission)((int)gwSetting.HodPermissionToConnect.Value);
 					}
 
 					if (_iGwSettings.hodPermissionToConnectTimeout != gwSetting.HodPermissionToConnectTimeout.Value)
@@ -2092,9 +2176,9 @@ namespace Proxy.SDK
 						_iGwSettings.hodLockWorkstationOnDefault = ((gwSetting.HodLockWorkstationOnDefault.Value == true) ? 1 : 0);
 					}
 
-					if (_iGwSettings.hodJsonDeliveryMode != (ProxySDKv10.HodJsonDeliveryMode)((int)gwSetting.HodJsonDeliveryMode.Value))
+					if (_iGwSettings.hodJsonDeliveryMode != (ProxySDKv10.JsonDeliveryMode)((int)gwSetting.HodJsonDeliveryMode.Value))
 					{
-						_iGwSettings.hodJsonDeliveryMode = (ProxySDKv10.HodJsonDeliveryMode)((int)gwSetting.HodJsonDeliveryMode.Value);
+						_iGwSettings.hodJsonDeliveryMode = (ProxySDKv10.JsonDeliveryMode)((int)gwSetting.HodJsonDeliveryMode.Value);
 					}
 
 					if (_iGwSettings.hodExtensionTag != gwSetting.HodExtensionTag.Value)
@@ -2102,9 +2186,9 @@ namespace Proxy.SDK
 						_iGwSettings.hodExtensionTag = gwSetting.HodExtensionTag.Value;
 					}
 
-					if (_iGwSettings.hodHostServicesEnabled != (ProxySDKv10.HodHostStationServicesSetting)((int)gwSetting.HodHostServicesEnabled.Value))
+					if (_iGwSettings.hodHostServicesEnabled != (ProxySDKv10.HostServicesEnabledEnum)((int)gwSetting.HodHostServicesEnabled.Value))
 					{
-						_iGwSettings.hodHostServicesEnabled = (ProxySDKv10.HodHostStationServicesSetting)((int)gwSetting.HodHostServicesEnabled.Value);
+						_iGwSettings.hodHostServicesEnabled = (ProxySDKv10.HostServicesEnabledEnum)((int)gwSetting.HodHostServicesEnabled.Value);
 					}
 
 					if (_iGwSettings.hodUserModeProfile != gwSetting.HodCurrentUserModeProfile.Value.ProfileId)

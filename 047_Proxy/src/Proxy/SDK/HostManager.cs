@@ -11,6 +11,11 @@ using Proxy.Log;
 using Proxy.PrxException;
 using ProxySDKv10;
 using ProxyCertError = Proxy.Entity.Web.ProxyCertError;
+using ProxySecurityType = ProxySDKv10.ProxySecurityType;
+using CertErrorAction = ProxySDKv10.CertErrorAction;
+using HostReportType = ProxySDKv10.HostReportType;
+using ProxyAccessRightType = ProxySDKv10.ProxyAccessRightType;
+using HostAccess = ProxySDKv10.HostAccess;
 
 namespace Proxy.SDK
 {
@@ -47,6 +52,25 @@ namespace Proxy.SDK
         private bool m_RefreshGatewayConfigs;
         private bool m_TerminateConnectionCalled;
         #endregion "Private Variables"
+
+        public HostManager()
+        {
+            this.m_SymeVio = LogManager.SymeVio;
+            this.m_SettingHelper = new HostSettingHelper();
+            this.m_Helper = new CommonHelper();
+            this.m_HostRightsEnum = new Dictionary<string, Dictionary<int, string>>();
+            this.m_ConnectedState = HostConnectedState.NotConnected;
+
+            this.m_ProxyHA = new ProxyHA();
+            this.m_ProxyHA.onConnectSucceeded += this.m_ProxyHA_onConnectSucceeded;
+            this.m_ProxyHA.onConnectProgress += this.m_ProxyHA_onConnectProgress;
+            this.m_ProxyHA.onConnectFailed += this.m_ProxyHA_onConnectFailed;
+            this.m_ProxyHA.onDisconnect += this.m_ProxyHA_onDisconnect;
+            this.m_ProxyHA.onTestGatewayConnectionReport += this.m_ProxyHA_onTestGatewayConnectionReport;
+            this.m_ProxyHA.onHostStatusReportProgress += this.m_ProxyHA_onHostStatusReportProgress;
+            this.m_ProxyHA.onSettingsChanged += this.m_ProxyHA_onSettingsChanged;
+            this.m_ProxyHA.onHostReportChanged += this.m_ProxyHA_onHostReportChanged;
+        }
 
         #region "Public Enumerations"
 
@@ -597,7 +621,7 @@ namespace Proxy.SDK
                     {
                         FileName = report.filename,
                         Generated = (DateTime)report.dateTime,
-                        ReportType = report.reportType,
+                        ReportType = (Proxy.Common.Enums.HostReportType)report.reportType,
                         Status = report.status,
                         SizeBytes = report.sizeBytes,
                         DateTimeFormat = dateFormat

@@ -1,13 +1,12 @@
 using System;
-using Proxy.Common.Constants;
 using Proxy.Common.Enums;
 using Proxy.Data;
 using Proxy.Entity.Common;
-using Proxy.Entity.RequestModel;
 using Proxy.Entity.Web;
 using Proxy.PrxException;
-using Proxy.SDK.Constants;
 using ProxySDKv10;
+using AccessMode = ProxySDKv10.AccessMode;
+using ProxyHostVisualEffects = ProxySDKv10.VisualEffectsFlags;
 
 namespace Proxy.SDK
 {
@@ -181,7 +180,7 @@ namespace Proxy.SDK
                     // Session Protocols
                     //
 
-                    IProxyProtocolDescriptorCollection protocols = settings.getProtocols();
+                    IProxyProtocolDescriptors protocols = settings.getProtocols();
                     // Only IP, IPX and TCP descriptors are kept. Any other protocol, or IPX when
                     // it is dropped, is skipped. If a name repeats, the last one wins.
                     foreach (IProxyProtocolDescriptor protocol in protocols)
@@ -324,7 +323,7 @@ namespace Proxy.SDK
                     IProxyLicenseSummary summary = settings.licenseSummary;
                     // Capability 0x45 is passed as given, and its result is stored as the licence
                     // count.
-                    lRetval.CitrixLicenseCount = summary.checkCapability(0x45);
+                    lRetval.CitrixLicenseCount = summary.checkCapability((LimitedCapability)0x45);
                     lRetval.IsTSSettingSupported = true;
                     if (hostPermissions.HostsettingsRead)
                     {

@@ -1,11 +1,12 @@
 using System;
 using ProxySDKv10;
+using AccessMode = Proxy.Common.Enums.AccessMode;
+using ProxyAccountType = Proxy.Common.Enums.ProxyAccountType;
 using Proxy.Data;
 using Proxy.Common.Enums;
 using Proxy.Entity.Web;
 using Proxy.PrxException;
 using Proxy.Interface;
-using Proxy.Exceptions;
 
 namespace Proxy.SDK
 {
@@ -179,9 +180,7 @@ namespace Proxy.SDK
         // Bit 0x40 gates the protocol listeners.
         if (Convert.ToBoolean(maxAccess & 0x00000040))
         {
-          IProxyProtocolDescriptor[] protocols = settings.getProtocols();
-
-          foreach (IProxyProtocolDescriptor protocol in protocols)
+          foreach (IProxyProtocolDescriptor protocol in settings.getProtocols())
           {
             // Protocol names other than these four are ignored. If a name appears twice, the later
             // descriptor overwrites the earlier one.
@@ -309,10 +308,10 @@ namespace Proxy.SDK
               AccountName = acc.accountName,
               DisplayName = acc.displayName,
               EmailAddress = acc.emailAddress,
-              AccountAuthority = (IPAccessAuthority)acc.accountAuthority,
+              AccountAuthority = acc.accountAuthority,
               AccountId = acc.accountID,
-              AccountType = (PrxAccountType)acc.accountType,
-              AccountImage = ((PrxAccountType)acc.accountType) == PrxAccountType.PrxUserAccount ?
+              AccountType = (ProxyAccountType)acc.accountType,
+              AccountImage = ((ProxyAccountType)acc.accountType) == ProxyAccountType.User ?
                 "windows-user" : "windows-group"
             });
           }
@@ -374,7 +373,7 @@ namespace Proxy.SDK
 
         if (Convert.ToBoolean(maxAccess & 0x04000000))
         {
-          ps.GatewayProtocolExternal = new StringSettingItem("gatewayProtocolInternal", SettingGroup.GatewayAccessibilityExternal, settings.gatewayProtocolExternal);
+          ps.GatewayProtocolExternal = new StringSettingItem("gatewayProtocolExternal", SettingGroup.GatewayAccessibilityExternal, settings.gatewayProtocolExternal);
           ps.GatewaySpecifierExternal = new StringSettingItem("gatewaySpecifierExternal", SettingGroup.GatewayAccessibilityExternal, settings.gatewaySpecifierExternal);
         }
 
@@ -482,8 +481,8 @@ namespace Proxy.SDK
         ServerRestrictionsHostListOrig = (string[])protocol.serverRestrictionsHost,
         ServerRestrictionsListGranted = (AccessMode)protocol.serverAccessMode == AccessMode.PrxAccessGranted ? (string[])protocol.serverRestrictions : null,
         ServerRestrictionsListDenied = (AccessMode)protocol.serverAccessMode == AccessMode.PrxAccessDenied ? (string[])protocol.serverRestrictions : null,
-        ServerRestrictionsHostListGranted = (AccessMode)protocol.serverAccessMode == AccessMode.PrxAccessGranted ? (string[])protocol.serverRestrictionsHost : null,
-        ServerRestrictionsHostListDenied = (AccessMode)protocol.serverAccessMode == AccessMode.PrxAccessDenied ? (string[])protocol.serverRestrictionsHost : null,
+        ServerRestrictionsHostListGranted = (AccessMode)protocol.serverAccessModeHost == AccessMode.PrxAccessGranted ? (string[])protocol.serverRestrictionsHost : null,
+        ServerRestrictionsHostListDenied = (AccessMode)protocol.serverAccessModeHost == AccessMode.PrxAccessDenied ? (string[])protocol.serverRestrictionsHost : null,
         StartupPort = protocol.startupPort.ToString(),
         Status = protocol.status,
         AddressBindingList = (string[])protocol.listenerAddressBindings,

@@ -3,6 +3,7 @@ using Proxy.Entity.Security;
 using Proxy.Entity.Web;
 using Proxy.Log;
 using ProxySDKv10;
+using ProxyAccountType = Proxy.Common.Enums.ProxyAccountType;
 using System;
 using System.Linq;
 using System.Security.AccessControl;
@@ -81,6 +82,40 @@ namespace Proxy.Security
 		}
 
 		/// <summary>
+		/// The host's entries for one account (matched by its SID) in the admin, settings and
+		/// service areas: one row for its allow entries and one for its deny entries, each with the
+		/// rights of the three areas (null where the area has no such entry for it). An account
+		/// without entries gives an empty collection.
+		/// </summary>
+		public ProxyRemoteHostSecurityCollection GetRemoteHostSecurityForUser(string sid, string locale)
+		{
+			var result = new ProxyRemoteHostSecurityCollection();
+			var hostSecurity = this.GetRemoteHostSecurity(locale, true, true, true);
+			foreach (var aceType in new[] { AceType.AccessAllowed, AceType.AccessDenied })
+			{
+				T UsersEntry<T>(System.Collections.Generic.IEnumerable<T> rights) where T : SecurityRights
+					=> rights.FirstOrDefault(r => string.Equals(r.AccountId, sid, StringComparison.OrdinalIgnoreCase) && r.AceType == aceType);
+				var admRights = UsersEntry(hostSecurity.HostAdminRights);
+				var setRights = UsersEntry(hostSecurity.HostSettingsRights);
+				var svcRights = UsersEntry(hostSecurity.HostServiceRights);
+				SecurityRights any = (SecurityRights)admRights ?? (SecurityRights)setRights ?? svcRights;
+				if (any != null)
+				{
+					result.Add(new ProxyRemoteHostSecurity
+					{
+						AccountName = any.AccountName,
+						AccountType = any.AccountType,
+						AccountId = any.AccountId,
+						HostAdminRights = admRights,
+						HostSettingsRights = setRights,
+						HostServiceRights = svcRights
+					});
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// Returns the caller's own maximum access for each area, with an empty, unknown-type
 		/// account. Any failure, including a null security object, is wrapped in
 		/// ProxySecurityException.
@@ -132,7 +167,7 @@ namespace Proxy.Security
 						{
 							accountID = right.AccountId,
 							accountName = right.AccountName,
-							accountType = right.AccountType
+							accountType = (ProxySDKv10.ProxyAccountType)right.AccountType
 						};
 						// The last argument is 0 for AccessAllowed and 1 for any other ACE type.
 						// The two zero arguments are passed the same way for every entry.
@@ -158,7 +193,7 @@ namespace Proxy.Security
 						{
 							accountID = right.AccountId,
 							accountName = right.AccountName,
-							accountType = right.AccountType
+							accountType = (ProxySDKv10.ProxyAccountType)right.AccountType
 						};
 						entries.addItem(user, right.ComputedAccessMask, 0, 0, (right.AceType == AceType.AccessAllowed) ? (byte)0 : (byte)1);
 					}
@@ -180,7 +215,7 @@ namespace Proxy.Security
 						{
 							accountID = right.AccountId,
 							accountName = right.AccountName,
-							accountType = right.AccountType
+							accountType = (ProxySDKv10.ProxyAccountType)right.AccountType
 						};
 						entries.addItem(user, right.ComputedAccessMask, 0, 0, (right.AceType == AceType.AccessAllowed) ? (byte)0 : (byte)1);
 					}
@@ -201,19 +236,19 @@ namespace Proxy.Security
 			string[] authoritiesArr = new string[0];
 			if (readAdmSec)
 			{
-				authoritiesArr = ((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetAdminSecurity()).GetAuthorities();
+				authoritiesArr = (string[])((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetAdminSecurity()).GetAuthorities();
 			}
 			else if (readSetSec)
 			{
-				authoritiesArr = ((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetSettingSecurity()).GetAuthorities();
+				authoritiesArr = (string[])((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetSettingSecurity()).GetAuthorities();
 			}
 			else if (readSvcSec)
 			{
-				authoritiesArr = ((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetServiceSecurity()).GetAuthorities();
+				authoritiesArr = (string[])((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetServiceSecurity()).GetAuthorities();
 			}
 			else if (readTSUSers)
 			{
-				authoritiesArr = ((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetTSUsers()).GetAuthorities();
+				authoritiesArr = (string[])((IProxySecurity_v9)this.m_HostSecurityParser.HostManager.GetTSUsers()).GetAuthorities();
 			}
 			else
 			{
@@ -344,7 +379,7 @@ namespace Proxy.Security
 						{
 							accountID = right.AccountId,
 							accountName = right.AccountId,
-							accountType = right.AccountType
+							accountType = (ProxySDKv10.ProxyAccountType)right.AccountType
 						};
 						entries.addItem(user, right.ComputedAccessMask, 0, 0, (right.AceType == AceType.AccessAllowed) ? (byte)0 : (byte)1);
 					}

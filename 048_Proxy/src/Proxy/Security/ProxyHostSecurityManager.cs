@@ -8,6 +8,7 @@ using Proxy.Entity.Web;
 using Proxy.Interface.Log;
 using Proxy.Log;
 using ProxySDKv10;
+using ProxyAccountType = Proxy.Common.Enums.ProxyAccountType;
 using Proxy.Common.Enums;
 
 namespace Proxy.Security

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.DirectoryServices.AccountManagement;
 using Proxy.Common;
 using Proxy.Common.Enums;
 using Proxy.Data;

@@ -1,0 +1,14 @@
+using System;
+using Proxy.Common.Enums;
+
+namespace Proxy.Entity.Security
+{
+    public class GroupRights : SecurityRights
+    {
+        public GroupRights(int accessMask, int identityId, string accountName, string accountId, string accountAuthority, ProxyAccountType accountType,
+            bool inherited, Guid parentId, string parentName, PropagationType propagationType = PropagationType.None)
+            : base(ProxySDKv10.ProxySecurityType.sectypeGroupGroupAccess, accessMask, identityId, accountName, accountId, accountAuthority, accountType, inherited, parentId, parentName, propagationType)
+        {
+        }
+    }
+}
