@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 
 namespace ProxySDKv10
@@ -95,13 +96,24 @@ namespace ProxySDKv10
         public int error { get; set; }
     }
 
-    /// <summary>Looks up the text of an HRESULT.</summary>
+    /// <summary>
+    /// Looks up the text of an HRESULT: the system's text for a Win32 error, the runtime's for other
+    /// known codes; the gateway's own codes (its message table isn't here) read "Error 0x…".
+    /// </summary>
     public class ProxyErrorInfo
     {
         public string MessageForID(uint id)
         {
-            Exception ex = Marshal.GetExceptionForHR(unchecked((int)id));
-            return ex == null ? "The operation completed successfully." : ex.Message;
+            if (id == 0)
+            {
+                return "The operation completed successfully.";
+            }
+            if ((id & 0xFFFF0000) == 0x80070000)
+            {
+                return new Win32Exception((int)(id & 0xFFFF)).Message;
+            }
+            string message = Marshal.GetExceptionForHR(unchecked((int)id))?.Message;
+            return string.IsNullOrEmpty(message) || message.StartsWith("Exception of type") ? string.Format("Error 0x{0:X8}", id) : message;
         }
     }
 }
