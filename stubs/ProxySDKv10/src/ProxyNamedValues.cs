@@ -1,5 +1,5 @@
 // Stand-in for the gateway's ProxySDKv10 named-values COM types (a list of name/value strings
-// passed between the gateway and its parts): only the members the parts call.
+// passed between the gateway and its parts, e.g. a host's extension tags for 047): only the members the parts call.
 using System.Collections;
 using System.Collections.Generic;
 
