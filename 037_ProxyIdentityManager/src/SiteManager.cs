@@ -38,12 +38,12 @@ namespace ProxyIdentityManager
             return developerMode;
         } // IsDeveloperMode()
 
-        // HTML-encodes the provided input using the AntiXss encoder
+        // HTML-encodes the provided input (Mono's System.Web has no AntiXss encoder)
         public static string EncodeString(string input)
         {
             // Null and empty input come back unchanged rather than as an empty string.
             if (!String.IsNullOrEmpty(input)) {
-                return System.Web.Security.AntiXss.AntiXssEncoder.HtmlEncode(input, false);
+                return System.Text.Encodings.Web.HtmlEncoder.Default.Encode(input);
             }
             return input;
         } // EncodeString()

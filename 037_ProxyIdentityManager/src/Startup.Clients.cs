@@ -25,6 +25,9 @@ namespace ProxyIdentityManager
             List<ProxyNameValuePair> apiKeys = Database.GetComponentAPIKeys();
             foreach (ProxyNameValuePair keyPair in apiKeys)
             {
+                // A component without a key (the installer writes none) gives no secret.
+                if (string.IsNullOrEmpty(keyPair.Value))
+                    continue;
                 // The hash of the key is stored rather than the key itself, so incoming client
                 // secrets are compared after hashing.
                 clientSecrets.Add(new Secret(keyPair.Value.Sha256()));

@@ -204,8 +204,7 @@ namespace Proxy.Identity.PIMInterfaceLib
         {
             // serverURL always ends in '/' when non-empty, so the path is appended directly; with
             // an empty serverURL this becomes a relative path.
-            var client = new UserInfoClient(configuration.serverURL + "core/connect/userinfo");
-            var response = await client.GetAsync(token);
+            var response = await new HttpClient().GetUserInfoAsync(new UserInfoRequest { Address = configuration.serverURL + "core/connect/userinfo", Token = token });
             if (response.IsError)
             {
                 LogManager.SymeVio.WriteInfo("GetUserInfoClaims: error! {0}", response.Error);
@@ -224,11 +223,8 @@ namespace Proxy.Identity.PIMInterfaceLib
         /// </summary>
         private async Task<Tuple<string, string>> RefreshToken(string token)
         {
-            var client = new TokenClient(configuration.serverURL + "core/connect/token", configuration.PIMAPIClient, configuration.PIMAPIKey);
-            var data = new Dictionary<string, string>();
-            data.Add("grant_type", "refresh_token");
-            data.Add("refresh_token", token);
-            var response = await client.RequestAsync(data);
+            var response = await new HttpClient().RequestRefreshTokenAsync(new RefreshTokenRequest { Address = configuration.serverURL + "core/connect/token",
+                ClientId = configuration.PIMAPIClient, ClientSecret = configuration.PIMAPIKey, RefreshToken = token, ClientCredentialStyle = ClientCredentialStyle.AuthorizationHeader });
             if (response.IsError)
             {
                 LogManager.SymeVio.WriteInfo("RefreshToken: error! {0}", response.Error);

@@ -54,8 +54,7 @@ namespace ProxyIdentityManager.Controllers
 
             // If no access_token claim exists, an empty token is sent here. The userinfo call then
             // returns an error and the user is sent down the logonAs path.
-            var userInfoClient = new UserInfoClient(new Uri(GlobalState.StartupConfiguration.IdentityManagerRoot + "core/connect/userinfo"), accessToken);
-            var response = await userInfoClient.GetAsync();
+            var response = await new HttpClient().GetUserInfoAsync(new UserInfoRequest { Address = GlobalState.StartupConfiguration.IdentityManagerRoot + "core/connect/userinfo", Token = accessToken });
             if (response.IsError)
             {
                 return RedirectToAction("logonas");

@@ -136,8 +136,8 @@ namespace ProxyIdentityManager.Controllers
                 //  This setting exists - so update its value in the session state model.
                 SettingUIModel settingModel = settingToUpdate;
 
-                // URI values were already decoded inside CheckValueByDataType, so they are decoded
-                // a second time here; string values are decoded only once, here.
+                // URI values were already decoded inside CheckValueByDataType; string values are
+                // decoded here.
                 if (containsReservedChars)
                 {
                     settingValue = SiteManager.DecodeInput(settingValue);  //  Proxy decode the input.
@@ -270,9 +270,7 @@ namespace ProxyIdentityManager.Controllers
             }
             else if (uiDataType == UIDataType.isURI)
             {
-                // For URIs the value is decoded here, before validation, and the caller then
-                // decodes it again.
-                containsReservedChars = true;   //  Allow input value to be Proxy Html and Regular Url encoded.
+                // For URIs the value is decoded here, before validation, and only here.
                 settingValue = SiteManager.DecodeInput(settingValue);  //  Proxy decode the input.
 
                 if (string.IsNullOrEmpty(settingValue))

@@ -3,7 +3,6 @@ using Microsoft.Azure.ActiveDirectory.GraphClient.Extensions;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using Proxy.Identity.DirectoryServices;
 using Proxy.Identity.PIMInterfaceLib;
-using Proxy.Identity.PIMInterfaceLib.PIMInterface;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -78,7 +77,7 @@ namespace ProxyIdentityManager.Models
 				return results;
 			}
 			// First search Azure Groups
-			if ((Flags & PIMSearchFlags.SEARCHGROUPS) != 0)
+			if ((Flags & PIMSearchFlags.Groups) != 0)
 			{
 				IPagedCollection<IGroup> groupsPage;
 				int numGroups = 0;
@@ -112,7 +111,7 @@ namespace ProxyIdentityManager.Models
 				}
 			}
 			// Now we search Azure users
-			if ((Flags & PIMSearchFlags.SEARCHUSERS) != 0)
+			if ((Flags & PIMSearchFlags.Users) != 0)
 			{
 				int numUsers = 0;
 				LogManager.SymeVio.WriteInfo("SearchForAccounts querying users...");

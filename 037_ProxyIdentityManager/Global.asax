@@ -1,0 +1,1 @@
+<%@ Application Inherits="ProxyIdentityManager.MvcApplication" Language="C#" %>
