@@ -1,5 +1,5 @@
-// Stand-in for the named-value list of the gateway's ProxySDKv10 COM type library: the members
-// the account lookup library (031) calls.
+// Stand-in for the gateway's ProxySDKv10 named-values COM types (a list of name/value strings
+// passed between the gateway and its parts): only the members the parts call.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -22,31 +22,34 @@ namespace ProxySDKv10
         void Remove(string bstrName);
     }
 
+    /// <summary>
+    /// Values in the order they were added; Remove drops every value of that name.
+    /// </summary>
     public class ProxyNamedValues : IProxyNamedValuesEdit
     {
-        class NamedValue : IProxyNamedValue
-        {
-            public string name { get; set; }
-            public string value { get; set; }
-        }
+        private readonly List<NamedValue> values_ = new List<NamedValue>();
 
-        readonly List<NamedValue> values = new List<NamedValue>();
-
-        public int Count { get { return values.Count; } }
+        public int Count { get { return values_.Count; } }
 
         public void Add(string bstrName, string bstrValue)
         {
-            values.Add(new NamedValue { name = bstrName, value = bstrValue });
+            values_.Add(new NamedValue { name = bstrName, value = bstrValue });
         }
 
         public void Remove(string bstrName)
         {
-            values.RemoveAll(v => v.name == bstrName);
+            values_.RemoveAll(v => v.name == bstrName);
         }
 
         public IEnumerator GetEnumerator()
         {
-            return values.GetEnumerator();
+            return values_.GetEnumerator();
+        }
+
+        private class NamedValue : IProxyNamedValue
+        {
+            public string name { get; set; }
+            public string value { get; set; }
         }
     }
 }
