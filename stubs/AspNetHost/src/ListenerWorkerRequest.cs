@@ -16,10 +16,12 @@ namespace AspNetHost
         private readonly string physicalDir;
         private readonly byte[] body;
         private readonly MemoryStream output = new MemoryStream();
+        private readonly Action ended;
         private bool headersSent;
 
-        public ListenerWorkerRequest(HttpListenerContext context, string virtualDir, string physicalDir)
+        public ListenerWorkerRequest(HttpListenerContext context, string virtualDir, string physicalDir, Action ended)
         {
+            this.ended = ended;
             this.context = context;
             this.virtualDir = virtualDir;
             this.physicalDir = physicalDir;
@@ -171,6 +173,10 @@ namespace AspNetHost
             catch (Exception)
             {
                 context.Response.Abort();
+            }
+            finally
+            {
+                ended();
             }
         }
 

@@ -58,24 +58,15 @@ namespace AspNetHost
                         Console.WriteLine("listening on " + prefix);
                         first = false;
                     }
-                    host.WaitForUnload();
-                    // The domain is going: wait until its listener is closed, then start anew.
-                    while (true)
+                    try
                     {
-                        try
-                        {
-                            host.Ping();
-                        }
-                        catch (AppDomainUnloadedException)
-                        {
-                            break;
-                        }
-                        catch (System.Runtime.Remoting.RemotingException)
-                        {
-                            break;
-                        }
-                        Thread.Sleep(100);
+                        host.WaitForUnload();
                     }
+                    catch (Exception)
+                    {
+                        // The domain went before the call came back.
+                    }
+                    // The old domain has closed its listener and goes on unloading by itself.
                 }
             }
             catch (Exception e)
@@ -93,6 +84,7 @@ namespace AspNetHost
     {
         private HttpListener listener;
         private readonly ManualResetEvent unloading = new ManualResetEvent(false);
+        private int active;
 
         public override object InitializeLifetimeService()
         {
@@ -118,27 +110,36 @@ namespace AspNetHost
                     {
                         break;
                     }
+                    Interlocked.Increment(ref active);
                     ThreadPool.QueueUserWorkItem(state => Process(context, virtualDir, physicalDir));
                 }
             }) { IsBackground = true };
             thread.Start();
         }
 
-        private static void Process(HttpListenerContext context, string virtualDir, string physicalDir)
+        private void Process(HttpListenerContext context, string virtualDir, string physicalDir)
         {
             try
             {
-                HttpRuntime.ProcessRequest(new ListenerWorkerRequest(context, virtualDir, physicalDir));
+                HttpRuntime.ProcessRequest(new ListenerWorkerRequest(context, virtualDir, physicalDir, () => Interlocked.Decrement(ref active)));
             }
             catch (Exception e)
             {
                 Console.Error.WriteLine(e);
                 context.Response.Abort();
+                Interlocked.Decrement(ref active);
             }
         }
 
+        /// <summary>
+        /// The requests under way (such as the one that asked for the restart) are answered first.
+        /// </summary>
         private void Stop()
         {
+            for (int i = 0; i < 100 && Volatile.Read(ref active) > 0; i++)
+            {
+                Thread.Sleep(50);
+            }
             try
             {
                 listener.Close();
@@ -155,11 +156,6 @@ namespace AspNetHost
         public void WaitForUnload()
         {
             unloading.WaitOne();
-        }
-
-        public bool Ping()
-        {
-            return true;
         }
     }
 }
