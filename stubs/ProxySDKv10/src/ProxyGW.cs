@@ -1,8 +1,8 @@
 // Stand-in for the two service objects of the gateway's ProxySDKv10 COM type library that the
 // gateway SDK (047) creates: ProxyGW (a signed-in gateway) and ProxyHA (a host reached through a
 // gateway), declared as COM does, an interface that "new" turns into its class, with the events
-// the SDK subscribes to. The classes are the gateway service, a server that commands other
-// machines; here they have no members yet, so creating either fails with InvalidCastException.
+// the SDK subscribes to. The classes, the gateway service's stand-ins, are in GatewayService.cs
+// and HostService.cs.
 using System;
 using System.Runtime.InteropServices;
 
