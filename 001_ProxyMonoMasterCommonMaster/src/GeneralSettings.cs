@@ -3,7 +3,6 @@ using System;
 using Proxy.Mono.Utility;
 using Proxy.Mono.Utility.PrxConfig;
 using Proxy.Mono.ClientSDK.PrxRC;
-using Proxy.Mono.Utility.NetClient;
 
 namespace Proxy.Mono.Master.CommonMaster
 {

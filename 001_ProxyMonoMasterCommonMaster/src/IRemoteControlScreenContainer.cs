@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Proxy.Mono.Utility.Log;
 using Proxy.Mono.Transport.Security;
-using Proxy.Mono.Utility.NetClient;
 using Proxy.Mono.ClientSDK.PrxRC;
 
 namespace Proxy.Mono.Master.CommonMaster

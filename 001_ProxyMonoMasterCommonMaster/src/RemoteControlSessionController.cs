@@ -27,7 +27,7 @@ namespace Proxy.Mono.Master.CommonMaster
         bool allowUntrustedCertificate = false;
         bool containerActive = false;
 
-        PlaybackStateEnum lastPlaybackState = PlaybackStateEnum.Unknown;
+        PlaybackStateEnum lastPlaybackState = PlaybackStateEnum.NoConnection;
 
         bool resumeAfterSeek = false;
         bool shouldAutoReconnect = false;
@@ -58,7 +58,7 @@ namespace Proxy.Mono.Master.CommonMaster
             _rcScreen = null;
             allowUntrustedCertificate = false;
             containerActive = false;
-            lastPlaybackState = PlaybackStateEnum.Unknown;
+            lastPlaybackState = PlaybackStateEnum.NoConnection;
             shouldAutoReconnect = false;
             autoReconnectOnDisconnect = false;
 
@@ -193,11 +193,11 @@ namespace Proxy.Mono.Master.CommonMaster
         {
             ExecIfValidSession((session) =>
                 {
-                    VisualEffectsFlags Flags = VisualEffectsFlags.None;
+                    VisualEffectsFlags Flags = VisualEffectsFlags.veNone;
 
                     if (e)
                     {
-                        Flags = VisualEffectsFlags.All;
+                        Flags = VisualEffectsFlags.veAllEffects;
                     }
 
                     session.RequestDisableVisualEffects(Flags, false);
@@ -316,16 +316,16 @@ namespace Proxy.Mono.Master.CommonMaster
 
             lastReceivedErrorCode = 0;
 
-            if (sessionInfo.ItemType == RemoteControlSessionInfo.ItemTypeEnum.Remote)
+            if (sessionInfo.ItemType == RemoteControlSessionInfo.ItemTypeEnum.Host)
             {
                 _rcSession.ViewOnly = sessionInfo.ViewOnly;
 
                 _rcScreen.PlaybackMode = false;
 
-                _rcSession.InitialVisualEffects = VisualEffectsFlags.None;
+                _rcSession.InitialVisualEffects = VisualEffectsFlags.veNone;
                 if (GeneralSettings.Instance.ManageVisualEffects)
                 {
-                    _rcSession.InitialVisualEffects = VisualEffectsFlags.All;
+                    _rcSession.InitialVisualEffects = VisualEffectsFlags.veAllEffects;
                 }
 
                 _rcScreen.SuppressHostConsoleInput = GeneralSettings.Instance.SuppressHostConsoleInput;

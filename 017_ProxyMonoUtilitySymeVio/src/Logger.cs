@@ -17,6 +17,10 @@ namespace Proxy.Mono.Utility.SymeVio
         /// </summary>
         public const UInt64 DefaultTestCorrelationID = 0x100;
         public const UInt64 DefaultTrxCorrelationID = 0x1000;
+        /// <summary>
+        /// Debug flag of the viewer's screen-data traces.
+        /// </summary>
+        public const UInt64 TRACE_SIH = DBG.SCREENDATA;
 
         private string module;
 

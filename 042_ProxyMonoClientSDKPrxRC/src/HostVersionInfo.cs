@@ -3,14 +3,15 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 	public class HostVersionInfo
 		{
 		/// <summary>
-		/// SoftwareVersion must hold at least four entries, in the order major, minor, maintenance,
-		/// build; fewer throws IndexOutOfRangeException.
+		/// SoftwareVersion holds major, minor, maintenance and build, in that order; missing
+		/// entries read as 0.
 		/// </summary>
 		public HostVersionInfo(ushort PlatformId, ushort ProductId, ushort[] SoftwareVersion)
 			{
 			this.PlatformId = PlatformId;
 			this.ProductId = ProductId;
 
+			System.Array.Resize(ref SoftwareVersion, 4);
 			this.MajorVersion = SoftwareVersion[0];
 			this.MinorVersion = SoftwareVersion[1];
 			this.MaintenanceVersion = SoftwareVersion[2];

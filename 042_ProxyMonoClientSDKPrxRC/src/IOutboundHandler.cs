@@ -1,5 +1,5 @@
 using System.IO;
-using Proxy.Mono.ClientSDK.PrxRC.SSP2007Protocol;
+using static Proxy.Mono.ClientSDK.PrxRC.SSP2007Protocol;
 
 namespace Proxy.Mono.ClientSDK.PrxRC
 	{

@@ -94,6 +94,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 					byte cindex = this.reader.ReadByte();
 					while((cindex & 0x80) == 0){
 						this.reader.ReadBytes(4);
+						cindex = this.reader.ReadByte();
 					}
 					break;						
 				}

@@ -257,8 +257,11 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 
       private void RenderScreenRectangle (Byte[] Buf, SSP2007Protocol.SSP2007_SCREEN_RECT Rect)
       {
-         if ((Rect.PictureType & SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_JPEG) != SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_JPEG
-             && (Rect.PictureType & SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_HEXTILE) != SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_HEXTILE) {
+         // The high four bits are flags; the picture type is the value below them.
+         SSP2007Protocol.PICTURE_TYPE pictureType = Rect.PictureType & (SSP2007Protocol.PICTURE_TYPE)0x0FFFFFFF;
+
+         if (pictureType != SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_JPEG
+             && pictureType != SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_HEXTILE) {
             Debug.Log.WriteInfo (0x800000UL, "UNKNOWN/UNSUPPORTED PICTURE TYPE: {0}", Rect.PictureType);
             return;
          }
@@ -270,9 +273,9 @@ namespace Proxy.Mono.ClientSDK.PrxRC
          int pf = (int)(displayConfig.nBitsPerPixel / 8);
          long scanWidth = width * pf;
 
-         if ((Rect.PictureType & SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_JPEG) == SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_JPEG) {
+         if (pictureType == SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_JPEG) {
             display.SetDisplayJPEG (Buf, (int)Rect.RectInfo.Left, (int)Rect.RectInfo.Top);
-         } else if ((Rect.PictureType & SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_HEXTILE) == SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_HEXTILE) {
+         } else if (pictureType == SSP2007Protocol.PICTURE_TYPE.PICTURETYPE_HEXTILE) {
             Byte[] dstBuf = hextileDecoder.GenerateDestinationBuffer (width, height, pf);
 
             using (MemoryStream s = new MemoryStream (Buf))

@@ -41,6 +41,8 @@ namespace Proxy.Mono.ClientSDK.PrxRC
       /// <param name="NewMode">New mode.</param>
       public void SwitchMode (ScreenProtocol NewMode)
       {
+         lastMode = NewMode;
+
          if (outgoingStreamWriter == null) {
             return;
          }

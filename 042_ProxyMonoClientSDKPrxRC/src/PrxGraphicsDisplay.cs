@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Proxy.Mono.ClientSDK.PrxRC.DOSProtocol;
-using Proxy.Mono.ClientSDK.PrxRC.SSP2007Protocol;
+using static Proxy.Mono.ClientSDK.PrxRC.SSP2007Protocol;
 
 namespace Proxy.Mono.ClientSDK.PrxRC
 	{

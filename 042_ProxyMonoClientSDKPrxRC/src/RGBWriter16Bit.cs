@@ -31,7 +31,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 		{
 			get
 			{
-				return 4;
+				return 2;
 			}
 		}
 

@@ -1,4 +1,3 @@
-using Proxy.Mono.Log;
 using Proxy.Mono.Transport.PrxNetClient;
 using System;
 

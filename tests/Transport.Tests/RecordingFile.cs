@@ -21,9 +21,10 @@ namespace Transport.Tests
 
         /// <summary>
         /// A header, two blocks (A at 0 ms holding the given data messages and a tick, B at
-        /// 100 ms) and a one-level index whose root node has a slot for each block.
+        /// blockBTime hundredths, 100 ms unless given, holding its own data or "de"), 400 ms more
+        /// to the end, and a one-level index whose root node has a slot for each block.
         /// </summary>
-        internal static byte[] Recording(byte[] blockAData)
+        internal static byte[] Recording(byte[] blockAData, byte[] blockBData = null, byte blockBTime = 10)
         {
             var header = new List<byte[]>
             {
@@ -31,7 +32,7 @@ namespace Transport.Tests
                 Index(FILEOP.FILEOP_VERSION, BitConverter.GetBytes(3u)),
                 Index(FILEOP.FILEOP_MIN_VERSION, BitConverter.GetBytes(3u)),
                 Index(FILEOP.FILEOP_SLOTS_PER_NODE, BitConverter.GetBytes(2u)),
-                Index(FILEOP.FILEOP_ELAPSED_TIME, BitConverter.GetBytes(50u)),
+                Index(FILEOP.FILEOP_ELAPSED_TIME, BitConverter.GetBytes(blockBTime + 40u)),
                 null, // root node position, filled in below
                 Index(FILEOP.FILEOP_END_OF_HEADER, new byte[0]),
             };
@@ -41,8 +42,8 @@ namespace Transport.Tests
                 headerLength += message == null ? 7 : message.Length;
             }
 
-            byte[] blockA = Concat(new byte[] { 0xFB, 1 }, Time(0), blockAData, new byte[] { 0xFF, 10 });
-            byte[] blockBBytes = Concat(new byte[] { 0xFB, 1 }, Time(100), new byte[] { 2, (byte)'d', (byte)'e' });
+            byte[] blockA = Concat(new byte[] { 0xFB, 1 }, Time(0), blockAData, new byte[] { 0xFF, blockBTime });
+            byte[] blockBBytes = Concat(new byte[] { 0xFB, 1 }, Time(blockBTime * 10u), blockBData ?? new byte[] { 2, (byte)'d', (byte)'e' });
             long blockA_pos = headerLength;
             long blockB = blockA_pos + blockA.Length;
             long nodeMessage = blockB + blockBBytes.Length;
@@ -50,7 +51,7 @@ namespace Transport.Tests
             // Level 0 (leaf), 2 slots of (position, time in hundredths).
             byte[] node = Concat(new byte[] { 0, 2 },
                                  BitConverter.GetBytes((uint)blockA_pos), BitConverter.GetBytes(0u),
-                                 BitConverter.GetBytes((uint)blockB), BitConverter.GetBytes(10u));
+                                 BitConverter.GetBytes((uint)blockB), BitConverter.GetBytes((uint)blockBTime));
             // The node lies after the type, length and subcode bytes of its index message.
             header[5] = Index(FILEOP.FILEOP_ROOT_NODE_POS, BitConverter.GetBytes((uint)(nodeMessage + 3)));
 

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Ionic.Zlib;
 
-namespace Proxy.Mono.ClientSDK.EvvorioRC
+namespace Proxy.Mono.ClientSDK.PrxRC
 {
 
     /*

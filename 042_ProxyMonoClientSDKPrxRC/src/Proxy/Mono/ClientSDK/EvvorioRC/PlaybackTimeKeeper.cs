@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Proxy.Utility;
-using Proxy.Mono.Utility;
 
-namespace Proxy.Mono.ClientSDK.EvvorioRC
+namespace Proxy.Mono.ClientSDK.PrxRC
 {
     /// <summary>
     /// Maps received stream bytes to media time and paces the renderer against the wall clock.
@@ -161,8 +159,8 @@ namespace Proxy.Mono.ClientSDK.EvvorioRC
 
             waitCancelEvent = new EventWaitHandle(false, EventResetMode.ManualReset);
 
-            // Auto-reset wait handle, to permit single next playback, and not all at once.
-            waitPlaybackResumeEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
+            // Set while playing (StartPositionTimer), reset by StopPositionTimer.
+            waitPlaybackResumeEvent = new EventWaitHandle(false, EventResetMode.ManualReset);
 
             enabled = false;
             seekCheckPointNotReceived = false;
