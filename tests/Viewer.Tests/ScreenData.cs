@@ -77,12 +77,20 @@ namespace Viewer.Tests
         }
 
         /// <summary>
-        /// A frame as a recording holds it: the protocol switch, the mode and one full picture,
-        /// cut into ASF data messages.
+        /// What a host sends at each start of its screen medium: the protocol switch, the mode and
+        /// one full picture.
+        /// </summary>
+        public static byte[] Frame(Color color, int width, int height)
+        {
+            return Concat(OsModeSsp2007, Enable(width, height, 32), Rect(3, 0, 0, width, height, Jpeg(color, width, height)), Complete());
+        }
+
+        /// <summary>
+        /// A frame as a recording holds it, cut into ASF data messages.
         /// </summary>
         public static byte[] RecordedFrame(Color color, int width, int height)
         {
-            byte[] stream = Concat(OsModeSsp2007, Enable(width, height, 32), Rect(3, 0, 0, width, height, Jpeg(color, width, height)), Complete());
+            byte[] stream = Frame(color, width, height);
             var messages = new List<byte>();
             for (int i = 0; i < stream.Length; i += 240)
             {

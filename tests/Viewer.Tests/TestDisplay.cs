@@ -12,21 +12,26 @@ namespace Viewer.Tests
     /// <summary>
     /// A caller's display: draws what the decoder hands it into a bitmap and reports each render.
     /// </summary>
-    class TestDisplay : PrxGraphicsDisplay
+    public class TestDisplay : PrxGraphicsDisplay
     {
         public Bitmap Screen = new Bitmap(1, 1);
         public int BytesPerPixel;
         public bool RenderDisabled;
+        bool rendered;
         readonly List<Tuple<System.Drawing.Point, Color, TaskCompletionSource<bool>>> waits = new List<Tuple<System.Drawing.Point, Color, TaskCompletionSource<bool>>>();
 
         /// <summary>
-        /// Completes at the first render that shows the colour at the point.
+        /// Completes at the first render that shows the colour at the point (or now, if one has).
         /// </summary>
         public Task WhenRendered(int x, int y, Color color)
         {
             var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             lock (this)
             {
+                if (rendered && x < Screen.Width && y < Screen.Height && Close(Screen.GetPixel(x, y), color))
+                {
+                    done.SetResult(true);
+                }
                 waits.Add(Tuple.Create(new System.Drawing.Point(x, y), color, done));
             }
             return done.Task;
@@ -92,6 +97,7 @@ namespace Viewer.Tests
                 {
                     return;
                 }
+                rendered = true;
                 waits.RemoveAll(w => Close(Screen.GetPixel(w.Item1.X, w.Item1.Y), w.Item2) && w.Item3.TrySetResult(true));
             }
         }

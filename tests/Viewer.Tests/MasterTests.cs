@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Proxy.Mono.Master.CommonMaster;
+using Proxy.Mono.Transport.PrxNetClient;
+using Proxy.Mono.Transport.TransportWebSockets;
+using Proxy.Mono.Utility.PrxConfig;
+using Session.Tests;
+using Xunit;
+using ItemType = Proxy.Mono.Master.CommonMaster.RemoteControlSessionInfo.ItemTypeEnum;
+using Status = Proxy.Mono.Master.CommonMaster.RemoteControlSessionInfo.RemoteControlSessionStatus;
+
+namespace Viewer.Tests
+{
+    /// <summary>
+    /// 001 started the way its caller starts it: the config store, the screen container factory
+    /// and the session manager set first.
+    /// </summary>
+    public class MasterTests : IClassFixture<MasterTests.Start>
+    {
+        public class Start : IDisposable
+        {
+            public readonly string ConfigFolder = Path.Combine(Path.GetTempPath(), "viewer-tests-" + Guid.NewGuid());
+            public readonly HeadlessContainer.Factory Containers = new HeadlessContainer.Factory();
+
+            public Start()
+            {
+                Global.Handler = new PrxConfigMacOnDisk("viewer.config", ConfigFolder);
+                RemoteControlScreenContainerFactory.Instance = Containers;
+                RemoteControlSessionManager.Instance = new RemoteControlSessionManager();
+                TransportWebSockets.Initialize();
+            }
+
+            public void Dispose()
+            {
+                Directory.Delete(ConfigFolder, true);
+            }
+        }
+
+        readonly Start start;
+
+        public MasterTests(Start start)
+        {
+            this.start = start;
+        }
+
+        Dictionary<string, string> Stored(string sessionKey)
+        {
+            List<Dictionary<string, string>> recent;
+            new PrxConfigMacOnDisk("viewer.config", start.ConfigFolder).GetValue("RecentRemoteControlSessions", out recent);
+            return recent.Find(r => r["key"] == sessionKey);
+        }
+
+        [Fact]
+        public async Task CreateOrFindFromValuesAsksForCredentialsWatchesTheHostAndKeepsTheRecentList()
+        {
+            int port = TestSupport.HostPort;
+            var served = new TaskCompletionSource<ClientApplication>(TaskCreationOptions.RunContinuationsAsynchronously);
+            ServerMgr.Instance.AddApplication("sRC2");
+            ServerMgr.Instance.WatchForNewApplications("sRC2", (id, host) =>
+            {
+                // The host's side, for now: one picture at each start of the screen medium.
+                host.RequestStart += (s, e) =>
+                {
+                    host.SendMediumStartSequence();
+                    byte[] frame = ScreenData.Frame(Color.Green, 64, 48);
+                    host.OutgoingStream.Write(frame, 0, frame.Length);
+                };
+                host.LocalSinkAttached();
+                served.TrySetResult(host);
+            });
+            try
+            {
+                RemoteControlSessionInfo info = RemoteControlSessionManager.Instance.CreateOrFind("TCP", "127.0.0.1", port, ItemType.Host, "host-1", "pc-1");
+                HeadlessContainer container = start.Containers.Created["host-1"];
+                Assert.Same(info, await container.CredentialsAsked.Task.WithTimeout());
+                await container.Connected.Task.WithTimeout();
+                await container.Screen.WhenRendered(10, 10, Color.Green).WithTimeout();
+                Assert.Equal("u", (await served.Task.WithTimeout()).CurrentConnection.Peer.UserName);
+                Assert.Equal(Status.Active, info.Status);
+                Assert.Contains(info.SessionKey, RemoteControlSessionManager.Instance.GetActiveSessions());
+                Assert.Same(info, RemoteControlSessionManager.Instance.CreateOrFind("TCP", "127.0.0.1", port, ItemType.Host, "host-1", "pc-1"));
+
+                Dictionary<string, string> stored = Stored(info.SessionKey);
+                Assert.Equal("host", stored["itemType"]);
+                Assert.Equal("pc-1", stored["hostname"]);
+                Assert.Equal("u", stored["username"]);
+
+                // Closing the window ends the session; it stays in the recent list.
+                container.Close();
+                for (int i = 0; i < 100 && info.RCSession != null; i++)
+                {
+                    await Task.Delay(100);
+                }
+                Assert.Null(info.RCSession);
+                Assert.Equal(Status.Idle, info.Status);
+                Assert.DoesNotContain(info.SessionKey, RemoteControlSessionManager.Instance.GetActiveSessions());
+                Assert.Contains(info.SessionKey, RemoteControlSessionManager.Instance.GetRecentRemoteControlSessions());
+            }
+            finally
+            {
+                ServerMgr.Instance.RemoveApplication("sRC2");
+            }
+        }
+
+        [Fact]
+        public async Task CreateOrFindFromAWebConsoleLinkConnectsOverWebSocketsWithItsCredentials()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            RemoteControlSessionInfo info = RemoteControlSessionManager.Instance.CreateOrFind(new Uri(
+                "https://console.invalid/rc?gatewayspecifier=127.0.0.1:" + port + "&gatewayprotocol=TCP|" + port +
+                "&hostkey=host-2&hostname=pc-2&username=u&password=p"));
+            Assert.Equal("WS", info.GatewayProtocol);
+            Assert.Equal("127.0.0.1", info.GatewayAddress);
+            Assert.Equal(port, info.GatewayPort);
+            Assert.Equal("pc-2", info.Hostname);
+            Assert.Equal("WS", Stored(info.SessionKey)["gatewayProtocol"]);
+
+            // Nothing listens there: the window shows why, and no credentials were asked for.
+            HeadlessContainer container = start.Containers.Created["host-2"];
+            Assert.IsAssignableFrom<PrxNetClientException>(await container.Error.Task.WithTimeout());
+            Assert.False(container.CredentialsAsked.Task.IsCompleted);
+        }
+
+        [Fact]
+        public void ABadWebConsoleLinkIsRefusedWithItsReason()
+        {
+            var noGateway = Assert.Throws<WebConsoleURLException>(() =>
+                RemoteControlSessionManager.Instance.CreateOrFind(new Uri("https://console.invalid/rc?gatewayprotocol=TCP&hostkey=h")));
+            Assert.Equal("Web console Error: The given URI is missing a gateway address.", noGateway.Message);
+            var udp = Assert.Throws<WebConsoleURLException>(() =>
+                RemoteControlSessionManager.Instance.CreateOrFind(new Uri("https://console.invalid/rc?gatewayspecifier=gw&gatewayprotocol=UDP&hostkey=h")));
+            Assert.Equal("Web console Error: The given URI specifies the unsupported and impossible to support UDP protocol.", udp.Message);
+        }
+    }
+}
