@@ -71,6 +71,7 @@ namespace Proxy.Mono.Transport.MsgServer
         public bool IsServer { get => m_OnServerSideOfConnection;}
         public bool AllowUntrustedCertificate { get; set; }
         public string ProgramName { get; set; }
+        public string DisplayName { get; set; }
         public string EnduserClientAddr { get; set; }
 
         /// <summary>
@@ -278,6 +279,7 @@ namespace Proxy.Mono.Transport.MsgServer
 
             application.AllowUntrustedCertificate = AllowUntrustedCertificate;
             application.ProgramName = ProgramName;
+            application.DisplayName = DisplayName;
             application.EnduserClientAddr = EnduserClientAddr;
             if (OverriddenInteroperabilityIds != null)
                 application.OverriddenInteroperabilityIds = OverriddenInteroperabilityIds;

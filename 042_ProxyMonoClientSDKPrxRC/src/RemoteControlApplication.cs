@@ -324,6 +324,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
             timeKeeper.Enabled = false;
             connectionState = ConnectionState.Connecting;
             session.ProgramName = ProgramName;
+            session.DisplayName = DisplayName;
             session.EnduserClientAddr = EnduserClientAddr;
             session.Connect(Protocol, Gateway, Port, Username, Password, "cRC2", "", null);
         }
@@ -338,6 +339,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 
             connectionState = ConnectionState.Connecting;
             session.ProgramName = ProgramName;
+            session.DisplayName = DisplayName;
             session.EnduserClientAddr = EnduserClientAddr;
             session.Connect(Protocol, Gateway, Port, Username, Password, "cRC2", "", null);
         }
@@ -352,6 +354,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
             timeKeeper.Enabled = true;
             connectionState = ConnectionState.Connecting;
             session.ProgramName = ProgramName;
+            session.DisplayName = DisplayName;
             session.EnduserClientAddr = EnduserClientAddr;
             session.Connect("DISKREAD", RecordingSessionPath, 0, "", "", "cRC2", "", null);
         }
@@ -369,6 +372,11 @@ namespace Proxy.Mono.ClientSDK.PrxRC
         }
 
         public string ProgramName { get; set; }
+
+        /// <summary>
+        /// The name this viewer shows itself under; the machine name when empty.
+        /// </summary>
+        public string DisplayName { get; set; }
 
         public string EnduserClientAddr { get; set; }
 

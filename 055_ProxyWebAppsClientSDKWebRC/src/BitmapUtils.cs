@@ -52,5 +52,22 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                 return bResult;
             }
         }
+
+        /// <summary>
+        /// RGB565 pixels (little-endian) as 24-bit B,G,R ones: libgdiplus can't lock 16-bit bitmaps.
+        /// </summary>
+        internal static byte[] Rgb565To24(byte[] data)
+        {
+            byte[] result = new byte[data.Length / 2 * 3];
+            for (int i = 0, j = 0; i + 1 < data.Length; i += 2, j += 3)
+            {
+                int pixel = data[i] | (data[i + 1] << 8);
+                int r = pixel >> 11, g = (pixel >> 5) & 0x3F, b = pixel & 0x1F;
+                result[j] = (byte)((b << 3) | (b >> 2));
+                result[j + 1] = (byte)((g << 2) | (g >> 4));
+                result[j + 2] = (byte)((r << 3) | (r >> 2));
+            }
+            return result;
+        }
     }
 }

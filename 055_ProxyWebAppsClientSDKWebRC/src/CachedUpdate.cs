@@ -64,7 +64,8 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                     using (System.IO.MemoryStream memStream = new System.IO.MemoryStream())
                     {
                         Tuple<System.Drawing.Imaging.ImageCodecInfo, System.Drawing.Imaging.EncoderParameters> encodingInfo = codecInfo.GetEncodingInfo();
-                        this.Bitmap.Save(memStream, encodingInfo.Item1, encodingInfo.Item2);
+                        // No encoding info (the original quality): the JPEG encoder's defaults.
+                        this.Bitmap.Save(memStream, encodingInfo?.Item1 ?? CodecCache.GetEncoderInfo(CodecInfoCache.JPEG_TYPE), encodingInfo?.Item2);
                         JpegData = memStream.ToArray();
                     }
                 }

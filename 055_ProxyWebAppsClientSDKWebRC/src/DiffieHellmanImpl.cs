@@ -1,5 +1,3 @@
-using Proxy.Net.Security;
-using Proxy.Mono.ClientSDK.OpenSsl;
 using Proxy.Mono.Transport.Security;
 using Proxy.Mono.Utility.PrxConfig;
 using Proxy.Mono.Utility.SymeVio;

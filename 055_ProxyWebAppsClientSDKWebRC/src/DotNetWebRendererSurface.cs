@@ -64,7 +64,15 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                     using (var encodedImage = new MemoryStream())
                     {
                         var encodingInfo = codecInfo.GetEncodingInfo();
-                        newBitmap.Save(encodedImage, encodingInfo.Item1, encodingInfo.Item2);
+                        // No encoding info (the original quality): the JPEG encoder's defaults.
+                        if (encodingInfo == null)
+                        {
+                            newBitmap.Save(encodedImage, ImageFormat.Jpeg);
+                        }
+                        else
+                        {
+                            newBitmap.Save(encodedImage, encodingInfo.Item1, encodingInfo.Item2);
+                        }
                         return encodedImage.ToArray();
                     }
                 }

@@ -6,7 +6,7 @@ namespace Proxy.WebApps.ClientSDK.WebRC
     /// <summary>
     /// Interface for a web rendering surface
     /// </summary>
-    public interface IWebSurface : IDisposable
+    public interface IWebSurface : IRenderingWebSurface, IEncodingWebSurface, IDisposable
     {
     }
 }

@@ -1,5 +1,5 @@
 using System.Runtime.InteropServices;
-using Proxy.Mono.Utility;
+using Proxy.Mono.Utility.SymeVio;
 
 namespace Proxy.WebApps.ClientSDK.WebRC 
 { 
@@ -9,8 +9,8 @@ namespace Proxy.WebApps.ClientSDK.WebRC
     [StructLayout(LayoutKind.Sequential)]
     public struct  LogConfig
     {
-        public SymeVio.ISymeVio logger;
-        public  SymeVio.LogLevel level;
+        public ISymeVio logger;
+        public  LogLevel level;
         public ulong flags;
     }
 }

@@ -25,6 +25,8 @@ namespace Proxy.WebApps.ClientSDK.WebRC
             // The native session always uses 3 bytes per pixel, whatever BytesPerPixel asks for.
             // DrawBitmap converts its input to 24bpp to match.
             NativeRenderer.Init(Width, Height, 3);
+            // The JPEG buffer is sized for the new frame on the next Encode.
+            CachedBuffer = null;
         }
 
         public void SetTextMode(int Width, int Height, int BytesPerPixel)
@@ -54,7 +56,13 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                 bitmap.Dispose();
                 throw new ArgumentException("Bitmap data does not fit the rectangle.", "bmpData");
             }
-            Marshal.Copy(bmpData, 0, bitmapData.Scan0, bmpData.Length);
+            // Row by row: the data's rows (bmpData.Length / height bytes) need not be padded to the
+            // bitmap's stride.
+            int rowLength = bmpData.Length / rect.Height;
+            for (int row = 0; row < rect.Height; row++)
+            {
+                Marshal.Copy(bmpData, row * rowLength, bitmapData.Scan0 + row * bitmapData.Stride, Math.Min(rowLength, bitmapData.Stride));
+            }
             bitmap.UnlockBits(bitmapData);
 
             // Other formats are redrawn into a 24bpp bitmap so GDI+ performs the conversion. The
@@ -125,8 +133,8 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                 throw new ArgumentException("NativeWebRendererImageCodec::Encode Supports Jpeg only.");
             }
 
-            // Allocated once, on first use, at full frame size. For example, 1024x768 at 3 bytes
-            // per pixel is 2,359,296 bytes.
+            // Allocated on first use after each mode change, at full frame size. For example,
+            // 1024x768 at 3 bytes per pixel is 2,359,296 bytes.
             if (CachedBuffer == null)
             {
                 CachedBuffer = new byte[NativeRenderer.Width * NativeRenderer.Height * NativeRenderer.BytesPerPixel];

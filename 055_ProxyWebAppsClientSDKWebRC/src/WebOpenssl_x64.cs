@@ -1,5 +1,4 @@
 using Proxy.Mono.ClientSDK.PrxRC;
-using Proxy.Mono.ClientSDK.OpenSsl;
 using System.Runtime.InteropServices;
 
 namespace Proxy.WebApps.ClientSDK.WebRC

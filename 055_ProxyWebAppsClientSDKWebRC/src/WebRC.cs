@@ -10,7 +10,6 @@ using Proxy.Mono.Utility.PrxConfig;
 using Proxy.Mono.Utility.PrxPlatformInfo;
 using Proxy.Mono.Utility.SymeVio;
 using Proxy.Mono.Utility.PrxCom;
-using Proxy.Mono.Common.Host.SCL7HostProtocol;
 using VisualEffectsFlags = Proxy.Mono.Common.Host.VisualEffectsFlags;
 using Proxy.Mono.Transport.Security;
 using Proxy.Mono.Transport.PrxNetClient;
@@ -22,7 +21,7 @@ using Proxy.Mono.Transport.PrxNetClient.Asf;
 using Proxy.Mono.Common.PrxClipboard;
 
 using Proxy.Mono.ClientSDK.PrxRC;
-using Proxy.Mono.ClientSDK.PrxRC.SSP2007Protocol;
+using static Proxy.Mono.ClientSDK.PrxRC.SSP2007Protocol;
 using Proxy.Mono.ClientSDK.PrxRC.DOSProtocol;
 
 namespace Proxy.WebApps.ClientSDK.WebRC
@@ -183,13 +182,13 @@ namespace Proxy.WebApps.ClientSDK.WebRC
             RCSession.HostMessage += SessionHostMessage;
             // Visual effects are suppressed from the start of the session. SetManageVisualEffects
             // can change this later.
-            RCSession.InitialVisualEffects = VisualEffectsFlags.WallpaperSuppressed | VisualEffectsFlags.AnimationsSuppressed |
-                VisualEffectsFlags.ShadowsSuppressed |
-                VisualEffectsFlags.ClearTypeSuppressed |
-                VisualEffectsFlags.FontSmoothingSuppressed |
-                VisualEffectsFlags.SelectionFadeSuppressed |
-                VisualEffectsFlags.CursorShadowSuppressed |
-                VisualEffectsFlags.ScreensaverSuppressed;
+            RCSession.InitialVisualEffects = VisualEffectsFlags.veWallPaper | VisualEffectsFlags.veWindowEffects |
+                VisualEffectsFlags.veWindowEffects |
+                VisualEffectsFlags.veFontSmoothing |
+                VisualEffectsFlags.veFontSmoothing |
+                VisualEffectsFlags.veWindowEffects |
+                VisualEffectsFlags.veMouseEffects |
+                VisualEffectsFlags.veScreenSaver;
 
             if (!string.IsNullOrEmpty(sdkRuntimeLicensekey))
             {
@@ -417,6 +416,11 @@ namespace Proxy.WebApps.ClientSDK.WebRC
         {
             lock (ScreenUpdatesSync)
             {
+                // Before the first layout there is no region yet.
+                if (ScreenRegion == null)
+                {
+                    return ScreenParams.Empty;
+                }
                 return new ScreenParams(ScreenSize, ScreenRegion, ScreenRectangle, Monitors);
             }
         }
@@ -495,7 +499,7 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                 Rectangle rect = Rectangle.Empty;
                 // Monitor numbers are 1-based into the sorted Monitors list. Any value out of
                 // range, including 0 and negative numbers, means the whole desktop.
-                if (monitor >= 1 && monitor <= Monitors.Count)
+                if (monitor >= 1 && Monitors != null && monitor <= Monitors.Count)
                 {
                     rect = Monitors[monitor - 1];
                 }
@@ -860,13 +864,13 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                 }
             }
             RCSession.RequestDisableVisualEffects(
-                manage ? VisualEffectsFlags.WallpaperSuppressed | VisualEffectsFlags.AnimationsSuppressed |
-                VisualEffectsFlags.ShadowsSuppressed |
-                VisualEffectsFlags.ClearTypeSuppressed |
-                VisualEffectsFlags.FontSmoothingSuppressed |
-                VisualEffectsFlags.SelectionFadeSuppressed |
-                VisualEffectsFlags.CursorShadowSuppressed |
-                VisualEffectsFlags.ScreensaverSuppressed: VisualEffectsFlags.None,
+                manage ? VisualEffectsFlags.veWallPaper | VisualEffectsFlags.veWindowEffects |
+                VisualEffectsFlags.veWindowEffects |
+                VisualEffectsFlags.veFontSmoothing |
+                VisualEffectsFlags.veFontSmoothing |
+                VisualEffectsFlags.veWindowEffects |
+                VisualEffectsFlags.veMouseEffects |
+                VisualEffectsFlags.veScreenSaver: VisualEffectsFlags.veNone,
                 true);
         }
 
@@ -1387,7 +1391,7 @@ namespace Proxy.WebApps.ClientSDK.WebRC
         private void SessionManagedVisualEffectsChanged(object sender, RemoteControlApplication.ManagedVisualEffectsChangedEventArgs e)
         {
             Log.WriteInfo("SessionManagedVisualEffectsChanged Hostkey: {0}, Flags: {1}", HostKey, e.Flags);
-            ManagedVisualEffectsChanged?.Invoke(this, e.Flags != VisualEffectsFlags.None);
+            ManagedVisualEffectsChanged?.Invoke(this, e.Flags != VisualEffectsFlags.veNone);
         }
 
         private void SessionSuppressHostConsoleInputChanged(object sender, RemoteControlApplication.SuppressHostConsoleInputChangedEventArgs e)
@@ -1557,17 +1561,17 @@ namespace Proxy.WebApps.ClientSDK.WebRC
         /// Converts from BytesPerPixel (as used in parts of the SSP Protocol) into a BitmapFormat, as used by the Platform Specific rendering code.
         /// </summary>
         /// <param name="BytesPerPixel">2 = 16bit RGB, 3 = 24bit RGB, 4 = 32bit RGB - inferred from how many bytes per pixel are considered 'alpha'</param>
-        /// <returns>One of BitmapFormatEnum.BitmapFormat16 (16bit), BitmapFormatEnum.BitmapFormat24 (24bit), BitmapFormatEnum.BitmapFormat32 (32bit)</returns>
+        /// <returns>One of BitmapFormatEnum.RGB16Bit (16bit), BitmapFormatEnum.RGB24Bit (24bit), BitmapFormatEnum.RGB32Bit (32bit)</returns>
         public BitmapFormatEnum GetBitmapFormat(int BytesPerPixel)
         {
             switch (BytesPerPixel)
             {
                 case 2:
-                    return BitmapFormatEnum.BitmapFormat16;
+                    return BitmapFormatEnum.RGB16Bit;
                 case 3:
-                    return BitmapFormatEnum.BitmapFormat24;
+                    return BitmapFormatEnum.RGB24Bit;
                 case 4:
-                    return BitmapFormatEnum.BitmapFormat32;
+                    return BitmapFormatEnum.RGB32Bit;
                 default:
                     throw new ArgumentOutOfRangeException("BytesPerPixel will should be one of: 2 - 16bit, 3 - 24bit, 4 - 32bit");
             }
@@ -1690,13 +1694,14 @@ namespace Proxy.WebApps.ClientSDK.WebRC
             System.Drawing.Imaging.PixelFormat pxformat;
             switch (BitmapFormat)
             {
-                case BitmapFormatEnum.BitmapFormat16:
-                    pxformat = System.Drawing.Imaging.PixelFormat.Format16bppRgb565;
-                    break;
-                case BitmapFormatEnum.BitmapFormat24:
+                case BitmapFormatEnum.RGB16Bit:
+                    RawImageData = BitmapUtils.Rgb565To24(RawImageData);
                     pxformat = System.Drawing.Imaging.PixelFormat.Format24bppRgb;
                     break;
-                case BitmapFormatEnum.BitmapFormat32:
+                case BitmapFormatEnum.RGB24Bit:
+                    pxformat = System.Drawing.Imaging.PixelFormat.Format24bppRgb;
+                    break;
+                case BitmapFormatEnum.RGB32Bit:
                     pxformat = System.Drawing.Imaging.PixelFormat.Format32bppRgb;
                     break;
                 default:
@@ -1930,15 +1935,15 @@ namespace Proxy.WebApps.ClientSDK.WebRC
         {
             switch (playbackState)
             {
-                case PlaybackStateEnum.pbNoConnection:
+                case PlaybackStateEnum.NoConnection:
                     return PlaybackState.NoConnection;
-                case PlaybackStateEnum.pbStopped:
+                case PlaybackStateEnum.Stopped:
                     return PlaybackState.Stopped;
-                case PlaybackStateEnum.pbPlaying:
+                case PlaybackStateEnum.Playing:
                     return PlaybackState.Playing;
-                case PlaybackStateEnum.pbPaused:
+                case PlaybackStateEnum.Paused:
                     return PlaybackState.Paused;
-                case PlaybackStateEnum.pbSeeking:
+                case PlaybackStateEnum.Seeking:
                     return PlaybackState.Seeking;
                 default:
                     // Unknown host playback states are treated as Stopped.
@@ -2005,40 +2010,23 @@ namespace Proxy.WebApps.ClientSDK.WebRC
 
         private void CalculateFontExtents(Font font)
         {
-            IntPtr hFont = font.ToHfont();
-
             using (var bmp = new Bitmap(100, 100))
             {
                 using (var g = Graphics.FromImage(bmp))
                 {
-                    IntPtr hdc = g.GetHdc();
-                    // The font must be selected into the device context before
-                    // GetTextExtentPoint32, otherwise the measurement uses the context's default
-                    // font.
-                    GDI.SelectObject(hdc, hFont);
-
-                    GDI.SIZE sizaA;
-                    GDI.GetTextExtentPoint32(hdc, "A", 1, out sizaA);
-                    GDI.SIZE sizAAA;
-                    GDI.GetTextExtentPoint32(hdc, "AAA", 3, out sizAAA);
+                    // Measured by GDI+ itself: Mono's gdi32 (libgdiplus) has no text extents.
+                    SizeF sizaA = g.MeasureString("A", font, PointF.Empty, StringFormat.GenericTypographic);
+                    SizeF sizAAA = g.MeasureString("AAA", font, PointF.Empty, StringFormat.GenericTypographic);
 
                     // Measuring "AAA" against "A" cancels out the fixed overhang that a single
                     // glyph carries. Half the difference is the advance of one character cell.
                     // Example: "A" = 12 and "AAA" = 32 gives a cell width of 10 and a gap of 1.
-                    TextCharSize = new SizeF(((float)sizAAA.width - (float)sizaA.width) / 2.0f, (float)sizaA.height);
+                    TextCharSize = new SizeF((sizAAA.Width - sizaA.Width) / 2.0f, sizaA.Height);
                     // Half of whatever a lone "A" measures beyond one cell. Text drawing adds this
                     // gap between columns.
-                    TextChargap = (sizaA.width - TextCharSize.Width) / 2;
-
-                    // The HDC must be released before the Graphics and the bitmap are disposed by
-                    // the using blocks.
-                    g.ReleaseHdc(hdc);
+                    TextChargap = (sizaA.Width - TextCharSize.Width) / 2;
                 }
             }
-
-            // ToHfont creates a GDI handle that the Font does not own, so it has to be deleted
-            // here to avoid leaking a GDI object on every switch to text mode.
-            GDI.DeleteObject(hFont);
         }
 
         #region DrawingOperations

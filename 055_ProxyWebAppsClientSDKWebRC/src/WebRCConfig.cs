@@ -1,5 +1,4 @@
 using Proxy.Mono.ClientSDK.PrxRC;
-using Proxy.Mono.Platform.Info;
 using Proxy.Mono.Utility.PrxConfig;
 using Proxy.Mono.Utility.SymeVio;
 using System;

@@ -116,6 +116,11 @@ namespace Proxy.Mono.Transport.PrxNetClient
         public string ProgramName { get; set; }
 
         /// <summary>
+        /// The name this side shows itself under; the machine name when empty.
+        /// </summary>
+        public string DisplayName { get; set; }
+
+        /// <summary>
         /// The address of the end user's machine when the session is made on its behalf (a web
         /// viewer's browser), announced to the peer.
         /// </summary>
@@ -209,7 +214,7 @@ namespace Proxy.Mono.Transport.PrxNetClient
                 Readable = info.ReadableStream,
                 Writable = info.WritableStream,
                 ProtocolVersion = info.ProtocolVersion,
-                DisplayName = LocalIdentity.DisplayName,
+                DisplayName = string.IsNullOrEmpty(DisplayName) ? LocalIdentity.DisplayName : DisplayName,
                 UserName = LocalIdentity.UserName,
                 WorkstationID = LocalIdentity.WorkstationID,
                 ProcessID = AppSpecificProcessId ?? LocalIdentity.ProcessID,

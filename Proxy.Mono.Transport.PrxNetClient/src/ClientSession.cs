@@ -81,6 +81,11 @@ namespace Proxy.Mono.Transport.PrxNetClient
 
         public string ProgramName { get; set; }
 
+        /// <summary>
+        /// The name this side shows itself under; the machine name when empty.
+        /// </summary>
+        public string DisplayName { get; set; }
+
         public string EnduserClientAddr { get; set; }
 
         public bool AllowUntrustedCertificate { get; set; }
@@ -182,7 +187,7 @@ namespace Proxy.Mono.Transport.PrxNetClient
                 Readable = info.ReadableStream,
                 Writable = info.WritableStream,
                 ProtocolVersion = info.ProtocolVersion,
-                DisplayName = LocalIdentity.DisplayName,
+                DisplayName = string.IsNullOrEmpty(DisplayName) ? LocalIdentity.DisplayName : DisplayName,
                 UserName = LocalIdentity.UserName,
                 WorkstationID = LocalIdentity.WorkstationID,
                 ProcessID = ActiveIdGuid,

@@ -90,7 +90,14 @@ namespace Viewer.Tests
         /// </summary>
         public static byte[] RecordedFrame(Color color, int width, int height)
         {
-            byte[] stream = Frame(color, width, height);
+            return Recorded(Frame(color, width, height));
+        }
+
+        /// <summary>
+        /// A screen stream as a recording holds it, cut into ASF data messages.
+        /// </summary>
+        public static byte[] Recorded(byte[] stream)
+        {
             var messages = new List<byte>();
             for (int i = 0; i < stream.Length; i += 240)
             {
