@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.AccessControl;
 
 using System.Text;
-using ProxyOnDemandMgrHelper;
 using ProxyDbHelper;
 using ProxyHelperManaged;
 using Microsoft.Win32;
@@ -651,12 +650,11 @@ namespace ServerConfigCheck
                 explainConfigDetails += msg;
             }
 
-            // Only the database name is lowercased before the comparison, so a matching name is
-            // skipped only when GlobalState.machineServerName is lower case.
+            // Names are compared ignoring case.
             foreach(var component in components)
             {
                 if (component.ComponentType == (int)PrxComponent.ComponentTypeEnum.GatewayService 
-                    && bIsGWSInstalled && component.ServerName.ToLower() != GlobalState.machineServerName)
+                    && bIsGWSInstalled && !string.Equals(component.ServerName, GlobalState.machineServerName, StringComparison.OrdinalIgnoreCase))
                 {
                     explainConfigDetails += string.Format("Gateway Server actual name is {0}; database entry specifying {1} will be updated.\r\n\r\n", GlobalState.machineServerName, component.ServerName);
 
@@ -667,7 +665,7 @@ namespace ServerConfigCheck
                 }
 
                 if (component.ComponentType == (int)PrxComponent.ComponentTypeEnum.WebConsole
-                    && bIsWCInstalled && component.ServerName.ToLower() != GlobalState.machineServerName)
+                    && bIsWCInstalled && !string.Equals(component.ServerName, GlobalState.machineServerName, StringComparison.OrdinalIgnoreCase))
                 {
                     explainConfigDetails += string.Format("Web Console actual name is {0}; database entry specifying {1} will be updated.\r\n\r\n", GlobalState.machineServerName, component.ServerName);
                     changeRequestList.Add(new ChangeRequest_UpdatePrxComponent(
@@ -677,7 +675,7 @@ namespace ServerConfigCheck
                 }
 
                 if (component.ComponentType == (int)PrxComponent.ComponentTypeEnum.IdentityManager
-                    && bIsPIMInstalled && component.ServerName.ToLower() != GlobalState.machineServerName)
+                    && bIsPIMInstalled && !string.Equals(component.ServerName, GlobalState.machineServerName, StringComparison.OrdinalIgnoreCase))
                 {
                     explainConfigDetails += string.Format("Identity Manager actual name is {0}; database entry specifying {1} will be updated.\r\n\r\n", GlobalState.machineServerName, component.ServerName);
                     changeRequestList.Add(new ChangeRequest_UpdatePrxComponent(
@@ -836,14 +834,14 @@ namespace ServerConfigCheck
             // Compared as exact strings, so "443,8443" and "443, 8443" differ and cause a write.
             if (bIsPIMInstalled && actualWebSitePorts != pimWebSitePorts)
             {
-                changeRequestList.Add(new ChangeRequest_WriteRegistryValue("Software\\BrisaRix, Inc.\\Proxy v10\\Proxy Identity Manager",
+                changeRequestList.Add(new ChangeRequest_WriteRegistryValue(CommonHelper.REGKEY_SOFTWARE_PROXYV10_HKLM + "\\" + CommonHelper.PROXYV10_PIM_REG_PATH,
                     "SecureSitePort",
                     actualWebSitePorts)
                     );
             }
             if (bIsWCInstalled && actualWebSitePorts != wcWebSitePorts)
             {
-                changeRequestList.Add(new ChangeRequest_WriteRegistryValue("Software\\BrisaRix, Inc.\\Proxy v10\\Proxy Web",
+                changeRequestList.Add(new ChangeRequest_WriteRegistryValue(CommonHelper.REGKEY_SOFTWARE_PROXYV10_HKLM + "\\" + CommonHelper.PROXYV10_WC_REG_PATH,
                     "SecureSitePort",
                     actualWebSitePorts)
                     );
@@ -874,7 +872,7 @@ namespace ServerConfigCheck
                     if (!foundBinding)
                     {
                         changeRequestList.Add(new ChangeRequest_WriteRegistryValue(
-                            "Software\\BrisaRix, Inc.\\Proxy v10\\Proxy Web\\Bindings",
+                            CommonHelper.REGKEY_SOFTWARE_PROXYV10_HKLM + "\\" + CommonHelper.PROXYV10_WC_REG_PATH + "\\Bindings",
                             url, // the key
                             port)); // the value
                     }

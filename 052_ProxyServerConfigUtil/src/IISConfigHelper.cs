@@ -80,8 +80,8 @@ namespace ProxyServerConfigUtil
                     bindInfo.Host = bindedPort.Host;
                     bindInfo.Protocol = bindedPort.Protocol;
                     // The match is case-sensitive. Only bindings whose protocol is exactly "https"
-                    // get certificate fields, and the others keep them null.
-                    if (bindedPort.Protocol.Equals("https"))
+                    // and that hold a certificate get certificate fields; the others keep them null.
+                    if (bindedPort.Protocol.Equals("https") && bindedPort.CertificateHash != null)
                     {
                         bindInfo.CertificateThumbPrint = ByteArrayToThumbprintString(bindedPort.CertificateHash);
                         bindInfo.CertificateStoreName = bindedPort.CertificateStoreName;

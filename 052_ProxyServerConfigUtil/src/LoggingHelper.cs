@@ -50,11 +50,11 @@ namespace ProxyServerConfigUtil
         }
 
         /// <summary>
-        /// No dialog is shown, and the result is always 0.
+        /// No dialog is shown, and the answer is always OK.
         /// </summary>
         public uint ShowErrorDialog(MessageBoxFlags MBFlags, string Format, params object[] Arguments)
         {
-            return 0;
+            return (uint)MessageResult.IDOK;
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Proxy.Config.Util;
 using Proxy.OnDemandMgr.Helper;
 using Proxy.Log;
 using System.ServiceProcess;
