@@ -1417,7 +1417,7 @@ namespace Proxy.Mono.Host.PhServer
         private int StartReverseConnect(ActiveGatewayConfig pItem, string bstrKey, string bstrProtocol, string bstrGWSpecifier)
         {
 
-            String bstrRevReason = "rev-cHD";
+            String bstrRevReason = "rev-cHA";
             int hr = unchecked((int)0x80004005);
             string bstrProtocolAndPort = (new ProtocolAndPort(pItem.protocol, pItem.port)).ToString();
 

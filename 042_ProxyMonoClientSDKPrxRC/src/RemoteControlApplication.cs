@@ -328,6 +328,26 @@ namespace Proxy.Mono.ClientSDK.PrxRC
             session.Connect(Protocol, Gateway, Port, Username, Password, "cRC2", "", null);
         }
 
+        /// <summary>
+        /// Waits on Port (-1: a free one) for a host to connect back (the host's reverse
+        /// connection, which a gateway asks it for), then watches it as ConnectToHostViaGateway
+        /// does. Returns the port listened on.
+        /// </summary>
+        public int ListenForHost(string Protocol, int Port, string Username, string Password)
+        {
+            if(display == null) { throw new ArgumentNullException(); }
+            hasInputControl = false;
+
+            targetItem = "";
+            targetItemType = ItemNameType.SCREEN;
+
+            timeKeeper.Enabled = false;
+            connectionState = ConnectionState.Connecting;
+            session.ProgramName = ProgramName;
+            session.EnduserClientAddr = EnduserClientAddr;
+            return session.Listen(Protocol, Port, "cRC2", Username, Password);
+        }
+
         public void ConnectToRecordingSessionViaGateway(string Protocol, string Gateway, int Port, string SessionKey, string Username, string Password)
         {
             // Timekeeper.Enabled is not set here; it is turned on when the connection succeeds.

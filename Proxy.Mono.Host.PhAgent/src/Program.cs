@@ -49,9 +49,10 @@ namespace Proxy.Mono.Host.PhAgent
             Proxy.Mono.Transport.TransportTCP.TransportTCP.Initialize();
             Proxy.Mono.Transport.TransportTCP.TransportListenerTCP.Initialize();
             Server.RegisterCryptoProvider(new Proxy.Mono.Transport.Security.CryptoV6Factory());
-            // No host application for remote control ("sRC2", "rev-cRC2") exists, so none is
-            // registered: such connections are refused. The clipboard ("sCL", "rev-cCL") is served
-            // by the clipboard server Init starts.
+            // Remote control of the X screen, direct and connected back; the clipboard ("sCL",
+            // "rev-cCL") is served by the clipboard server Init starts.
+            Server.RegisterApplication("sRC2", client => new RemoteControlHostApplication(client));
+            Server.RegisterApplication("rev-cRC2", client => new RemoteControlHostApplication(client));
 
             HostModuleState.Instance.CopyFrom(state);
 

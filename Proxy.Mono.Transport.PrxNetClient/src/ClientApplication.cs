@@ -102,6 +102,36 @@ namespace Proxy.Mono.Transport.PrxNetClient
         /// </summary>
         public event EventHandler RequestStop;
 
+        /// <summary>
+        /// The peer asks for input control of a medium (SUBCODE_MED_REQ_GRANT_CONTROL; Flag:
+        /// unconditionally): the application answers with SUBCODE_MED_FYI_CONTROLID.
+        /// </summary>
+        public event EventHandler<MediumControlRequestEventArgs> RequestGrantControl;
+
+        /// <summary>
+        /// The peer gives input control of a medium back (SUBCODE_MED_REQ_RELEASE_CONTROL).
+        /// </summary>
+        public event EventHandler<MediumControlRequestEventArgs> RequestReleaseControl;
+
+        /// <summary>
+        /// The peer asks to suppress (Flag) or allow the host console's input
+        /// (SUBCODE_MED_REQ_COMMAND_SUPPRESS).
+        /// </summary>
+        public event EventHandler<MediumControlRequestEventArgs> RequestCommandSuppress;
+
+        /// <summary>
+        /// The peer asks for application options (SUBCODE_SYS_REQ_APPOPTIONS; Options).
+        /// </summary>
+        public event EventHandler<SystemControlRequestEventArgs> RequestAppOptions;
+
+        /// <summary>
+        /// The peer asks a recording to play from (SUBCODE_SYS_SET_PLAYPOSITION) or up to
+        /// (SUBCODE_SYS_SET_PLAYLIMIT) Milliseconds.
+        /// </summary>
+        public event EventHandler<SystemControlRequestEventArgs> RequestSetPlayPosition;
+
+        public event EventHandler<SystemControlRequestEventArgs> RequestSetPlayLimit;
+
         public event EventHandler<WireProtocolViewerEnteredJointArgs> ViewerEnteredJoint;
         public event EventHandler<WireProtocolViewerLeftJointArgs> ViewerLeftJoint;
         public event EventHandler<WireProtocolFyiControlIdEventArgs> FyiMedControlId;
@@ -177,8 +207,41 @@ namespace Proxy.Mono.Transport.PrxNetClient
             info.Peer.Address = Station ?? "";
 
             var request = CreateRequest(info, Username, Password);
-            var cancellation = new CancellationTokenSource();
+            Start(info, (crypto, token) => SessionConnector.ConnectAsync(protocol, info.Station, info.Port, info.CertErrorWithAction, AllowUntrustedCertificate,
+                request, crypto, new SynchronousProgress(NotifyConnectionProgress), token));
+        }
 
+        /// <summary>
+        /// Waits on Port (-1: a free one) for a peer to connect back (a reverse connection, which
+        /// ServerMgr.StartReverseConnection opens), then asks it for Application as Connect does;
+        /// the peer's reference and item come with its connection. Returns the port listened on;
+        /// the listener takes one connection.
+        /// </summary>
+        /// <exception cref="UnknownProtocolException">Protocol names no protocol.</exception>
+        public int Listen(string Protocol, int Port, string Application, string Username, string Password,
+            MediumType ReadableStream, MediumType WritableStream, int ReadableStreamProtocolVersion)
+        {
+            TransportProtocols protocol = ProtocolUtilities.ParseProtocolString(Protocol);
+            ITransportListener listener = TransportManager.Instance.CreateTransportListener(ProtocolUtilities.TransportOf(protocol));
+            int port = listener.Start(Port);
+            var info = new ConnectionInfo
+            {
+                Application = Application ?? "",
+                Protocol = Protocol,
+                Port = port,
+                ReadableStream = ReadableStream,
+                WritableStream = WritableStream,
+                ProtocolVersion = ReadableStreamProtocolVersion,
+                IsReverse = true,
+            };
+            var request = CreateRequest(info, Username, Password);
+            Start(info, (crypto, token) => SessionConnector.AcceptReverseAsync(listener, info, request, crypto, new SynchronousProgress(NotifyConnectionProgress), token));
+            return port;
+        }
+
+        void Start(ConnectionInfo info, Func<ICryptoV6, CancellationToken, Task<NegotiatedConnection>> negotiate)
+        {
+            var cancellation = new CancellationTokenSource();
             lock (stateLock)
             {
                 if (connection != null)
@@ -191,7 +254,8 @@ namespace Proxy.Mono.Transport.PrxNetClient
                 {
                     crypto = CryptoV6Factory.Create();
                 }
-                Task.Run(() => ConnectAsync(protocol, info, request, cancellation.Token));
+                ICryptoV6 sessionCrypto = crypto;
+                Task.Run(() => ConnectAsync(info, negotiate(sessionCrypto, cancellation.Token)));
             }
         }
 
@@ -219,14 +283,12 @@ namespace Proxy.Mono.Transport.PrxNetClient
             };
         }
 
-        async Task ConnectAsync(TransportProtocols protocol, ConnectionInfo info, Negotiation.ConnectRequest request, CancellationToken cancellationToken)
+        async Task ConnectAsync(ConnectionInfo info, Task<NegotiatedConnection> negotiating)
         {
-            var progress = new SynchronousProgress(state => NotifyConnectionProgress(state));
             NegotiatedConnection negotiated;
             try
             {
-                negotiated = await SessionConnector.ConnectAsync(protocol, info.Station, info.Port, info.CertErrorWithAction, AllowUntrustedCertificate,
-                    request, crypto, progress, cancellationToken).ConfigureAwait(false);
+                negotiated = await negotiating.ConfigureAwait(false);
             }
             catch (Exception e)
             {
@@ -447,6 +509,26 @@ namespace Proxy.Mono.Transport.PrxNetClient
             Log.WriteInfo(Debug.TraceLevel, "SendError 0x{0:X8}", ErrorCode);
             TrySend(new ASF_FYI_ERRORCODE(ErrorCode).sysctl.ToBytes(new ASF_FYI_ERRORCODE(ErrorCode)));
             Close(false);
+        }
+
+        /// <summary>
+        /// Sends a medium control message (for example SUBCODE_MED_FYI_CONTROLID or
+        /// SUBCODE_MED_SET_COMPRESSION) about medium; body follows the medium byte. False when
+        /// there is no connection.
+        /// </summary>
+        public bool SendMediumControl(MEDIUM_CONTROL_SUBCODE subcode, MediumType medium, byte[] body)
+        {
+            return TrySend(AsfWire.MediumControl(subcode, medium, body ?? new byte[0]));
+        }
+
+        /// <summary>
+        /// Sends a system control message (for example SUBCODE_SYS_FYI_APPOPTIONS,
+        /// SUBCODE_SYS_FYI_HOSTMESSAGE or SUBCODE_SYS_FYI_VERSIONDETAIL); body follows the subcode.
+        /// False when there is no connection.
+        /// </summary>
+        public bool SendSystemControl(SYSTEM_CONTROL_SUBCODE subcode, byte[] body)
+        {
+            return TrySend(AsfWire.SystemControl(subcode, body ?? new byte[0]));
         }
 
         /// <summary>
@@ -685,6 +767,18 @@ namespace Proxy.Mono.Transport.PrxNetClient
                     }
                     break;
 
+                case MEDIUM_CONTROL_SUBCODE.SUBCODE_MED_REQ_GRANT_CONTROL:
+                    Raise(RequestGrantControl, new MediumControlRequestEventArgs(message));
+                    break;
+
+                case MEDIUM_CONTROL_SUBCODE.SUBCODE_MED_REQ_RELEASE_CONTROL:
+                    Raise(RequestReleaseControl, new MediumControlRequestEventArgs(message));
+                    break;
+
+                case MEDIUM_CONTROL_SUBCODE.SUBCODE_MED_REQ_COMMAND_SUPPRESS:
+                    Raise(RequestCommandSuppress, new MediumControlRequestEventArgs(message));
+                    break;
+
                 default:
                     Log.WriteDebug(Debug.TraceLevel, "Ignoring medium control {0}", message[2]);
                     break;
@@ -750,6 +844,18 @@ namespace Proxy.Mono.Transport.PrxNetClient
                     }
                     break;
 
+                case SYSTEM_CONTROL_SUBCODE.SUBCODE_SYS_REQ_APPOPTIONS:
+                    Raise(RequestAppOptions, new SystemControlRequestEventArgs(message));
+                    break;
+
+                case SYSTEM_CONTROL_SUBCODE.SUBCODE_SYS_SET_PLAYPOSITION:
+                    Raise(RequestSetPlayPosition, new SystemControlRequestEventArgs(message));
+                    break;
+
+                case SYSTEM_CONTROL_SUBCODE.SUBCODE_SYS_SET_PLAYLIMIT:
+                    Raise(RequestSetPlayLimit, new SystemControlRequestEventArgs(message));
+                    break;
+
                 default:
                     Log.WriteDebug(Debug.TraceLevel, "Ignoring system control {0}", message[2]);
                     break;
@@ -776,9 +882,12 @@ namespace Proxy.Mono.Transport.PrxNetClient
             return current != null && current.TrySend(message);
         }
 
-        void SendSystemControl(SYSTEM_CONTROL_SUBCODE subcode, byte[] body)
+        void Raise<T>(EventHandler<T> handler, T args)
         {
-            TrySend(AsfWire.SystemControl(subcode, body));
+            if (!noEvents)
+            {
+                handler?.Invoke(this, args);
+            }
         }
 
         void FireConnectSucceeded()

@@ -236,57 +236,17 @@ namespace Proxy.Mono.Transport.PrxNetClient
 
         async Task ListenAsync(ITransportListener listener, ConnectionInfo info, Negotiation.ConnectRequest request, CancellationToken token)
         {
-            NegotiatedConnection negotiated = null;
-            ITransport transport = null;
+            NegotiatedConnection negotiated;
             try
             {
-                NewTransportConnection accepted;
-                using (token.Register(() => StopQuietly(listener)))
-                {
-                    accepted = await listener.AcceptAsync().ConfigureAwait(false);
-                }
-                StopQuietly(listener);
-                transport = accepted.Transport;
-                NotifyConnectionProgress(NetSessionMgrDef.ProgressState.Connected);
-
-                Stream stream = transport.GetStream();
-                Negotiation.ReverseHello hello = await Negotiation.Step(transport, () => Negotiation.ReceiveReverseHello(stream), token).ConfigureAwait(false);
-                info.Reference = hello.Reference;
-                if (info.Item.Length == 0)
-                {
-                    request.Item = info.Item = hello.Item;
-                }
-                negotiated = new NegotiatedConnection
-                {
-                    Transport = transport,
-                    Peer = accepted.Connection,
-                    Request = request,
-                    ReverseHello = hello,
-                };
-                await SessionConnector.NegotiateAsRequesterAsync(negotiated, crypto, new SynchronousProgress(NotifyConnectionProgress), token).ConfigureAwait(false);
+                negotiated = await SessionConnector.AcceptReverseAsync(listener, info, request, crypto, new SynchronousProgress(NotifyConnectionProgress), token).ConfigureAwait(false);
             }
             catch (Exception e)
             {
-                StopQuietly(listener);
-                SessionConnector.CloseQuietly(transport);
                 Fail(e);
                 return;
             }
             Established(negotiated);
-        }
-
-        static void StopQuietly(ITransportListener listener)
-        {
-            try
-            {
-                if (listener.Listening)
-                {
-                    listener.Stop();
-                }
-            }
-            catch (Exception)
-            {
-            }
         }
 
         void Fail(Exception e)

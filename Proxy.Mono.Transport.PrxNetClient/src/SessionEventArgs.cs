@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Proxy.Mono.Transport.PrxNetClient.Asf;
 
 namespace Proxy.Mono.Transport.PrxNetClient
 {
@@ -89,5 +91,46 @@ namespace Proxy.Mono.Transport.PrxNetClient
         public ushort ProductId { get; private set; }
 
         public ushort[] SoftwareVersion { get; private set; }
+    }
+
+    /// <summary>
+    /// A medium control request of the peer: the medium, and the flag byte that follows it
+    /// (REQ_GRANT_CONTROL: unconditionally; REQ_COMMAND_SUPPRESS: suppress).
+    /// </summary>
+    public class MediumControlRequestEventArgs : EventArgs
+    {
+        public MediumControlRequestEventArgs(byte[] message)
+        {
+            Medium = (MediumType)message[3];
+            Flag = message.Length > 4 && message[4] != 0;
+        }
+
+        public MediumType Medium { get; private set; }
+
+        public bool Flag { get; private set; }
+    }
+
+    /// <summary>
+    /// A system control request of the peer: REQ_APPOPTIONS' options, or the time in
+    /// milliseconds of SET_PLAYPOSITION and SET_PLAYLIMIT.
+    /// </summary>
+    public class SystemControlRequestEventArgs : EventArgs
+    {
+        public SystemControlRequestEventArgs(byte[] message)
+        {
+            if ((SYSTEM_CONTROL_SUBCODE)message[2] == SYSTEM_CONTROL_SUBCODE.SUBCODE_SYS_REQ_APPOPTIONS)
+            {
+                Options = new List<APPOPTION>(ASF_FYI_APPOPTIONS.Parse(message).GetAppOptions());
+            }
+            else
+            {
+                AsfWire.Require(message, 7);
+                Milliseconds = BitConverter.ToUInt32(message, 3);
+            }
+        }
+
+        public List<APPOPTION> Options { get; private set; }
+
+        public uint Milliseconds { get; private set; }
     }
 }

@@ -163,13 +163,13 @@ namespace Host.Tests
         {
             using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
             {
-                // Remote control ("cRC2", served by "sRC2") has no host application.
+                // File transfer ("cFT", served by "sFT") has no host application.
                 var viewer = new MessageServer();
                 var refused = new TaskCompletionSource<bool>();
                 viewer.ConnectSucceeded += (sender, e) => refused.TrySetResult(false);
                 viewer.ConnectFailed += (sender, e) => refused.TrySetResult(true);
                 viewer.Disconnected += (sender, e) => refused.TrySetResult(true);
-                viewer.Connect("TCP", host.Port, "cRC2", "127.0.0.1", ItemNameType.SCREEN, "", "", "", MediumType.Tcp, MediumType.Stream, 0x82);
+                viewer.Connect("TCP", host.Port, "cFT", "127.0.0.1", ItemNameType.Name, "", "", "", MediumType.StreamRcd, MediumType.StreamDcr, 2);
 
                 Assert.True(await WithTimeout(refused.Task), "the session was accepted");
             }

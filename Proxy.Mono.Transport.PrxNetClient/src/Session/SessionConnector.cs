@@ -108,6 +108,65 @@ namespace Proxy.Mono.Transport.PrxNetClient
         }
 
         /// <summary>
+        /// Takes one connection on listener (and stops it) from a peer that connects back (a
+        /// reverse connection), reads its hello (its reference and item go into info, and the item
+        /// into the request when none is asked for), then negotiates as the requesting side.
+        /// </summary>
+        public static async Task<NegotiatedConnection> AcceptReverseAsync(ITransportListener listener, ConnectionInfo info, Negotiation.ConnectRequest request,
+            ICryptoV6 crypto, IProgress<NetSessionMgrDef.ProgressState> progress, CancellationToken cancellationToken)
+        {
+            ITransport transport = null;
+            try
+            {
+                NewTransportConnection accepted;
+                using (cancellationToken.Register(() => StopQuietly(listener)))
+                {
+                    accepted = await listener.AcceptAsync().ConfigureAwait(false);
+                }
+                StopQuietly(listener);
+                transport = accepted.Transport;
+                progress?.Report(NetSessionMgrDef.ProgressState.Connected);
+
+                Stream stream = transport.GetStream();
+                Negotiation.ReverseHello hello = await Negotiation.Step(transport, () => Negotiation.ReceiveReverseHello(stream), cancellationToken).ConfigureAwait(false);
+                info.Reference = hello.Reference;
+                if (info.Item.Length == 0)
+                {
+                    request.Item = info.Item = hello.Item;
+                }
+                var negotiated = new NegotiatedConnection
+                {
+                    Transport = transport,
+                    Peer = accepted.Connection,
+                    Request = request,
+                    ReverseHello = hello,
+                };
+                await NegotiateAsRequesterAsync(negotiated, crypto, progress, cancellationToken).ConfigureAwait(false);
+                return negotiated;
+            }
+            catch
+            {
+                StopQuietly(listener);
+                CloseQuietly(transport);
+                throw;
+            }
+        }
+
+        static void StopQuietly(ITransportListener listener)
+        {
+            try
+            {
+                if (listener.Listening)
+                {
+                    listener.Stop();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
         /// The answering side's half: read the request, let decide answer it (an HRESULT and the
         /// reply's details), agree the key when asked. Returns null when the request was refused
         /// (the refusal has been sent and the transport closed).

@@ -3,7 +3,9 @@
 // "cHD", which the host serves as "sHD") under the key of the host's gateway configuration, makes
 // the calls a gateway makes on it (the host interface RPCs HostRpcServer answers, the host's
 // settings and status datasets), and takes the host's status reports over that connection,
-// answering every RPC the host sends it with S_OK.
+// answering every RPC the host sends it with S_OK. It also takes the control connection a host
+// opens back to it, over which it can ask the host to connect back for an application such as
+// remote control ("cRC2"); it relays none: the viewer listens where the gateway does.
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
@@ -21,6 +23,7 @@ namespace GatewayStandIn
         /// Functions of the host interface (HostRpcServer) this stand-in calls.
         /// </summary>
         public const uint FnSetAppName = 8;
+        public const uint FnRequestReverseConnect = 13;
         public const uint FnMarkAsGWSControlConnection = 9;
         public const uint FnResendHostStatusToGateways = 10;
         public const uint FnStopHostInstance = 21;
@@ -51,7 +54,27 @@ namespace GatewayStandIn
         /// Opens a control connection to the host listening on port; reference is the key of the
         /// host's gateway configuration for this gateway ("" for none).
         /// </summary>
-        public async Task<MessageServer> ConnectAsync(int port, string reference)
+        public Task<MessageServer> ConnectAsync(int port, string reference)
+        {
+            return OpenAsync(application => application.Connect("TCP", port, "cHD", "127.0.0.1", reference, ItemNameType.Name, "", "", "",
+                                                               MediumType.StreamHttpPull, MediumType.StreamHttpPush, 7, null));
+        }
+
+        /// <summary>
+        /// Listens on a free port (set in port) for the control connection a host opens back to
+        /// the gateways of its gateway list (its reference is the key of the host's entry); the
+        /// task completes when it is there. The listener takes one connection.
+        /// </summary>
+        public Task<MessageServer> ListenAsync(out int port)
+        {
+            int listened = 0;
+            Task<MessageServer> connection = OpenAsync(application => listened = application.Listen("TCP", -1, "cHD", "", "",
+                                                                                                    MediumType.StreamHttpPull, MediumType.StreamHttpPush, 7));
+            port = listened;
+            return connection;
+        }
+
+        private async Task<MessageServer> OpenAsync(Action<ClientApplication> open)
         {
             var server = new MessageServer();
             server.RegisterRequestTarget(Const.MSG_SLOT_RPC, new RpcServer(rpcdirectory_));
@@ -63,8 +86,7 @@ namespace GatewayStandIn
             server.Disconnected += (sender, e) => connected.TrySetException(new PrxNetClientException("Disconnected."));
             var application = new ClientApplication();
             server.SetApplication(application);
-            application.Connect("TCP", port, "cHD", "127.0.0.1", reference, ItemNameType.Name, "", "", "",
-                                MediumType.StreamHttpPull, MediumType.StreamHttpPush, 7, null);
+            open(application);
             await connected.Task.TimeoutAfter(timeout_);
             return server;
         }
