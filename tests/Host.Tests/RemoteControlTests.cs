@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using GatewayStandIn;
 using Proxy.Mono.ClientSDK.PrxRC;
+using Proxy.Mono.Common.Host;
 using Proxy.Mono.Host.PhSettings;
 using Proxy.Mono.Transport.MsgServer;
 using Proxy.Mono.Transport.PrxNetClient;
@@ -59,6 +60,13 @@ namespace Host.Tests
         {
             await task.TimeoutAfter(Timeout);
             return task.Result;
+        }
+
+        static async Task<HostState> StateOf(Gateway gateway, MessageServer control)
+        {
+            int state;
+            Assert.True((await gateway.ReadAsync(control, "hoststatus")).Single().GetField(StatusDataset.GetFieldIndex("hoststate"), out state));
+            return (HostState)state;
         }
 
         static async Task Until(Func<bool> condition, string what)
@@ -137,7 +145,16 @@ namespace Host.Tests
                 Assert.Equal(HRESULT.S_OK, (await gateway.InvokeAsync(control, Gateway.FnRequestReverseConnect, 43L, "cRC2")).ResultCode);
                 Assert.Equal(HRESULT.E_NETSESSION_SERVER_INUSE, await Within(second.Disconnected.Task));
                 Assert.False(viewer.Disconnected.Task.IsCompleted);
+                Assert.Equal(HostState.stateRunningConnected, await StateOf(gateway, control));
+
+                // Its end is reported: the host is free again.
                 viewer.Rc.Close();
+                DateTime end = DateTime.UtcNow + Timeout;
+                while (await StateOf(gateway, control) != HostState.stateRunningNotConnected)
+                {
+                    Assert.True(DateTime.UtcNow < end, "the host stays connected");
+                    await Task.Delay(100);
+                }
             }
         }
     }
