@@ -19,7 +19,8 @@ using Record = Proxy.Mono.Utility.PrxCom.Record;
 namespace Host.Tests
 {
     /// <summary>
-    /// Remote control of the host agent's X screen (the tests' X server) by 042's viewer.
+    /// Remote control of the host agent's X screen (the tests' X server) by 042's viewer. The
+    /// windows drawn stay right of and below where other tests' windows open (at the top left).
     /// </summary>
     public class RemoteControlTests : IDisposable
     {
@@ -84,19 +85,19 @@ namespace Host.Tests
         {
             using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
             {
-                x.Window(200, 150, 160, 120, 0x2080C0);
+                x.Window(700, 520, 160, 120, 0x2080C0);
                 var viewer = new Viewer();
                 viewer.Rc.ConnectToHostViaGateway("TCP", "127.0.0.1", host.Port, "host-1", "", "");
 
-                await viewer.Display.WhenRendered(280, 210, Color.FromArgb(0x20, 0x80, 0xC0)).TimeoutAfter(Timeout);
+                await viewer.Display.WhenRendered(780, 580, Color.FromArgb(0x20, 0x80, 0xC0)).TimeoutAfter(Timeout);
                 await viewer.InControl.Task.TimeoutAfter(Timeout);
 
-                // A window drawn now comes as a change.
-                x.Window(40, 40, 48, 32, 0xE04010);
-                await viewer.Display.WhenRendered(60, 50, Color.FromArgb(0xE0, 0x40, 0x10)).TimeoutAfter(Timeout);
+                // A window drawn now comes as a change (this point in hextile).
+                x.Window(900, 420, 48, 32, 0xE04010);
+                await viewer.Display.WhenRendered(920, 440, Color.FromArgb(0xE0, 0x40, 0x10)).TimeoutAfter(Timeout);
 
-                viewer.Rc.Outbound.OnMouseMove(MouseKeyState.NONE, new Proxy.Mono.ClientSDK.PrxRC.Point(321, 234));
-                await Until(() => x.Pointer == new System.Drawing.Point(321, 234), "the pointer did not move");
+                viewer.Rc.Outbound.OnMouseMove(MouseKeyState.NONE, new Proxy.Mono.ClientSDK.PrxRC.Point(811, 634));
+                await Until(() => x.Pointer == new System.Drawing.Point(811, 634), "the pointer did not move");
                 viewer.Rc.Outbound.OnKeyDown(0x51, 1, 0x10);
                 await Until(() => x.IsDown('q'), "Q is not down");
                 viewer.Rc.Outbound.OnKeyUp(0x51, 1, 0x10);
@@ -133,11 +134,11 @@ namespace Host.Tests
                 viewer.Rc.ListenForHost("TCP", gatewayPort, "", "");
                 RpcClient reverse = await gateway.InvokeAsync(control, Gateway.FnRequestReverseConnect, 42L, "cRC2");
                 Assert.Equal(HRESULT.S_OK, reverse.ResultCode);
-                await viewer.Display.WhenRendered(1, 1, Color.Black).TimeoutAfter(Timeout);
+                await viewer.Display.WhenRendered(1000, 740, Color.Black).TimeoutAfter(Timeout);
 
                 // Each band of this window changes two tiles, neither of one colour: it comes as JPEG.
-                x.Window(604, 300, 16, 160, 0x808080);
-                await viewer.Display.WhenRendered(611, 400, Color.FromArgb(0x80, 0x80, 0x80)).TimeoutAfter(Timeout);
+                x.Window(668, 300, 16, 160, 0x808080);
+                await viewer.Display.WhenRendered(675, 400, Color.FromArgb(0x80, 0x80, 0x80)).TimeoutAfter(Timeout);
 
                 // Only one viewer connects back at a time.
                 var second = new Viewer();
