@@ -19,7 +19,9 @@ namespace Proxy.Mono.Host.PhAgent
     /// </summary>
     public sealed class HostScreen : IDisposable
     {
-        const byte OpcEnable = 32, OpcScreenComplete = 34, OpcStartPartialScreenData = 49;
+        const byte OpcEnable = 32, OpcSetDesktopClipRgn = 33, OpcScreenComplete = 34, OpcStartPartialScreenData = 49;
+        const byte OpcPointerPosition = 64, OpcPointerShape = 65;
+        const int CachedPointers = 128;
         const byte HextileRaw = 0x01, HextileBackground = 0x02;
         const int Tile = 16;
 
@@ -33,6 +35,7 @@ namespace Proxy.Mono.Host.PhAgent
         readonly Graphics graphics;
         readonly int[] pixels;
         int[] sent;
+        PointerImage pointerSent;
 
         public HostScreen(int width, int height)
         {
@@ -44,15 +47,19 @@ namespace Proxy.Mono.Host.PhAgent
         }
 
         /// <summary>
-        /// What opens the screen medium, every time it starts: the switch to SSP2007 and the
-        /// display mode (ENABLE: version, width, height, bits per pixel and four reserved words).
+        /// What opens the screen medium, every time it starts: the switch to SSP2007, the
+        /// display mode (ENABLE: version, width, height, bits per pixel and four reserved words)
+        /// and the desktop's layout (SETDESKTOPCLIPRGN: the count, the bounds as left, top, right,
+        /// bottom, then each monitor as left, top, width, height: one, the whole screen).
         /// The next update then sends the whole screen.
         /// </summary>
         public void WriteOpening(Stream output)
         {
             output.Write(OsModeSsp2007, 0, OsModeSsp2007.Length);
             WriteCommand(output, OpcEnable, Words(1, (uint)width, (uint)height, 32, 0, 0, 0, 0));
+            WriteCommand(output, OpcSetDesktopClipRgn, Words(2, 0, 0, (uint)width, (uint)height, 0, 0, (uint)width, (uint)height));
             sent = null;
+            pointerSent = null;
         }
 
         /// <summary>
@@ -99,6 +106,59 @@ namespace Proxy.Mono.Host.PhAgent
             }
             sent = (int[])pixels.Clone();
             return any;
+        }
+
+        /// <summary>
+        /// The pointer, when it changed: a new image as POINTER_SHAPE (position x, y, flags; the
+        /// shape's id, 1 for colour, hot spot, size, the AND mask's bytes a row, its planes and
+        /// bits, the colour's bytes a row, planes and bits, the data's size; then the AND mask,
+        /// a bit set where the screen shows through, and the 32-bit pixels), else where it is now
+        /// as POINTER_POSITION (x, y, flags).
+        /// </summary>
+        public void WritePointer(Stream output, PointerImage pointer)
+        {
+            if (pointer == null || (pointerSent != null && pointer.Serial == pointerSent.Serial && pointer.X == pointerSent.X && pointer.Y == pointerSent.Y))
+            {
+                return;
+            }
+            int maskRow = (pointer.Width + 15) / 16 * 2;
+            int size = maskRow * pointer.Height + pointer.Pixels.Length * 4;
+            if (pointerSent == null || pointer.Serial != pointerSent.Serial)
+            {
+                if (size > ushort.MaxValue)
+                {
+                    return;
+                }
+                var shape = new BinaryWriter(new MemoryStream());
+                shape.Write(Words((uint)pointer.X, (uint)pointer.Y, 0, (uint)(pointer.Serial % CachedPointers)));
+                foreach (int value in new[] { 1, pointer.HotX, pointer.HotY, pointer.Width, pointer.Height, maskRow })
+                {
+                    shape.Write((ushort)value);
+                }
+                shape.Write(new byte[] { 1, 1 });
+                shape.Write((ushort)(pointer.Width * 4));
+                shape.Write(new byte[] { 1, 32 });
+                shape.Write((ushort)size);
+                var mask = new byte[maskRow * pointer.Height];
+                for (int i = 0; i < pointer.Pixels.Length; i++)
+                {
+                    int column = i % pointer.Width;
+                    if ((uint)pointer.Pixels[i] >> 24 < 0x80)
+                    {
+                        mask[i / pointer.Width * maskRow + column / 8] |= (byte)(0x80 >> (column % 8));
+                    }
+                }
+                shape.Write(mask);
+                var pixels = new byte[pointer.Pixels.Length * 4];
+                Buffer.BlockCopy(pointer.Pixels, 0, pixels, 0, pixels.Length);
+                shape.Write(pixels);
+                WriteCommand(output, OpcPointerShape, ((MemoryStream)shape.BaseStream).ToArray());
+            }
+            else
+            {
+                WriteCommand(output, OpcPointerPosition, Words((uint)pointer.X, (uint)pointer.Y, 0));
+            }
+            pointerSent = pointer;
         }
 
         bool TileChanged(int left, int top)

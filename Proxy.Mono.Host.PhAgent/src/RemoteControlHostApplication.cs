@@ -131,7 +131,11 @@ namespace Proxy.Mono.Host.PhAgent
                     {
                         if (sending.WaitOne(0) && !stopped)
                         {
-                            Send(output => screen.WriteUpdate(output));
+                            Send(output =>
+                            {
+                                screen.WriteUpdate(output);
+                                screen.WritePointer(output, x.Pointer());
+                            });
                         }
                     }
                     Thread.Sleep(UpdateInterval);

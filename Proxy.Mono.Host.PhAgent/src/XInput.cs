@@ -14,6 +14,7 @@ namespace Proxy.Mono.Host.PhAgent
     {
         const string LibX11 = "libX11.so.6";
         const string LibXtst = "libXtst.so.6";
+        const string LibXfixes = "libXfixes.so.3";
 
         [DllImport(LibX11)] static extern IntPtr XOpenDisplay(string name);
         [DllImport(LibX11)] static extern int XCloseDisplay(IntPtr display);
@@ -25,6 +26,8 @@ namespace Proxy.Mono.Host.PhAgent
         [DllImport(LibXtst)] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
         [DllImport(LibXtst)] static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, ulong delay);
         [DllImport(LibXtst)] static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, ulong delay);
+        [DllImport(LibXfixes)] static extern IntPtr XFixesGetCursorImage(IntPtr display);
+        [DllImport(LibX11)] static extern int XFree(IntPtr data);
 
         const ushort Movement = 0x0001, Wheel = 0x0800;
 
@@ -136,6 +139,45 @@ namespace Proxy.Mono.Host.PhAgent
             }
         }
 
+        /// <summary>
+        /// The pointer (XFixes): where it is and its image; null when it can't be had.
+        /// </summary>
+        public PointerImage Pointer()
+        {
+            lock (this)
+            {
+                IntPtr image = display != IntPtr.Zero ? XFixesGetCursorImage(display) : IntPtr.Zero;
+                if (image == IntPtr.Zero)
+                {
+                    return null;
+                }
+                try
+                {
+                    // XFixesCursorImage: short x, y; unsigned short width, height, xhot, yhot;
+                    // unsigned long cursor_serial; unsigned long *pixels (0xAARRGGBB each).
+                    int serialAt = (12 + IntPtr.Size - 1) / IntPtr.Size * IntPtr.Size;
+                    var pointer = new PointerImage
+                    {
+                        X = Marshal.ReadInt16(image, 0), Y = Marshal.ReadInt16(image, 2),
+                        Width = (ushort)Marshal.ReadInt16(image, 4), Height = (ushort)Marshal.ReadInt16(image, 6),
+                        HotX = (ushort)Marshal.ReadInt16(image, 8), HotY = (ushort)Marshal.ReadInt16(image, 10),
+                        Serial = Marshal.ReadIntPtr(image, serialAt).ToInt64(),
+                    };
+                    IntPtr pixels = Marshal.ReadIntPtr(image, serialAt + IntPtr.Size);
+                    pointer.Pixels = new int[pointer.Width * pointer.Height];
+                    for (int i = 0; i < pointer.Pixels.Length; i++)
+                    {
+                        pointer.Pixels[i] = (int)Marshal.ReadIntPtr(pixels, i * IntPtr.Size).ToInt64();
+                    }
+                    return pointer;
+                }
+                finally
+                {
+                    XFree(image);
+                }
+            }
+        }
+
         public void Dispose()
         {
             lock (this)
@@ -147,5 +189,16 @@ namespace Proxy.Mono.Host.PhAgent
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// The pointer at X, Y: its image of Width x Height pixels (0xAARRGGBB), hot spot and serial
+    /// (another serial, another image).
+    /// </summary>
+    public sealed class PointerImage
+    {
+        public int X, Y, Width, Height, HotX, HotY;
+        public long Serial;
+        public int[] Pixels;
     }
 }

@@ -37,6 +37,15 @@ namespace Viewer.Tests
             return Command(SSP2007Protocol.Opcode.OPC_SSP2007_ENABLE, 1, (uint)width, (uint)height, (uint)bits, 0, 0, 0, 0);
         }
 
+        /// <summary>
+        /// The desktop's layout: its bounds (left, top, right, bottom), then one monitor of the
+        /// whole screen (left, top, width, height).
+        /// </summary>
+        public static byte[] ClipRegion(int width, int height)
+        {
+            return Command(SSP2007Protocol.Opcode.OPC_SSP2007_SETDESKTOPCLIPRGN, 2, 0, 0, (uint)width, (uint)height, 0, 0, (uint)width, (uint)height);
+        }
+
         public static byte[] Complete()
         {
             return Command(SSP2007Protocol.Opcode.OPC_SSP2007_SCREENCOMPLETE);

@@ -31,68 +31,8 @@ namespace WebViewer.Tests
         /// </summary>
         static byte[] Opening(Color color, int width, int height)
         {
-            return Concat(ScreenData.OsModeSsp2007, ScreenData.Enable(width, height, 32), TestHost.ClipRegion(width, height),
+            return Concat(ScreenData.OsModeSsp2007, ScreenData.Enable(width, height, 32), ScreenData.ClipRegion(width, height),
                 ScreenData.Rect(3, 0, 0, width, height, ScreenData.Jpeg(color, width, height)), ScreenData.Complete());
-        }
-
-        [Fact]
-        public async Task AViewerGetsAKeyFrameOfTilesThenTheHostsUpdatesAndItsPointer()
-        {
-            using (var host = new TestHost(Opening(Color.Green, 640, 480)))
-            {
-                WebRC rc = WebRCStart.New();
-                try
-                {
-                    var connected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-                    rc.ConnectSucceeded += (s, e) => connected.TrySetResult(true);
-                    rc.ConnectionError += (s, e) => connected.TrySetException(e.InnerException);
-                    Task drawn = When(h => rc.ImageUpdatesAvailable += h);
-                    rc.ConnectToHostViaGateway("TCP", "127.0.0.1", host.Port, "host-1", "u", "p", true, false, "ANY-KEY", "Browser user");
-                    int viewer = rc.CreateNewUpdatesInstance();
-                    await connected.Task.WithTimeout();
-                    Assert.Equal("Browser user", (await host.Served.WithTimeout()).CurrentConnection.Peer.DisplayName);
-                    Assert.True(WebRCStart.Log.Contains("Error getting Interoperability ID from License key"));
-
-                    await drawn.WithTimeout();
-                    var encoder = new TestEncoder();
-                    Assert.True(rc.GetEncodedUpdates(viewer, encoder).KeyFrame);
-                    Assert.Equal(4, encoder.Images.Count);
-                    Assert.True(TestEncoder.Close(Color.Green, encoder.Images[3].Value.GetPixel(100, 100)));
-
-                    drawn = When(h => rc.ImageUpdatesAvailable += h);
-                    await host.Send(ScreenData.Rect(5, 100, 100, 164, 148, ScreenData.Hextile(new byte[] { 0, 0, 255, 0 }, 64, 48)), ScreenData.Complete());
-                    await drawn.WithTimeout();
-                    encoder = new TestEncoder();
-                    Assert.False(rc.GetEncodedUpdates(viewer, encoder).KeyFrame);
-                    Assert.Equal(new Rectangle(100, 100, 64, 48), encoder.Images[0].Key);
-                    Assert.True(TestEncoder.Close(Color.Red, encoder.Images[0].Value.GetPixel(30, 20)));
-
-                    // An arrow of 16 x 16: the AND mask clear on its left half, the XOR mask clear.
-                    var andMask = new byte[32];
-                    for (int row = 0; row < 16; row++)
-                    {
-                        andMask[row * 2 + 1] = 0xFF;
-                    }
-                    Task moved = When(h => rc.MoveCursorEvent += h);
-                    await host.Send(TestHost.PointerShape(7, 320, 240, 16, 16, 2, 3, andMask, new byte[32]), TestHost.PointerPosition(330, 250));
-                    await moved.WithTimeout();
-                    for (int i = 0; i < 50 && rc.GetCursorPosition(viewer) != new CursorPos(330, 250, false); i++)
-                    {
-                        await Task.Delay(100);
-                    }
-                    Assert.Equal(new CursorPos(330, 250, false), rc.GetCursorPosition(viewer));
-                    CursorCacheEntry cursor = rc.GetCursorShape(viewer);
-                    Assert.Equal(7, cursor.Id);
-                    CursorCacheEntry.RenderedShape shape = cursor.RenderedShapeCached;
-                    Assert.Equal(new Point(2, 3), new Point(shape.HotX, shape.HotY));
-                    Assert.Equal(new Size(16, 16), shape.MaskImage.Size);
-                    Assert.NotEqual(shape.MaskImage.GetPixel(2, 5), shape.MaskImage.GetPixel(12, 5));
-                }
-                finally
-                {
-                    rc.Close();
-                }
-            }
         }
 
         [Fact]

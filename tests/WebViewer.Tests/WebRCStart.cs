@@ -58,12 +58,13 @@ namespace WebViewer.Tests
 
     /// <summary>
     /// A browser viewer's encoder: JPEG pictures at quality 90 (or the original), kept decoded
-    /// with their rectangles, and the moves.
+    /// with their rectangles (and drawn on Canvas, if given, as a browser draws them), and the moves.
     /// </summary>
     class TestEncoder : IImageEncoder
     {
         public readonly List<KeyValuePair<Rectangle, Bitmap>> Images = new List<KeyValuePair<Rectangle, Bitmap>>();
         public readonly List<string> Moves = new List<string>();
+        public Bitmap Canvas;
         readonly long quality;
 
         public TestEncoder(long quality = 90)
@@ -74,7 +75,15 @@ namespace WebViewer.Tests
         public byte[] EncodeImage(Rectangle rect, Rectangle viewRectangle, IEncodingWebSurface surface)
         {
             byte[] jpeg = surface.Encode(rect, new WebCodecInfoJpeg(quality));
-            Images.Add(new KeyValuePair<Rectangle, Bitmap>(rect, new Bitmap(new MemoryStream(jpeg))));
+            var image = new Bitmap(new MemoryStream(jpeg));
+            Images.Add(new KeyValuePair<Rectangle, Bitmap>(rect, image));
+            if (Canvas != null)
+            {
+                using (Graphics g = Graphics.FromImage(Canvas))
+                {
+                    g.DrawImage(image, rect);
+                }
+            }
             return jpeg;
         }
 

@@ -164,14 +164,15 @@ namespace Proxy.Mono.Common.PrxClipboard
                 {
                     switch (fmt.Key)
                     {
+                        // The text ends at its terminator (CacheClipboardString adds one).
                         case WindowsClipboardFormat.CF_TEXT:
-                            return Encoding.ASCII.GetString(fmt.Value.data_);
+                            return Encoding.ASCII.GetString(fmt.Value.data_).TrimEnd('\0');
 
                         case WindowsClipboardFormat.CF_OEMTEXT:
-                            return Encoding.ASCII.GetString(fmt.Value.data_);
+                            return Encoding.ASCII.GetString(fmt.Value.data_).TrimEnd('\0');
 
                         case WindowsClipboardFormat.CF_UNICODETEXT:
-                            return Encoding.Unicode.GetString(fmt.Value.data_);
+                            return Encoding.Unicode.GetString(fmt.Value.data_).TrimEnd('\0');
                     }
                 }
             }
