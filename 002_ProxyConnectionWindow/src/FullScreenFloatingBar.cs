@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using System.Security.Permissions;
-using Proxy.Net;
 using System.ComponentModel.Design;
 using ProxyClickOnce;
 

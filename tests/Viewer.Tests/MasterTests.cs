@@ -20,6 +20,7 @@ namespace Viewer.Tests
     /// 001 started the way its caller starts it: the config store, the screen container factory
     /// and the session manager set first.
     /// </summary>
+    [Collection("001's statics")]
     public class MasterTests : IClassFixture<MasterTests.Start>
     {
         public class Start : IDisposable
@@ -30,6 +31,7 @@ namespace Viewer.Tests
             public Start()
             {
                 Global.Handler = new PrxConfigMacOnDisk("viewer.config", ConfigFolder);
+                GeneralSettings.Instance = new GeneralSettings();
                 RemoteControlScreenContainerFactory.Instance = Containers;
                 RemoteControlSessionManager.Instance = new RemoteControlSessionManager();
                 TransportWebSockets.Initialize();

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace GardaTro {
+namespace ProxyClickOnce {
    /// <summary>
    /// A tool strip that acts on the first click even when its form was inactive, by pairing each
    /// button-up with a button-down.
