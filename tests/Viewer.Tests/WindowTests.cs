@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -9,29 +8,38 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Ionic.Zlib;
 using Proxy.Mono.Master.CommonMaster;
-using Proxy.Mono.Transport.PrxNetClient;
 using Proxy.Mono.Utility.PrxConfig;
 using ProxyConnectionWindow;
-using Session.Tests;
+using Host.Tests;
 using Xunit;
 
 namespace Viewer.Tests
 {
     /// <summary>
     /// The viewer's window (002) run from its start, Program.Main, on a thread of its own, with its
-    /// config store in a temporary folder; the host's side served in this process.
+    /// config store in a temporary folder, against the host agent run as its own process. Each has
+    /// an X server of its own: the viewer's window and the keys and pointer moves typed into it
+    /// stay apart from the host's screen and from other tests' windows.
     /// </summary>
     [Collection("001's statics")]
     public class WindowTests : IClassFixture<WindowTests.Home>, IDisposable
     {
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
         public class Home : IDisposable
         {
             public readonly string Folder = Path.Combine(Path.GetTempPath(), "viewer-window-tests-" + Guid.NewGuid());
+            public readonly Xvfb ViewerScreen = new Xvfb("1024x768x24"), HostScreen = new Xvfb("1280x960x24");
+            internal readonly XServer HostX;
+            internal readonly HostProcess Host;
 
             public Home()
             {
+                Environment.SetEnvironmentVariable("DISPLAY", HostScreen.Display);
+                HostX = new XServer();
+                Host = HostProcess.StartAsync(Folder, Timeout).GetAwaiter().GetResult();
+                Environment.SetEnvironmentVariable("DISPLAY", ViewerScreen.Display);
                 // The program's store (proxyviewer/proxyviewer.config under the data folder) with
                 // 001's settings at their defaults, as a first run leaves them.
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
@@ -41,77 +49,50 @@ namespace Viewer.Tests
 
             public void Dispose()
             {
+                Host.Dispose();
+                HostX.Dispose();
+                HostScreen.Dispose();
+                ViewerScreen.Dispose();
                 Directory.Delete(Folder, true);
             }
         }
 
         /// <summary>
-        /// The host's side, for now: a frame of one colour at each start of the screen medium;
-        /// the keyboard and mouse records it reads (11 bytes each) are kept.
+        /// An X server on a free display.
         /// </summary>
-        class Host
+        public sealed class Xvfb : IDisposable
         {
-            public readonly BlockingCollection<byte[]> Input = new BlockingCollection<byte[]>();
-            public readonly TaskCompletionSource<bool> Disconnected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            readonly Process process;
+            public readonly string Display;
 
-            public Host(Color color, int width, int height)
+            public Xvfb(string screen)
             {
-                ServerMgr.Instance.AddApplication("sRC2");
-                ServerMgr.Instance.WatchForNewApplications("sRC2", (id, host) =>
+                process = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -nolisten tcp -screen 0 " + screen)
                 {
-                    host.RequestStart += (s, e) =>
-                    {
-                        host.SendMediumStartSequence();
-                        byte[] frame = ScreenData.Frame(color, width, height);
-                        host.OutgoingStream.Write(frame, 0, frame.Length);
-                    };
-                    host.BeginReading += (s, e) => Task.Run(() => Read(host.IncomingStream));
-                    host.Disconnected += (s, e) => Disconnected.TrySetResult(true);
-                    host.LocalSinkAttached();
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
                 });
+                process.ErrorDataReceived += (sender, e) => { };
+                process.BeginErrorReadLine();
+                Display = ":" + process.StandardOutput.ReadLine();
             }
 
-            void Read(Stream incoming)
+            public void Dispose()
             {
-                var input = new ZlibStream(incoming, CompressionMode.Decompress);
-                try
-                {
-                    while (true)
-                    {
-                        var record = new byte[11];
-                        for (int n = 0, r; n < record.Length; n += r)
-                        {
-                            if ((r = input.Read(record, n, record.Length - n)) <= 0)
-                            {
-                                return;
-                            }
-                        }
-                        Input.Add(record);
-                    }
-                }
-                catch (Exception)
-                {
-                    // The connection ended.
-                }
-            }
-
-            public byte[] Next(byte kind)
-            {
-                byte[] record;
-                do
-                {
-                    Assert.True(Input.TryTake(out record, TestSupport.Timeout), "no input came");
-                }
-                while (record[0] != kind);
-                return record;
+                process.Kill();
+                process.WaitForExit();
+                process.Dispose();
             }
         }
 
+        readonly Home home;
         Task<int> program;
         MainForm window;
 
         public WindowTests(Home home)
         {
+            this.home = home;
         }
 
         /// <summary>
@@ -122,9 +103,8 @@ namespace Viewer.Tests
             if (window != null && !program.IsCompleted)
             {
                 window.BeginInvoke((Action)(() => window.Close()));
-                program.Wait(TestSupport.Timeout);
+                program.Wait(Timeout);
             }
-            ServerMgr.Instance.RemoveApplication("sRC2");
         }
 
         /// <summary>
@@ -151,10 +131,13 @@ namespace Viewer.Tests
         }
 
         /// <summary>
-        /// Answers the window's login prompt, then waits until it shows the host's screen.
+        /// Opens the host from the command line's values, answers the window's login prompt,
+        /// and waits until the window shows the host's screen with a window of this colour on it.
         /// </summary>
-        void LogInAndSee(Color color, int width, int height)
+        void OpenAndSee(string hostKey, Color color)
         {
+            home.HostX.Window(200, 100, 300, 200, color.ToArgb() & 0xFFFFFF);
+            Start("TCP", "127.0.0.1", home.Host.Port.ToString(), hostKey, "pc-" + hostKey);
             MessageDialog login = Wait(() => window.Alert, "no login prompt");
             OnWindow(() =>
             {
@@ -162,18 +145,26 @@ namespace Viewer.Tests
                 login.Password.Text = "p";
                 login.Buttons[0].PerformClick();
             });
-            Wait(() => window.HostScreen.Size == new Size(width, height) && Shows(color), "the host's screen is not shown");
+            Wait(() => window.HostScreen.Size == new Size(1280, 960) && Shows(350, 200, color), "the host's screen is not shown");
         }
 
-        bool Shows(Color color)
+        /// <summary>
+        /// The view shows this colour where it shows the host's pixel x, y.
+        /// </summary>
+        bool Shows(int x, int y, Color color)
         {
             return OnWindow(() =>
             {
+                if (window.ScreenView.Width == 0 || window.ScreenView.Height == 0)
+                {
+                    return false;
+                }
                 using (var shown = new Bitmap(window.ScreenView.Width, window.ScreenView.Height))
                 {
                     window.ScreenView.DrawToBitmap(shown, new Rectangle(System.Drawing.Point.Empty, shown.Size));
                     Rectangle image = window.ImageBounds;
-                    return window.ScreenView.Visible && TestDisplay.Close(shown.GetPixel(image.X + image.Width / 2, image.Y + image.Height / 2), color);
+                    var at = new System.Drawing.Point(image.X + x * image.Width / 1280, image.Y + y * image.Height / 960);
+                    return window.ScreenView.Visible && TestDisplay.Close(shown.GetPixel(at.X, at.Y), color);
                 }
             });
         }
@@ -194,7 +185,7 @@ namespace Viewer.Tests
             T result;
             while ((result = value()) == null || result.Equals(false))
             {
-                Assert.True(watch.Elapsed < TestSupport.Timeout, failure);
+                Assert.True(watch.Elapsed < Timeout, failure);
                 Thread.Sleep(50);
             }
             return result;
@@ -211,64 +202,55 @@ namespace Viewer.Tests
         [Fact]
         public void TheWindowOpensFromTheCommandLineAndShowsTheHostsScreen()
         {
-            new Host(Color.Green, 320, 200);
-            Start("TCP", "127.0.0.1", TestSupport.HostPort.ToString(), "host-w1", "pc-w1");
-            LogInAndSee(Color.Green, 320, 200);
-            Assert.Equal("pc-w1 - " + BrandInfoManaged.Resource1.ProductName, OnWindow(() => window.Text));
+            OpenAndSee("host-w1", Color.FromArgb(0x20, 0x80, 0xC0));
+            Assert.Equal("pc-host-w1 - " + BrandInfoManaged.Resource1.ProductName, OnWindow(() => window.Text));
         }
 
         [Fact]
-        public void AKeyTypedInTheWindowReachesTheHost()
+        public void TheMouseAndAKeyTypedInTheWindowReachTheHost()
         {
-            var host = new Host(Color.Blue, 320, 200);
-            Start("TCP", "127.0.0.1", TestSupport.HostPort.ToString(), "host-w2", "pc-w2");
-            LogInAndSee(Color.Blue, 320, 200);
+            OpenAndSee("host-w2", Color.FromArgb(0xE0, 0x40, 0x10));
 
-            // The pointer over the view (the X server's keyboard follows it), and the view focused.
-            System.Drawing.Point middle = OnWindow(() =>
+            // At 1:1 the view's point is the host's; the X server's keyboard follows the pointer.
+            System.Drawing.Point over = OnWindow(() =>
             {
-                window.Activate();
                 window.ScreenView.Focus();
-                return window.ScreenView.PointToScreen(new System.Drawing.Point(100, 50));
+                return window.ScreenView.PointToScreen(new System.Drawing.Point(123, 45));
             });
-            Xdotool(string.Format("mousemove {0} {1}", middle.X, middle.Y));
-            byte[] move = host.Next(0x12);
-            Assert.Equal(100, BitConverter.ToUInt16(move, 5));
-            Assert.Equal(50, BitConverter.ToUInt16(move, 7));
+            Wait(() =>
+            {
+                Xdotool(string.Format("mousemove {0} {1} mousemove {2} {3}", over.X + 1, over.Y, over.X, over.Y));
+                return home.HostX.Pointer == new System.Drawing.Point(123, 45);
+            }, "the host's pointer did not move");
 
-            Xdotool("key a");
-            byte[] down = host.Next(0x11), up = host.Next(0x11);
-            Assert.Equal(new byte[] { 0x41, 0x00, 0x1E, 0x00 }, down.Skip(3).Take(4));
-            Assert.Equal(new byte[] { 0x41, 0x80, 0x1E, 0x00 }, up.Skip(3).Take(4));
+            Xdotool("keydown q");
+            Wait(() => home.HostX.IsDown('q'), "Q is not down on the host");
+            Xdotool("keyup q");
+            Wait(() => !home.HostX.IsDown('q'), "Q is still down on the host");
         }
 
         [Fact]
         public void FullScreenShowsTheFloatingBarWhoseButtonsFitTheScreenAndDisconnect()
         {
-            // Larger than the test display, so fitting shrinks it and 1:1 scrolls it.
-            var host = new Host(Color.Red, 2000, 1500);
-            Start("TCP", "127.0.0.1", TestSupport.HostPort.ToString(), "host-w3", "pc-w3");
-            LogInAndSee(Color.Red, 2000, 1500);
+            // The host's screen is larger than the viewer's: fitting shrinks it, 1:1 scrolls it.
+            OpenAndSee("host-w3", Color.FromArgb(0x30, 0xA0, 0x30));
 
             OnWindow(() => window.rcFullScreen_Click(null, EventArgs.Empty));
             FullScreenFloatingBar bar = OnWindow(() => window.FloatingBar);
             Assert.True(OnWindow(() => bar.Visible && window.FormBorderStyle == FormBorderStyle.None));
-            Assert.Equal(Screen.PrimaryScreen.Bounds, OnWindow(() => window.Bounds));
+            Assert.Equal(new Rectangle(0, 0, 1024, 768), OnWindow(() => window.Bounds));
             ToolStrip buttons = OnWindow(() => bar.Controls.OfType<ToolStrip>().Single());
 
             OnWindow(() => buttons.Items["rcFitWindow"].PerformClick());
-            Rectangle fitted = OnWindow(() => window.ImageBounds);
-            Size view = OnWindow(() => window.ScreenView.ClientSize);
-            Assert.True(fitted.Width < 2000 && (fitted.Width == view.Width || fitted.Height == view.Height), "fitted " + fitted + " in " + view);
-            Assert.True(Shows(Color.Red));
+            Assert.Equal(new Rectangle(0, 0, 1024, 768), OnWindow(() => window.ImageBounds));
+            Assert.True(Shows(350, 200, Color.FromArgb(0x30, 0xA0, 0x30)));
 
             OnWindow(() => buttons.Items["rcFit1to1"].PerformClick());
-            Assert.Equal(new Size(2000, 1500), OnWindow(() => window.ScreenView.Size));
-            Assert.Equal(new Rectangle(0, 0, 2000, 1500), OnWindow(() => window.ImageBounds));
+            Assert.Equal(new Size(1280, 960), OnWindow(() => window.ScreenView.Size));
+            Assert.Equal(new Rectangle(0, 0, 1280, 960), OnWindow(() => window.ImageBounds));
 
             OnWindow(() => buttons.Items["rcDisconnect"].PerformClick());
-            Assert.True(host.Disconnected.Task.Wait(TestSupport.Timeout), "the host was not disconnected");
-            Assert.True(program.Wait(TestSupport.Timeout), "the window did not close");
+            Assert.True(program.Wait(Timeout), "the window did not close");
             Assert.Equal(0, program.Result);
         }
 
@@ -287,7 +269,7 @@ namespace Viewer.Tests
             Assert.Contains("refused", OnWindow(() => error.Message.Text));
 
             OnWindow(() => error.Buttons[0].PerformClick());
-            Assert.True(program.Wait(TestSupport.Timeout), "the window did not close");
+            Assert.True(program.Wait(Timeout), "the window did not close");
         }
     }
 }
