@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using System.Threading.Tasks;
 using System.Xml.Xsl;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
-using ProxyInstallerSharedLib;
 using ProxyHelperManaged;
 
 namespace ProxyInstallerWizardUI
@@ -145,7 +144,7 @@ namespace ProxyInstallerWizardUI
                                 wizardPageEnabled[WizardPages.GatewayLicenseEntry] = true;
                             }
                         }
-                        else if (wizardState.InstallationMode == InstallationModeEnum.New)
+                        else if (wizardState.InstallationMode == InstallationModeEnum.NewAdvanced)
                         {
                             wizardState.FarmDbInstallationMode = FarmDbInstallationModeEnum.Create;
                             wizardPageEnabled[WizardPages.ExistingInstallationSummary] = false;
@@ -362,10 +361,11 @@ namespace ProxyInstallerWizardUI
                 {
                     //close bundle here
                     LogManager.SymeVio.WriteInfo("Error page - notify close");
+                    // A cancel ends with ERROR_INSTALL_USEREXIT (1602).
                     if (wizardState.InstallationException != null)
                         NotifyRequestClose(false, wizardState.InstallationException.HResult);
                     else
-                        NotifyRequestClose(false, 0);
+                        NotifyRequestClose(false, wizardState.WizardWasCanceled ? 1602 : 0);
                 }
                 else
                 {

@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ProxyInstallerWizardUI.Presenters;
-using ProxyInstallerWizardUI.PageViewHolders;
-using ProxyInstallerWizardUI.Views;
-using ProxyInstallerWizardUI.PopupViewHolders;
-using ProxyInstallerWizardUI.Models;
 using Proxy.Log;
 
 namespace ProxyInstallerWizardUI

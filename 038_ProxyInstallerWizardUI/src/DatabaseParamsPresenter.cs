@@ -110,7 +110,7 @@ namespace ProxyInstallerWizardUI
 
             // A new farm needs a legal name and an empty database; any other mode must point at an
             // existing farm database.
-            if (this.model.FarmDbInstallationMode == SqlDBFarmInstallType.SqlAddSchemaToNewDatabase)
+            if (this.model.FarmDbInstallationMode == FarmDbInstallationModeEnum.Create)
             {
                 Util.ValidateDatabaseName(this.view.SQLDatabase, true);
                 await ValidateEmptyDatabase();
@@ -150,7 +150,7 @@ namespace ProxyInstallerWizardUI
                     LogManager.SymeVio.WriteInfo("ValidateEmptyDatabase");
                     if (!Util.ValidateEmptyDatabaseNoSMO(this.view.SQLServerAndInstance, this.view.SQLDatabase, this.view.AuthenticationType, this.view.Username, this.view.Password))
                     {
-                        throw new Exception(Resources.ErrorDbNotEmpty);
+                        throw new Exception(Properties.Resources.ErrorDbNotEmpty);
                     }
                 });
         }
@@ -175,7 +175,7 @@ namespace ProxyInstallerWizardUI
                     // the error names the product.
                     if (farmSchemaVersion == "")
                     {
-                        throw new Exception(string.Format(Resources.ErrorInvalidFarmDb, Resource1.ProductName));
+                        throw new Exception(string.Format(Properties.Resources.ErrorInvalidFarmDb, Resource1.ProductName));
                     }
                 });
         }

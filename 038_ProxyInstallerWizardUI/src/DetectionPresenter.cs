@@ -1,10 +1,7 @@
-using BootstrapperCore;
 using Proxy.Log;
 using ProxyDbHelper;
 using ProxyHelperManaged;
-using ProxyHelperManaged.Services;
 using ProxyInterface;
-using ProxyInterface.Configuration;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -332,7 +329,7 @@ namespace ProxyInstallerWizardUI
             {
                 // For upgrade we prevent upgrade if installed prereq version is greater than
                 // or the OS has been updated with a later version
-                if (model.Bootstrapper.Engine.SkipFeatureWhenTesting(UtilityFeatures.TestFeature.OSVersion) == false)
+                if (model.Bootstrapper.Engine.SkipFeatureWhenTesting(TestFeature.OSVersion) == false)
                 {
                     String errMsg = "";
                     if (BundleUtils.OSIsCompatibleWithBundleInstaller(model, ref errMsg) == false)
@@ -360,7 +357,7 @@ namespace ProxyInstallerWizardUI
         /// </summary>
         private void Bootstrapper_DetectPriorBundle(object sender, Microsoft.Tools.WindowsInstallerXml.Bootstrapper.DetectPriorBundleEventArgs e)
         {
-            LogManager.SymeVio.WriteInfo("Bootstrapper_DetectPriorBundle: {0} {1}", e.BundleId);
+            LogManager.SymeVio.WriteInfo("Bootstrapper_DetectPriorBundle: {0}", e.BundleId);
 
         }
 

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Proxy.Log;
+using static Proxy.Log.LogManager;
 using ProxyDbHelper;
 using ProxyHelperManaged;
 

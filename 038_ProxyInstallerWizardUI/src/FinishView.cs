@@ -1,4 +1,3 @@
-using BootstrapperCore;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

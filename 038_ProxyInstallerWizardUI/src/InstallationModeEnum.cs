@@ -5,6 +5,6 @@ namespace ProxyInstallerWizardUI
     /// </summary>
     public enum InstallationModeEnum
     {
-        NewAdvanced, NewQuick, Existing, Upgrade, Remove, Modify, Layout
+        NewAdvanced, NewQuick, Existing, Upgrade, Remove, Modify, Layout, Unspecified, ModifyAdvanced
     }
 }

@@ -481,7 +481,7 @@ namespace ProxyInstallerWizardUI
             deleteCellStyle.SelectionBackColor = SystemColors.Window;
             this.webSitePortsDeleteColumn.DefaultCellStyle = deleteCellStyle;
             this.webSitePortsDeleteColumn.HeaderText = "";
-            this.webSitePortsDeleteColumn.Image = Resources.Cancel_12x;
+            this.webSitePortsDeleteColumn.Image = Properties.Resources.Cancel_12x;
             this.webSitePortsDeleteColumn.MinimumWidth = 30;
             this.webSitePortsDeleteColumn.Name = "webSitePortsDeleteColumn";
             this.webSitePortsDeleteColumn.ReadOnly = true;

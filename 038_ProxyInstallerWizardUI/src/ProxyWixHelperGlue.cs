@@ -7,6 +7,14 @@ namespace ProxyInstallerWizardUI
     class ProxyWixHelperGlue
     {
         /// <summary>
+        /// The service an account is checked for; the gateway's is 0 and the Identity Manager's 2.
+        /// </summary>
+        public enum AccountType
+        {
+            WindowsServiceAccount = 1
+        }
+
+        /// <summary>
         /// Native code calls this with a wide (UTF-16) string for each log message it produces.
         /// </summary>
         public delegate void CLRPROC_LOGMESSAGE([In][MarshalAs(UnmanagedType.LPWStr)] string message);

@@ -15,6 +15,7 @@ namespace ProxyInstallerWizardUI
         private Label lblExplanation;
         private CertificateInfo _selectedCert;
         private bool _selectedCertHasPfx;
+        private CertificateUtils _certUtils;
 
         /// <summary>
         /// Adopts an installed secret certificate only when no thumbprint has been chosen yet. Then

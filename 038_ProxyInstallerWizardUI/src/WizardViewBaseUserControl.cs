@@ -4,7 +4,7 @@ using static Proxy.Log.LogManager;
 
 namespace ProxyInstallerWizardUI
 {
-    public class WizardViewBaseUserControl : UserControl, IWizardPageView
+    public class WizardViewBaseUserControl : UserControl, IWizardPageView, INotificationView
     {
         private BusyForm busyView;
 

@@ -3,7 +3,7 @@ namespace BrandInfoManaged
     /// <summary>
     /// The branding strings the programs show.
     /// </summary>
-    public class Resource1
+    public partial class Resource1
     {
         public static string ProductName
         {

@@ -1,5 +1,3 @@
-using ProxyInstallerWizardUI.Models;
-using ProxyInstallerWizardUI.Views;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

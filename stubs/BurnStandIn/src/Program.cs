@@ -1,0 +1,59 @@
+// The Burn engine stand-in's start (see BurnEngine.cs):
+//   mono BurnStandIn.exe [/uninstall|/modify|/layout [folder]] [/quiet|/passive]
+// It ends with the code the bootstrapper application quits with.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+
+namespace BurnStandIn
+{
+    static class Program
+    {
+        static int Main(string[] Args)
+        {
+            LaunchAction action = LaunchAction.Install;
+            Display display = Display.Full;
+            string layoutFolder = null;
+            List<string> rest = new List<string>();
+            for (int i = 0; i < Args.Length; i++)
+            {
+                switch (Args[i].ToLowerInvariant())
+                {
+                    case "/uninstall": action = LaunchAction.Uninstall; break;
+                    case "/modify": action = LaunchAction.Modify; break;
+                    case "/layout":
+                        action = LaunchAction.Layout;
+                        layoutFolder = i + 1 < Args.Length && !Args[i + 1].StartsWith("/") ? Args[++i] : null;
+                        break;
+                    case "/quiet": display = Display.None; break;
+                    case "/passive": display = Display.Passive; break;
+                    default: rest.Add(Args[i]); break;
+                }
+            }
+
+            // Burn hands the command over as a native structure; its fields are private here.
+            object command = new Command();
+            SetField(command, "action", action);
+            SetField(command, "display", display);
+            SetField(command, "restart", Restart.Prompt);
+            SetField(command, "resume", ResumeType.None);
+            SetField(command, "relation", RelationType.None);
+            SetField(command, "wzCommandLine", string.Join(" ", rest));
+            SetField(command, "wzLayoutDirectory", layoutFolder);
+
+            string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            int code = new BurnEngine(folder, "10.3.0.0").Run((Command)command);
+            Console.WriteLine("Bundle ended with {0}", code);
+            // The bootstrapper's window thread is a foreground thread.
+            Environment.Exit(code);
+            return code;
+        }
+
+        static void SetField(object Command, string Name, object Value)
+        {
+            typeof(Command).GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Command, Value);
+        }
+    }
+}
