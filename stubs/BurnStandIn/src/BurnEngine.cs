@@ -22,6 +22,10 @@ namespace BurnStandIn
         const int E_NOTFOUND = unchecked((int)0x80070490);
         const int E_MOREDATA = unchecked((int)0x800700EA);
         const int E_INSTALLUSEREXIT = unchecked((int)0x80070642);
+        /// <summary>
+        /// The bundle's version, its packages' (BootstrapperApplicationData.xml).
+        /// </summary>
+        const string BundleVersion = "10.3.0.0";
 
         private readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
@@ -31,7 +35,7 @@ namespace BurnStandIn
         private IBootstrapperApplication application;
         private int exitCode;
 
-        public BurnEngine(string Folder, string BundleVersion)
+        public BurnEngine(string Folder)
         {
             folder = Folder;
             packages = XDocument.Load(Path.Combine(Folder, "BootstrapperApplicationData.xml")).Root.Elements()

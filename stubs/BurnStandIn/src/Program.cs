@@ -9,9 +9,23 @@ using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
 namespace BurnStandIn
 {
-    static class Program
+    public static class Program
     {
         static int Main(string[] Args)
+        {
+            string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            int code = new BurnEngine(folder).Run(ParseCommandLine(Args));
+            Console.WriteLine("Bundle ended with {0}", code);
+            // The bootstrapper's window thread is a foreground thread.
+            Environment.Exit(code);
+            return code;
+        }
+
+        /// <summary>
+        /// The command Burn hands the bootstrapper, from Burn's switches; other arguments are the
+        /// command line it passes on.
+        /// </summary>
+        public static Command ParseCommandLine(string[] Args)
         {
             LaunchAction action = LaunchAction.Install;
             Display display = Display.Full;
@@ -42,13 +56,7 @@ namespace BurnStandIn
             SetField(command, "relation", RelationType.None);
             SetField(command, "wzCommandLine", string.Join(" ", rest));
             SetField(command, "wzLayoutDirectory", layoutFolder);
-
-            string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            int code = new BurnEngine(folder, "10.3.0.0").Run((Command)command);
-            Console.WriteLine("Bundle ended with {0}", code);
-            // The bootstrapper's window thread is a foreground thread.
-            Environment.Exit(code);
-            return code;
+            return (Command)command;
         }
 
         static void SetField(object Command, string Name, object Value)

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Database.Tests;
+using ProxyDbHelper;
+using ProxyInstallerWizardUI;
+using Xunit;
+
+namespace Installer.Tests
+{
+    /// <summary>
+    /// The server bundle's wizard (038) under its bootstrapper (036) and the Burn engine stand-in.
+    /// One class: the wizards run one after another.
+    /// </summary>
+    public class WizardTests
+    {
+        static void EnterDatabase(Bundle Bundle, string Database)
+        {
+            DatabaseParamsWizardView view = Bundle.Page<DatabaseParamsWizardView>();
+            Bundle.OnUI(() =>
+            {
+                view.SQLServerAndInstance = TestServer.Server;
+                view.SQLDatabase = Database;
+                view.AuthenticationType = SqlAuthenticationType.Sql;
+                view.Username = TestServer.User;
+                view.Password = TestServer.Password;
+                return true;
+            });
+            Bundle.Press("Next");
+        }
+
+        static void SelectMode(Bundle Bundle, InstallationModeEnum Mode)
+        {
+            InstallationModeSelectionView view = Bundle.Page<InstallationModeSelectionView>();
+            Bundle.OnUI(() => view.InstallationMode = Mode);
+            Bundle.Press("Next");
+        }
+
+        [Fact]
+        public void NewDatabaseOnlyCreatesTheFarmDatabaseThroughTheDatabasePackageAndEndsWith0()
+        {
+            Bundle.Isolated(NewDatabaseOnly);
+        }
+
+        static void NewDatabaseOnly()
+        {
+            TestServer.CheckReachable();
+            string database = TestServer.NewDatabaseName();
+            try
+            {
+                using (Bundle bundle = new Bundle())
+                {
+                    SelectMode(bundle, InstallationModeEnum.NewAdvanced);
+                    EnterDatabase(bundle, database);
+                    bundle.Page<InstallationSummaryView>();
+                    bundle.Press("Install");
+                    bundle.Page<FinishView>();
+                    bundle.Press("Close");
+                    Assert.Equal(0, bundle.ExitCode);
+                }
+                Assert.Equal("1003714", TestServer.Scalar(database, "SELECT ConfigValue FROM PrxConfiguration WHERE ConfigKey = 'SchemaVersion'"));
+            }
+            finally
+            {
+                TestServer.DropDatabase(database);
+            }
+        }
+
+        [Fact]
+        public void ANonEmptyDatabaseIsRefusedOnTheDatabasePage()
+        {
+            Bundle.Isolated(NonEmptyDatabase);
+        }
+
+        static void NonEmptyDatabase()
+        {
+            TestServer.CheckReachable();
+            string database = TestServer.NewDatabaseName();
+            TestServer.Execute("postgres", "CREATE DATABASE " + database);
+            try
+            {
+                TestServer.Execute(database, "CREATE TABLE other_data (id int)");
+                using (Bundle bundle = new Bundle())
+                {
+                    SelectMode(bundle, InstallationModeEnum.NewAdvanced);
+                    EnterDatabase(bundle, database);
+                    Assert.Contains("not empty", bundle.Message());
+                    Assert.Equal("Database Information", bundle.PageName);
+                }
+            }
+            finally
+            {
+                TestServer.DropDatabase(database);
+            }
+        }
+
+        /// <summary>
+        /// Every page of a quick install is shown in turn; the gateway licence check (the native
+        /// helper's stand-in) refuses, so the wizard stays on that page.
+        /// </summary>
+        [Fact]
+        public void QuickInstallWalksThePagesAndStopsAtTheGatewayLicences()
+        {
+            Bundle.Isolated(QuickInstall);
+        }
+
+        static void QuickInstall()
+        {
+            TestServer.CheckReachable();
+            string store = Path.Combine(Path.GetTempPath(), "installtest-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("PROXY_CERTSTORE", store);
+            var name = new CERTENROLLLib.CX500DistinguishedName();
+            name.Encode("CN=127.0.0.1");
+            new PrxCertificateLib.CertificateUtils().CreateSelfSignedCertificate(name, new List<string> { "127.0.0.1" }, "Gateway", true,
+                PrxCertificateLib.CertificateUtils.ProviderType.MS_ENHANCED_PROV, 2048, 30);
+            List<string> pages = new List<string>();
+            try
+            {
+                using (Bundle bundle = new Bundle())
+                {
+                    SelectMode(bundle, InstallationModeEnum.NewQuick);
+                    EnterDatabase(bundle, TestServer.NewDatabaseName());
+                    LicenseAgreementView agreement = bundle.Page<LicenseAgreementView>();
+                    bundle.OnUI(() => agreement.licenseAgreementAccepted = true);
+                    pages.Add(bundle.PageName);
+                    bundle.Press("Next");
+                    PreferredFQDNEntryView fqdn = bundle.Page<PreferredFQDNEntryView>();
+                    bundle.OnUI(() => fqdn.FQDN = "127.0.0.1");
+                    pages.Add(bundle.PageName);
+                    bundle.Press("Next");
+                    bundle.Page<PortSelectionEntryView>();
+                    pages.Add(bundle.PageName);
+                    bundle.Press("Next");
+                    bundle.Page<CertificateSelectionView>();
+                    pages.Add(bundle.PageName);
+                    bundle.Press("Next");
+                    bundle.Page<OnDemandApplicationConfigurationView>();
+                    pages.Add(bundle.PageName);
+                    bundle.Press("Next");
+                    foreach (string account in new[] { "Identity Manager", "Web Console", "Gateway" })
+                    {
+                        bundle.Page<WindowsUserEntryView>(account + " Service Account");
+                        pages.Add(bundle.PageName);
+                        bundle.Press("Next");
+                    }
+                    bundle.Page<GatewayLicenseEntryView>();
+                    pages.Add(bundle.PageName);
+                    bundle.Press("Next");
+                    Assert.Equal("License(s) are not sufficient to install product.", bundle.Message());
+                    Assert.Equal("Gateway Licenses", bundle.PageName);
+                }
+                Assert.Equal(new[] { "License Agreement", "Preferred DNS Name", "Port Selection", "SSL Certificate Selection", "On Demand Application Access",
+                    "Identity Manager Service Account", "Web Console Service Account", "Gateway Service Account", "Gateway Licenses" }, pages);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PROXY_CERTSTORE", null);
+                Directory.Delete(store, true);
+            }
+        }
+
+        [Fact]
+        public void CancelEndsWithTheCancelCode()
+        {
+            Bundle.Isolated(Cancel);
+        }
+
+        static void Cancel()
+        {
+            using (Bundle bundle = new Bundle())
+            {
+                bundle.Page<InstallationModeSelectionView>();
+                bundle.Press("Cancel");
+                bundle.Page<FinishWithErrorView>();
+                bundle.Press("Close");
+                Assert.Equal(1602, bundle.ExitCode);
+            }
+        }
+    }
+}
