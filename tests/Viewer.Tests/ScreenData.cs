@@ -37,6 +37,15 @@ namespace Viewer.Tests
             return Command(SSP2007Protocol.Opcode.OPC_SSP2007_ENABLE, 1, (uint)width, (uint)height, (uint)bits, 0, 0, 0, 0);
         }
 
+        /// <summary>
+        /// The desktop's layout: its bounds (left, top, right, bottom), then one monitor of the
+        /// whole screen (left, top, width, height).
+        /// </summary>
+        public static byte[] ClipRegion(int width, int height)
+        {
+            return Command(SSP2007Protocol.Opcode.OPC_SSP2007_SETDESKTOPCLIPRGN, 2, 0, 0, (uint)width, (uint)height, 0, 0, (uint)width, (uint)height);
+        }
+
         public static byte[] Complete()
         {
             return Command(SSP2007Protocol.Opcode.OPC_SSP2007_SCREENCOMPLETE);
@@ -90,7 +99,14 @@ namespace Viewer.Tests
         /// </summary>
         public static byte[] RecordedFrame(Color color, int width, int height)
         {
-            byte[] stream = Frame(color, width, height);
+            return Recorded(Frame(color, width, height));
+        }
+
+        /// <summary>
+        /// A screen stream as a recording holds it, cut into ASF data messages.
+        /// </summary>
+        public static byte[] Recorded(byte[] stream)
+        {
             var messages = new List<byte>();
             for (int i = 0; i < stream.Length; i += 240)
             {
