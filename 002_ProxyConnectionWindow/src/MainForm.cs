@@ -150,7 +150,7 @@ namespace ProxyConnectionWindow
             });
 
             screenPanel.Controls.Add(ScreenView);
-            screenPanel.Resize += (sender, e) => ScreenView.Invalidate();
+            screenPanel.Resize += (sender, e) => LayoutScreen();
             Controls.Add(screenPanel);
             Controls.Add(toolStrip);
             // The handle is made on the thread that runs the window, so 001's calls can be posted
@@ -691,18 +691,14 @@ namespace ProxyConnectionWindow
             }
         }
 
+        /// <summary>
+        /// The view is placed by its bounds, never docked: under Mono, undocking restores the bounds
+        /// the view had before without moving its window, and a size set to those same bounds is lost.
+        /// </summary>
         private void LayoutScreen()
         {
-            if (FitToWindow)
-            {
-                ScreenView.Dock = DockStyle.Fill;
-            }
-            else
-            {
-                ScreenView.Dock = DockStyle.None;
-                ScreenView.Location = screenPanel.AutoScrollPosition;
-                ScreenView.Size = HostScreen.Size;
-            }
+            screenPanel.AutoScroll = !FitToWindow;
+            ScreenView.Bounds = FitToWindow ? screenPanel.ClientRectangle : new Rectangle(screenPanel.AutoScrollPosition, HostScreen.Size);
             ScreenView.Invalidate();
         }
 
