@@ -16,6 +16,19 @@ namespace Host.Tests
         readonly Process process;
         readonly TaskCompletionSource<int> listening = new TaskCompletionSource<int>();
 
+        /// <summary>
+        /// Waits until the condition holds (the host acts on its own time), failing with what after the timeout.
+        /// </summary>
+        public static async Task Until(Func<bool> condition, string what, TimeSpan timeout)
+        {
+            DateTime end = DateTime.UtcNow + timeout;
+            while (!condition())
+            {
+                Xunit.Assert.True(DateTime.UtcNow < end, what);
+                await Task.Delay(50);
+            }
+        }
+
         HostProcess(string home, string arguments)
         {
             var start = new ProcessStartInfo("mono", "\"" + Exe + "\" " + arguments)

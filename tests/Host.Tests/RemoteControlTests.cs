@@ -70,16 +70,6 @@ namespace Host.Tests
             return (HostState)state;
         }
 
-        static async Task Until(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < end, what);
-                await Task.Delay(50);
-            }
-        }
-
         [Fact]
         public async Task ViewerSeesTheScreenTakesInputControlAndItsMouseAndKeysReachTheXServer()
         {
@@ -97,11 +87,11 @@ namespace Host.Tests
                 await viewer.Display.WhenRendered(920, 440, Color.FromArgb(0xE0, 0x40, 0x10)).TimeoutAfter(Timeout);
 
                 viewer.Rc.Outbound.OnMouseMove(MouseKeyState.NONE, new Proxy.Mono.ClientSDK.PrxRC.Point(811, 634));
-                await Until(() => x.Pointer == new System.Drawing.Point(811, 634), "the pointer did not move");
+                await HostProcess.Until(() => x.Pointer == new System.Drawing.Point(811, 634), "the pointer did not move", Timeout);
                 viewer.Rc.Outbound.OnKeyDown(0x51, 1, 0x10);
-                await Until(() => x.IsDown('q'), "Q is not down");
+                await HostProcess.Until(() => x.IsDown('q'), "Q is not down", Timeout);
                 viewer.Rc.Outbound.OnKeyUp(0x51, 1, 0x10);
-                await Until(() => !x.IsDown('q'), "Q is still down");
+                await HostProcess.Until(() => !x.IsDown('q'), "Q is still down", Timeout);
 
                 viewer.Rc.Close();
                 Assert.Equal(HRESULT.S_OK, await Within(viewer.Disconnected.Task));

@@ -82,16 +82,6 @@ namespace WebViewer.Tests
             this.agent = agent;
         }
 
-        static async Task Until(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                Assert.True(DateTime.UtcNow < end, what);
-                await Task.Delay(50);
-            }
-        }
-
         [Fact]
         public async Task AViewerGetsAKeyFrameOfTilesThenTheScreensUpdates()
         {
@@ -112,13 +102,13 @@ namespace WebViewer.Tests
                 Assert.True(viewer.Rc.GetEncodedUpdates(viewer.Id, browser).KeyFrame);
                 Assert.Equal(size.Width * size.Height, browser.Images.Sum(i => i.Key.Width * i.Key.Height));
                 Assert.All(browser.Images, i => Assert.True(i.Key.Width <= 400 + 130 && i.Key.Height <= 300 + 100));
-                await Until(() => viewer.Rc.GetEncodedUpdates(viewer.Id, browser) != null &&
-                    TestEncoder.Close(Color.FromArgb(0x20, 0x80, 0xC0), browser.Canvas.GetPixel(280, 700)), "the window never showed");
+                await HostProcess.Until(() => viewer.Rc.GetEncodedUpdates(viewer.Id, browser) != null &&
+                    TestEncoder.Close(Color.FromArgb(0x20, 0x80, 0xC0), browser.Canvas.GetPixel(280, 700)), "the window never showed", Timeout);
 
                 // A window drawn now comes as an update.
                 agent.X.Window(380, 680, 48, 32, 0xE04010);
-                await Until(() => !viewer.Rc.GetEncodedUpdates(viewer.Id, browser).KeyFrame &&
-                    TestEncoder.Close(Color.FromArgb(0xE0, 0x40, 0x10), browser.Canvas.GetPixel(400, 695)), "the new window never showed");
+                await HostProcess.Until(() => !viewer.Rc.GetEncodedUpdates(viewer.Id, browser).KeyFrame &&
+                    TestEncoder.Close(Color.FromArgb(0xE0, 0x40, 0x10), browser.Canvas.GetPixel(400, 695)), "the new window never showed", Timeout);
             }
         }
 
@@ -136,19 +126,19 @@ namespace WebViewer.Tests
                 await viewer.InControl.Task.WithTimeout();
                 Assert.True(viewer.Rc.HasInputControl(viewer.Id));
                 // Moved again while waiting: other tests move the X server's pointer too.
-                await Until(() =>
+                await HostProcess.Until(() =>
                 {
                     viewer.Rc.OnMouseEvent(viewer.Id, WebRC.MouseEventType.Move, WebRC.MouseButton.None, 301, 711, 0, 0);
                     return agent.X.Pointer == new Point(301, 711) && viewer.Rc.GetCursorPosition(viewer.Id) == new CursorPos(301, 711, false);
-                }, "the pointer did not move, or was not reported");
+                }, "the pointer did not move, or was not reported", Timeout);
                 CursorCacheEntry.RenderedShape shape = viewer.Rc.GetCursorShape(viewer.Id).RenderedShapeCached;
                 Assert.Equal(shape.MaskImage.Size, shape.CursorImageNoMask.Size);
                 Assert.InRange(shape.HotX, 0, shape.MaskImage.Width - 1);
                 Assert.InRange(shape.HotY, 0, shape.MaskImage.Height - 1);
                 viewer.Rc.OnKeyboardEvent(viewer.Id, WebRC.KeyboardEventType.Down, 0x57, 0x11);
-                await Until(() => agent.X.IsDown('w'), "W is not down");
+                await HostProcess.Until(() => agent.X.IsDown('w'), "W is not down", Timeout);
                 viewer.Rc.OnKeyboardEvent(viewer.Id, WebRC.KeyboardEventType.Up, 0x57, 0x11);
-                await Until(() => !agent.X.IsDown('w'), "W is still down");
+                await HostProcess.Until(() => !agent.X.IsDown('w'), "W is still down", Timeout);
 
                 await viewer.ClipboardShared.Task.WithTimeout();
                 Assert.True(viewer.Rc.HasClipboard(viewer.Id));
