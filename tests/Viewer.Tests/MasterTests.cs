@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using GatewayStandIn;
 using Proxy.Mono.Master.CommonMaster;
 using Proxy.Mono.Transport.PrxNetClient;
 using Proxy.Mono.Transport.TransportWebSockets;
@@ -57,24 +58,33 @@ namespace Viewer.Tests
             return recent.Find(r => r["key"] == sessionKey);
         }
 
-        [Fact]
-        public async Task CreateOrFindFromValuesAsksForCredentialsWatchesTheHostAndKeepsTheRecentList()
+        /// <summary>
+        /// The host's side, for now, on TestSupport.HostPort: one picture of color at each start
+        /// of the screen medium. Completes with the host's application once a viewer connects.
+        /// </summary>
+        static Task<ClientApplication> ServeScreen(Color color)
         {
-            int port = TestSupport.HostPort;
             var served = new TaskCompletionSource<ClientApplication>(TaskCreationOptions.RunContinuationsAsynchronously);
             ServerMgr.Instance.AddApplication("sRC2");
             ServerMgr.Instance.WatchForNewApplications("sRC2", (id, host) =>
             {
-                // The host's side, for now: one picture at each start of the screen medium.
                 host.RequestStart += (s, e) =>
                 {
                     host.SendMediumStartSequence();
-                    byte[] frame = ScreenData.Frame(Color.Green, 64, 48);
+                    byte[] frame = ScreenData.Frame(color, 64, 48);
                     host.OutgoingStream.Write(frame, 0, frame.Length);
                 };
                 host.LocalSinkAttached();
                 served.TrySetResult(host);
             });
+            return served.Task;
+        }
+
+        [Fact]
+        public async Task CreateOrFindFromValuesAsksForCredentialsWatchesTheHostAndKeepsTheRecentList()
+        {
+            int port = TestSupport.HostPort;
+            Task<ClientApplication> served = ServeScreen(Color.Green);
             try
             {
                 RemoteControlSessionInfo info = RemoteControlSessionManager.Instance.CreateOrFind("TCP", "127.0.0.1", port, ItemType.Host, "host-1", "pc-1");
@@ -82,7 +92,7 @@ namespace Viewer.Tests
                 Assert.Same(info, await container.CredentialsAsked.Task.WithTimeout());
                 await container.Connected.Task.WithTimeout();
                 await container.Screen.WhenRendered(10, 10, Color.Green).WithTimeout();
-                Assert.Equal("u", (await served.Task.WithTimeout()).CurrentConnection.Peer.UserName);
+                Assert.Equal("u", (await served.WithTimeout()).CurrentConnection.Peer.UserName);
                 Assert.Equal(Status.Active, info.Status);
                 Assert.Contains(info.SessionKey, RemoteControlSessionManager.Instance.GetActiveSessions());
                 Assert.Same(info, RemoteControlSessionManager.Instance.CreateOrFind("TCP", "127.0.0.1", port, ItemType.Host, "host-1", "pc-1"));
@@ -117,19 +127,33 @@ namespace Viewer.Tests
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
 
-            RemoteControlSessionInfo info = RemoteControlSessionManager.Instance.CreateOrFind(new Uri(
-                "https://console.invalid/rc?gatewayspecifier=127.0.0.1:" + port + "&gatewayprotocol=TCP|" + port +
-                "&hostkey=host-2&hostname=pc-2&username=u&password=p"));
-            Assert.Equal("WS", info.GatewayProtocol);
-            Assert.Equal("127.0.0.1", info.GatewayAddress);
-            Assert.Equal(port, info.GatewayPort);
-            Assert.Equal("pc-2", info.Hostname);
-            Assert.Equal("WS", Stored(info.SessionKey)["gatewayProtocol"]);
+            // The gateway's WebSocket side relays the viewer to the host's side.
+            Task<ClientApplication> served = ServeScreen(Color.Blue);
+            try
+            {
+                using (new Relay(port, TestSupport.HostPort))
+                {
+                    RemoteControlSessionInfo info = RemoteControlSessionManager.Instance.CreateOrFind(new Uri(
+                        "https://console.invalid/rc?gatewayspecifier=127.0.0.1:" + port + "&gatewayprotocol=TCP|" + port +
+                        "&hostkey=host-2&hostname=pc-2&username=carol&password=pw"));
+                    Assert.Equal("WS", info.GatewayProtocol);
+                    Assert.Equal("127.0.0.1", info.GatewayAddress);
+                    Assert.Equal(port, info.GatewayPort);
+                    Assert.Equal("pc-2", info.Hostname);
+                    Assert.Equal("WS", Stored(info.SessionKey)["gatewayProtocol"]);
 
-            // Nothing listens there: the window shows why, and no credentials were asked for.
-            HeadlessContainer container = start.Containers.Created["host-2"];
-            Assert.IsAssignableFrom<PrxNetClientException>(await container.Error.Task.WithTimeout());
-            Assert.False(container.CredentialsAsked.Task.IsCompleted);
+                    // The link's login is used: no credentials were asked for.
+                    HeadlessContainer container = start.Containers.Created["host-2"];
+                    await container.Screen.WhenRendered(10, 10, Color.Blue).WithTimeout();
+                    Assert.Equal("carol", (await served.WithTimeout()).CurrentConnection.Peer.UserName);
+                    Assert.False(container.CredentialsAsked.Task.IsCompleted);
+                    container.Close();
+                }
+            }
+            finally
+            {
+                ServerMgr.Instance.RemoveApplication("sRC2");
+            }
         }
 
         [Fact]

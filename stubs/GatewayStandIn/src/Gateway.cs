@@ -5,7 +5,8 @@
 // settings and status datasets), and takes the host's status reports over that connection,
 // answering every RPC the host sends it with S_OK. It also takes the control connection a host
 // opens back to it, over which it can ask the host to connect back for an application such as
-// remote control ("cRC2"); it relays none: the viewer listens where the gateway does.
+// remote control ("cRC2"); it relays none of those: the viewer listens where the gateway does.
+// Viewers' WebSocket connections are relayed to a host by Relay.cs.
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
