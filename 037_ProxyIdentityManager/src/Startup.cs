@@ -55,6 +55,8 @@ namespace ProxyIdentityManager
         /// </summary>
         private static IEnumerable<Claim> FindUser(string userName)
         {
+            if (userName == "")
+                return null;
             using (var accounts = new PrxAccountDataManager())
             {
                 var account = accounts.GetAccountByName(userName).FirstOrDefault(a => a.AccountType == Proxy.Common.Enums.ProxyAccountType.acctypeUser);

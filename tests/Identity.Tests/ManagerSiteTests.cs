@@ -78,6 +78,9 @@ namespace Identity.Tests
         {
             using (var browser = new Browser())
             {
+                // An empty name is unknown, though the database function reads it as every account.
+                Assert.Contains("Unknown user name.", Browser.Text(browser.SignIn(site.Url, "")));
+                Assert.Null(Cookie(browser, ".PROXYCredentials"));
                 HttpResponseMessage done = browser.SignIn(site.Url, "alice");
                 Assert.Equal(site.Url + "Logon/logonsuccess", done.RequestMessage.RequestUri.ToString());
                 Assert.Contains("You are signed in", Browser.Text(done));
