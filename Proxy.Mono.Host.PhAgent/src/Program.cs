@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
+using Mono.Unix;
+using Mono.Unix.Native;
 using Proxy.Mono.Common.Host;
 using Proxy.Mono.Host.PhServer;
 using Proxy.Mono.Host.PhSettings;
@@ -13,8 +15,8 @@ namespace Proxy.Mono.Host.PhAgent
     /// <summary>
     /// The host agent's start: sets the log sink and this machine's platform and config handlers,
     /// the TCP transport and the crypto provider, then runs Server.Instance on the command line's
-    /// settings until the server is told to exit (StopHostInstance) or Ctrl-C. It ends with 0, or
-    /// 1 and the error text.
+    /// settings until the server is told to exit (StopHostInstance), SIGINT (Ctrl-C) or SIGTERM. It
+    /// ends with 0, or 1 and the error text.
     /// </summary>
     public static class Program
     {
@@ -58,7 +60,9 @@ namespace Proxy.Mono.Host.PhAgent
 
             var exit = new ManualResetEvent(false);
             Server.Instance.ExitInstance += (sender, e) => exit.Set();
-            Console.CancelKeyPress += (sender, e) => { e.Cancel = true; exit.Set(); };
+            // SIGINT (Ctrl-C) and SIGTERM, with or without a terminal (Mono raises Console.CancelKeyPress only on one).
+            var signals = new[] { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) };
+            new Thread(() => { UnixSignal.WaitAny(signals); exit.Set(); }) { IsBackground = true }.Start();
 
             try
             {

@@ -106,22 +106,30 @@ namespace Host.Tests
         [Fact]
         public async Task SettingTheGatewayWritesIsStillThereAfterARestart()
         {
-            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            // Saved when the gateway stops the host, and on SIGINT and SIGTERM without a terminal.
+            string written = null;
+            foreach (string stop in new[] { "StopHostInstance", "INT", "TERM", null })
             {
-                MessageServer control = await gateway.ConnectAsync(host.Port, "");
-                var settings = new Record();
-                settings.AddField(SettingsDataset.GetFieldIndex("stationname"), "renamed-station");
-                Assert.Equal(HRESULT.S_OK, await gateway.WriteAsync(control, "settings", PrxCfgSetOption.PRXCFG_OVERWRITE, settings));
-                await gateway.InvokeAsync(control, Gateway.FnStopHostInstance);
-                Assert.True(host.WaitForExit(Timeout), "the host did not stop");
-            }
-
-            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
-            {
-                MessageServer control = await gateway.ConnectAsync(host.Port, "");
-                string name;
-                Assert.True((await gateway.ReadAsync(control, "settings")).Single().GetField(SettingsDataset.GetFieldIndex("stationname"), out name));
-                Assert.Equal("renamed-station", name);
+                using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+                {
+                    MessageServer control = await gateway.ConnectAsync(host.Port, "");
+                    string name;
+                    Assert.True((await gateway.ReadAsync(control, "settings")).Single().GetField(SettingsDataset.GetFieldIndex("stationname"), out name));
+                    if (written != null)
+                        Assert.Equal(written, name);
+                    if (stop == null)
+                        break;
+                    written = "renamed-" + stop;
+                    var settings = new Record();
+                    settings.AddField(SettingsDataset.GetFieldIndex("stationname"), written);
+                    Assert.Equal(HRESULT.S_OK, await gateway.WriteAsync(control, "settings", PrxCfgSetOption.PRXCFG_OVERWRITE, settings));
+                    if (stop == "StopHostInstance")
+                        await gateway.InvokeAsync(control, Gateway.FnStopHostInstance);
+                    else
+                        host.Signal(stop);
+                    Assert.True(host.WaitForExit(Timeout), "the host did not stop on " + stop);
+                    Assert.Equal(0, host.ExitCode);
+                }
             }
         }
 

@@ -84,6 +84,15 @@ namespace Host.Tests
 
         public int ExitCode { get { return process.ExitCode; } }
 
+        /// <summary>
+        /// Sends the host a signal as a user does, with kill (e.g. "INT").
+        /// </summary>
+        public void Signal(string name)
+        {
+            using (Process kill = Process.Start("kill", "-" + name + " " + process.Id))
+                kill.WaitForExit();
+        }
+
         public bool WaitForExit(TimeSpan timeout)
         {
             return process.WaitForExit((int)timeout.TotalMilliseconds);
