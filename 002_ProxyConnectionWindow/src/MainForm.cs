@@ -72,6 +72,7 @@ namespace ProxyConnectionWindow
         private bool fullScreenEntireDesktop;
         private int currentMonitor;
         private Rectangle windowedBounds;
+        private readonly ClipboardServicesForWindows clipboardServices = ClipboardServer.Instance.ClipboardServices as ClipboardServicesForWindows;
 
         static MainForm()
         {
@@ -158,6 +159,10 @@ namespace ProxyConnectionWindow
             CreateHandle();
             LayoutScreen();
             UpdateUI();
+            if (clipboardServices != null)
+            {
+                clipboardServices.ClientClipboardArrived += clipboardArrived;
+            }
         }
 
         #region 001's screen container
@@ -548,6 +553,21 @@ namespace ProxyConnectionWindow
             Raise(RequestPutClipboard);
         }
 
+        /// <summary>
+        /// The host's text, once it has come to the clipboard service (after "Get Clipboard from
+        /// Host", or shared by the host), goes on this machine's clipboard.
+        /// </summary>
+        private void clipboardArrived(object sender, string text)
+        {
+            RunOnWindowThread(() =>
+            {
+                if (!string.IsNullOrEmpty(text))
+                {
+                    Clipboard.SetText(text);
+                }
+            });
+        }
+
         public void rcDisconnect_Click(object sender, EventArgs e)
         {
             Close();
@@ -739,6 +759,10 @@ namespace ProxyConnectionWindow
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
+            if (clipboardServices != null)
+            {
+                clipboardServices.ClientClipboardArrived -= clipboardArrived;
+            }
             Raise(ContainerIsDeactivated);
         }
 

@@ -103,7 +103,8 @@ namespace ProxyConnectionWindow
             byte[] row = new byte[Rect.Width * 4];
             lock (this)
             {
-                BitmapData data = Screen.LockBits(new Rectangle(Rect.Left, Rect.Top, Rect.Width, Rect.Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
+                // The whole bitmap: under Mono, a lock of a strip further down writes into the first rows too.
+                BitmapData data = Screen.LockBits(new Rectangle(0, 0, Screen.Width, Screen.Height), ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
                 try
                 {
                     for (int y = 0, o = 0; y < Rect.Height; y++)
@@ -121,8 +122,9 @@ namespace ProxyConnectionWindow
                             {
                                 Buffer.BlockCopy(RawImageData, o, row, x, 3);
                             }
+                            row[x + 3] = 255;
                         }
-                        Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, row.Length);
+                        Marshal.Copy(row, 0, data.Scan0 + (Rect.Top + y) * data.Stride + Rect.Left * 4, row.Length);
                     }
                 }
                 finally

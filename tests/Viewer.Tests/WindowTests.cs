@@ -8,7 +8,10 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Proxy.Mono.Common.PrxClipboard;
 using Proxy.Mono.Master.CommonMaster;
+using Proxy.Mono.Transport.PrxNetClient.Asf;
+using Proxy.Mono.Utility.PrxCom;
 using Proxy.Mono.Utility.PrxConfig;
 using ProxyConnectionWindow;
 using Host.Tests;
@@ -164,7 +167,9 @@ namespace Viewer.Tests
                     window.ScreenView.DrawToBitmap(shown, new Rectangle(System.Drawing.Point.Empty, shown.Size));
                     Rectangle image = window.ImageBounds;
                     var at = new System.Drawing.Point(image.X + x * image.Width / 1280, image.Y + y * image.Height / 960);
-                    return window.ScreenView.Visible && TestDisplay.Close(shown.GetPixel(at.X, at.Y), color);
+                    // At 1:1 the view takes the host's size once the window has laid it out.
+                    return window.ScreenView.Visible && new Rectangle(System.Drawing.Point.Empty, shown.Size).Contains(at) &&
+                        TestDisplay.Close(shown.GetPixel(at.X, at.Y), color);
                 }
             });
         }
@@ -227,6 +232,40 @@ namespace Viewer.Tests
             Wait(() => home.HostX.IsDown('q'), "Q is not down on the host");
             Xdotool("keyup q");
             Wait(() => !home.HostX.IsDown('q'), "Q is still down on the host");
+        }
+
+        [Fact]
+        public void AWindowAtTheHostsTopEdgeIsShown()
+        {
+            // Under Mono, each strip drawn further down once overwrote the view's first rows.
+            home.HostX.Window(600, 0, 100, 10, 0xF0D020);
+            OpenAndSee("host-w5", Color.FromArgb(0x80, 0x20, 0x60));
+            Wait(() => Shows(650, 5, Color.FromArgb(0xF0, 0xD0, 0x20)), "the host's top rows are not shown");
+        }
+
+        [Fact]
+        public void GetClipboardFromHostPutsTheHostsTextOnThisMachinesClipboard()
+        {
+            OpenAndSee("host-w6", Color.FromArgb(0x90, 0x30, 0xB0));
+
+            // Another viewer puts its text on the host's clipboard; the host fetches it in the background.
+            var other = new ClipboardServicesForWindows();
+            other.SendClipboardString("copied on another viewer");
+            var link = new ClipboardMessageServer();
+            var connected = new TaskCompletionSource<bool>();
+            link.ConnectSucceeded += (sender, e) => connected.TrySetResult(true);
+            link.ConnectFailed += (sender, e) => connected.TrySetException(e.Exception);
+            link.Connect("TCP", home.Host.Port, "cCL", "127.0.0.1", ItemNameType.Name, "", "", "", MediumType.StreamCp, MediumType.StreamPc, 4);
+            Assert.True(connected.Task.Wait(Timeout), "the other viewer's clipboard link did not connect");
+            Assert.Equal(HRESULT.S_OK, link.PutClipboard(other).Result);
+
+            Wait(() =>
+            {
+                OnWindow(() => window.clipboardGet_Click(null, EventArgs.Empty));
+                Thread.Sleep(500);
+                return OnWindow(() => Clipboard.GetText()) == "copied on another viewer";
+            }, "the host's text is not on this machine's clipboard");
+            link.Disconnect();
         }
 
         [Fact]

@@ -37,6 +37,12 @@ namespace Proxy.Mono.Common.PrxClipboard
         public string CurrentContentString { get; private set; }
 
         public event OnContentsChanged ContentsChanged;
+
+        /// <summary>
+        /// The other side's text has come in (GetClientClipboard), with that text (null if none).
+        /// </summary>
+        public event EventHandler<string> ClientClipboardArrived;
+
         public void EnableContentsChangedEvents(bool enable)
         {
             ContentsChangedEventsEnabled = true;
@@ -101,6 +107,7 @@ namespace Proxy.Mono.Common.PrxClipboard
             CurrentContentString = winObj.RenderToString();
             // The server keeps the filled object for later requests.
             clsmsgserver.DataObject = winObj;
+            ClientClipboardArrived?.Invoke(this, CurrentContentString);
 
             return 0;
         }
