@@ -87,18 +87,24 @@ namespace Installer.Tests
         /// <summary>
         /// Runs Test, a static method, in an application domain of its own: Mono's Windows Forms
         /// sends every await's continuation to the first window thread of a domain, and each
-        /// bundle has its own.
+        /// bundle has its own. Test reads Argument there.
         /// </summary>
-        public static void Isolated(Action Test)
+        public static void Isolated(Action Test, string Argument = null)
         {
             AppDomain domain = AppDomain.CreateDomain(Test.Method.Name, null, AppDomain.CurrentDomain.SetupInformation);
             domain.SetData("test", Test.Method.DeclaringType.AssemblyQualifiedName + "|" + Test.Method.Name);
+            domain.SetData("argument", Argument);
             domain.DoCallBack(RunTest);
             string failure = (string)domain.GetData("failure");
             if (failure != null)
             {
                 throw new Xunit.Sdk.XunitException(failure);
             }
+        }
+
+        public static string Argument
+        {
+            get { return (string)AppDomain.CurrentDomain.GetData("argument"); }
         }
 
         static void RunTest()

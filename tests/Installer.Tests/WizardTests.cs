@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Database.Tests;
 using ProxyDbHelper;
+using ProxyHelperManaged;
 using ProxyInstallerWizardUI;
 using Xunit;
 
@@ -36,33 +37,91 @@ namespace Installer.Tests
             Bundle.Press("Next");
         }
 
+        /// <summary>
+        /// The bundle settings package (033) keeps the database settings in the registry, where
+        /// the next start reads them back, until the bundle is removed.
+        /// </summary>
         [Fact]
-        public void NewDatabaseOnlyCreatesTheFarmDatabaseThroughTheDatabasePackageAndEndsWith0()
+        public void NewDatabaseOnlyCreatesTheFarmDatabaseAndKeepsItsSettingsForTheNextStartUntilRemoved()
         {
-            Bundle.Isolated(NewDatabaseOnly);
+            TestServer.CheckReachable();
+            string database = TestServer.NewDatabaseName();
+            string registry = Path.Combine(Path.GetTempPath(), "installtest-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+            try
+            {
+                Bundle.Isolated(NewDatabaseOnly, database);
+                Assert.Equal("1003714", TestServer.Scalar(database, "SELECT ConfigValue FROM PrxConfiguration WHERE ConfigKey = 'SchemaVersion'"));
+                Bundle.Isolated(NextStart, database);
+                Bundle.Isolated(Remove);
+                Assert.False(Directory.Exists(Path.Combine(registry, "LocalMachine",
+                    (CommonHelper.REGKEY_SOFTWARE_PROXYV10_HKLM + "/" + CommonHelper.PROXYV10_BUNDLE_REG_PATH).ToLowerInvariant().Replace('\\', '/'))));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", null);
+                TestServer.DropDatabase(database);
+                Directory.Delete(registry, true);
+            }
         }
 
         static void NewDatabaseOnly()
         {
-            TestServer.CheckReachable();
-            string database = TestServer.NewDatabaseName();
+            using (Bundle bundle = new Bundle())
+            {
+                SelectMode(bundle, InstallationModeEnum.NewAdvanced);
+                EnterDatabase(bundle, Bundle.Argument);
+                bundle.Page<InstallationSummaryView>();
+                bundle.Press("Install");
+                bundle.Page<FinishView>();
+                bundle.Press("Close");
+                Assert.Equal(0, bundle.ExitCode);
+            }
+        }
+
+        static void NextStart()
+        {
+            using (Bundle bundle = new Bundle())
+            {
+                SelectMode(bundle, InstallationModeEnum.NewAdvanced);
+                DatabaseParamsWizardView view = bundle.Page<DatabaseParamsWizardView>();
+                Assert.Equal(new[] { TestServer.Server, Bundle.Argument, TestServer.User },
+                    bundle.OnUI(() => new[] { view.SQLServerAndInstance, view.SQLDatabase, view.Username }));
+            }
+        }
+
+        static void Remove()
+        {
+            using (Bundle bundle = new Bundle("/uninstall"))
+            {
+                bundle.Page<InstallationSummaryView>();
+                bundle.Press("Remove");
+                bundle.Page<FinishView>();
+                bundle.Press("Close");
+                Assert.Equal(0, bundle.ExitCode);
+            }
+        }
+
+        [Fact]
+        public void LayoutWritesTheLayoutIntoTheFolderGiven()
+        {
+            Bundle.Isolated(Layout);
+        }
+
+        static void Layout()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "installtest-" + Guid.NewGuid().ToString("N"));
             try
             {
-                using (Bundle bundle = new Bundle())
+                using (Bundle bundle = new Bundle("/layout", folder))
                 {
-                    SelectMode(bundle, InstallationModeEnum.NewAdvanced);
-                    EnterDatabase(bundle, database);
-                    bundle.Page<InstallationSummaryView>();
-                    bundle.Press("Install");
-                    bundle.Page<FinishView>();
-                    bundle.Press("Close");
                     Assert.Equal(0, bundle.ExitCode);
                 }
-                Assert.Equal("1003714", TestServer.Scalar(database, "SELECT ConfigValue FROM PrxConfiguration WHERE ConfigKey = 'SchemaVersion'"));
+                Assert.True(File.Exists(Path.Combine(folder, "ServerCertificateWizard.exe")));
             }
             finally
             {
-                TestServer.DropDatabase(database);
+                Directory.Delete(folder, true);
             }
         }
 

@@ -2,9 +2,11 @@
 // application (036) and runs the bundle's packages. It loads the bootstrapper through
 // BootstrapperCore's own factory (BurnStandIn.exe.config names the assembly), keeps the bundle's
 // string variables, and answers Detect, Plan and Apply on its own thread with the callbacks Burn
-// makes. Nothing is ever installed on this machine, so every package is detected absent. Of the
-// packages (BootstrapperApplicationData.xml), only the farm database one has a payload here: it
-// runs ProxyDbInstallerCmd.exe (003) with the bundle's database context; the others run nothing.
+// makes. Of the packages (BootstrapperApplicationData.xml), two have a payload here: the farm
+// database's runs ProxyDbInstallerCmd.exe (003) with the bundle's database context, and the bundle
+// settings' runs ProxyBundleSettings.exe (033), which stores that context in the registry or removes
+// it. The bundle settings are detected present while their registry values are there; nothing else
+// is ever installed on this machine, so every other package is detected absent and runs nothing.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -14,6 +16,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+using ProxyHelperManaged;
 
 namespace BurnStandIn
 {
@@ -30,6 +33,7 @@ namespace BurnStandIn
         private readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
         private readonly List<string> packages;
+        private readonly Dictionary<string, PackageState> detected = new Dictionary<string, PackageState>();
         private readonly Dictionary<string, RequestState> requested = new Dictionary<string, RequestState>();
         private readonly string folder;
         private IBootstrapperApplication application;
@@ -52,6 +56,10 @@ namespace BurnStandIn
         /// </summary>
         public int Run(Command Command)
         {
+            if (Command.LayoutDirectory != null)
+            {
+                variables["WixBundleLayoutDirectory"] = Command.LayoutDirectory;
+            }
             application = new BootstrapperApplicationFactory().Create(this, ref Command);
             application.OnStartup();
             foreach (Action action in work.GetConsumingEnumerable())
@@ -108,7 +116,8 @@ namespace BurnStandIn
                 foreach (string package in packages)
                 {
                     application.OnDetectPackageBegin(package);
-                    application.OnDetectPackageComplete(package, 0, PackageState.Absent);
+                    detected[package] = DetectState(package);
+                    application.OnDetectPackageComplete(package, 0, detected[package]);
                 }
                 application.OnDetectComplete(0);
             });
@@ -121,10 +130,12 @@ namespace BurnStandIn
                 application.OnPlanBegin(packages.Count);
                 foreach (string package in packages)
                 {
-                    RequestState state = Action == LaunchAction.Uninstall ? RequestState.Absent : RequestState.Present;
+                    // A layout only lays the packages down, as Burn's default request for it does.
+                    RequestState state = Action == LaunchAction.Uninstall ? RequestState.Absent
+                        : Action == LaunchAction.Layout ? RequestState.Cache : RequestState.Present;
                     application.OnPlanPackageBegin(package, ref state);
                     requested[package] = state;
-                    application.OnPlanPackageComplete(package, 0, PackageState.Absent, state, ExecuteAction(package), ActionState.None);
+                    application.OnPlanPackageComplete(package, 0, detected[package], state, ExecuteAction(package), ActionState.None);
                 }
                 application.OnPlanComplete(0);
             });
@@ -168,13 +179,36 @@ namespace BurnStandIn
         }
 
         /// <summary>
-        /// Nothing is installed, so a package requested present is installed, and one requested
-        /// absent needs nothing.
+        /// The bundle settings are present while 033's values are where 028's LoadPersistentData
+        /// reads them.
+        /// </summary>
+        private static PackageState DetectState(string Package)
+        {
+            if (Package != "proxybundlesettings")
+            {
+                return PackageState.Absent;
+            }
+            Dictionary<string, string> settings;
+            new InstallUtil().LoadPersistentData(CommonHelper.REGKEY_SOFTWARE_PROXYV10_HKLM + "\\" + CommonHelper.PROXYV10_BUNDLE_REG_PATH, out settings);
+            return settings.Count > 0 ? PackageState.Present : PackageState.Absent;
+        }
+
+        /// <summary>
+        /// An absent package requested present is installed, and a present one requested absent
+        /// is removed; any other needs nothing.
         /// </summary>
         private ActionState ExecuteAction(string Package)
         {
             RequestState state;
-            return requested.TryGetValue(Package, out state) && state == RequestState.Present ? ActionState.Install : ActionState.None;
+            if (!requested.TryGetValue(Package, out state))
+            {
+                return ActionState.None;
+            }
+            if (state == RequestState.Present && detected[Package] == PackageState.Absent)
+            {
+                return ActionState.Install;
+            }
+            return state == RequestState.Absent && detected[Package] == PackageState.Present ? ActionState.Uninstall : ActionState.None;
         }
 
         /// <summary>
@@ -182,15 +216,24 @@ namespace BurnStandIn
         /// </summary>
         private int Execute(string Package)
         {
-            if (Package != "proxydbinstaller")
+            string context;
+            variables.TryGetValue("PROXYDBINSTALLERCONTEXT", out context);
+            string arguments;
+            if (Package == "proxydbinstaller")
+            {
+                arguments = string.Format("\"{0}\" installorupgrade /bundlecontext \"{1}\"", Path.Combine(folder, "ProxyDbInstallerCmd.exe"), context);
+            }
+            else if (Package == "proxybundlesettings")
+            {
+                arguments = string.Format(ExecuteAction(Package) == ActionState.Uninstall ? "\"{0}\" remove" : "\"{0}\" installorupgrade \"{1}\"",
+                    Path.Combine(folder, "ProxyBundleSettings.exe"), context);
+            }
+            else
             {
                 Log(LogLevel.Standard, string.Format("Package {0}: no payload here, nothing to run", Package));
                 return 0;
             }
-            string context;
-            variables.TryGetValue("PROXYDBINSTALLERCONTEXT", out context);
-            ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("\"{0}\" installorupgrade /bundlecontext \"{1}\"",
-                Path.Combine(folder, "ProxyDbInstallerCmd.exe"), context))
+            ProcessStartInfo start = new ProcessStartInfo("mono", arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
@@ -11,6 +12,8 @@ namespace BurnStandIn
 {
     public static class Program
     {
+        static readonly string[] Switches = { "/uninstall", "/modify", "/layout", "/quiet", "/passive" };
+
         static int Main(string[] Args)
         {
             string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
@@ -39,7 +42,7 @@ namespace BurnStandIn
                     case "/modify": action = LaunchAction.Modify; break;
                     case "/layout":
                         action = LaunchAction.Layout;
-                        layoutFolder = i + 1 < Args.Length && !Args[i + 1].StartsWith("/") ? Args[++i] : null;
+                        layoutFolder = i + 1 < Args.Length && !Switches.Contains(Args[i + 1].ToLowerInvariant()) ? Args[++i] : null;
                         break;
                     case "/quiet": display = Display.None; break;
                     case "/passive": display = Display.Passive; break;
