@@ -166,6 +166,52 @@ namespace Server.Tests
             Assert.Equal(new[] { "https://+:443/ws/gws/", "https://+:8443/ws/gws/" }, reservations.OrderBy(r => r));
         }
 
+        /// <summary>
+        /// "Launch Wizard" runs the certificate wizard beside the program for the new name: the
+        /// reloaded list holds its certificate, which can be picked.
+        /// </summary>
+        [Fact]
+        public void TheCertificateWizardMakesACertificateForTheNewNameThatIsListedAndTaken()
+        {
+            Next(Page<CurrentConfigurationPage>());
+            Find<TextBox>(Page<PreferredDNSPage>(), "txtFQDN").Text = NewName;
+            Next(Page<PreferredDNSPage>());
+            Next(Page<PortSelectionPage>());
+            CertificateSelectionPage page = Page<CertificateSelectionPage>();
+            // A failed launch shows a message box, whose loop runs this timer: it closes the box.
+            using (var timer = new System.Windows.Forms.Timer { Interval = 1000, Enabled = true })
+            {
+                timer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.DialogResult = DialogResult.Abort);
+                Find<Button>(page, "generateButton").PerformClick();
+            }
+            Find<ListView>(page, "availableCertificatesEntry").Items.Cast<ListViewItem>().Single(i => (i.Tag as CertificateInfo)?.CommonName == NewName).Selected = true;
+            Next(page);
+            Assert.Equal(NewName, GlobalState._proposedConfiguration.newCertificateSelection.CommonName);
+        }
+
+        /// <summary>
+        /// The gateway SDK's report helper runs the system information collector beside it on this
+        /// server: it reports completion, and GetReports lists the report of the IIS site and the
+        /// farm database the registry names.
+        /// </summary>
+        [Fact]
+        public void TheSystemInformationReportIsMadeAndListed()
+        {
+            var reports = new Proxy.SDK.WCReportHelper();
+            using (var completed = new ManualResetEventSlim())
+            {
+                reports.ReportChangedEvent += (s, e) => { if ((e.Flags & (int)Proxy.SDK.WCReportProperty.wcreportpropAvailableReports) != 0) completed.Set(); };
+                reports.BeginSysInfoReport();
+                Assert.True(completed.Wait(60000));
+            }
+            var report = reports.GetReports().Single(r => r.GetContents().Contains("  Database: " + db + "\n"));
+            string text = report.GetContents();
+            File.Delete(report.Filename);
+            Assert.Contains("[Web Site] \n  Name: Proxy Web\n", text);
+            Assert.Contains("    ServerName: " + HelperUtils.GetMachineFQDN() + "\n", text);
+            Assert.DoesNotContain("Connection Status", text);
+        }
+
         [Fact]
         public void AnInvalidDnsNameIsRefusedOnItsPage()
         {

@@ -22,7 +22,7 @@ namespace GatewayExample
         private static readonly (string Name, Action Run)[] Jobs =
         {
             ("groups", Groups), ("settings", Settings), ("schedules", Schedules), ("recordings", Recordings),
-            ("permissions", Permissions), ("licence", Licence), ("alerts", Alerts), ("hosts", Hosts),
+            ("permissions", Permissions), ("licence", Licence), ("alerts", Alerts), ("hosts", Hosts), ("report", Report),
         };
         private static readonly Guid HostId = Guid.NewGuid();
         private static string s_Account, s_Password, s_Sid;
@@ -238,6 +238,27 @@ namespace GatewayExample
             Console.WriteLine("managed: " + new PrxHostDataManager().GetHostById(HostId, UserCategoryEnum.OrgChartAdministrator, TimeSpan.Zero, "yyyy-MM-dd", 0, false).IsManaged);
             s_Gateway.DeleteHost(key);
             Console.WriteLine("host still recorded: " + (new PrxHostDataManager().GetHostById(HostId, UserCategoryEnum.OrgChartAdministrator, TimeSpan.Zero, "yyyy-MM-dd", 0, false) != null));
+        }
+
+        /// <summary>The system information collector run into the reports folder, which is listed.</summary>
+        private static void Report()
+        {
+            var reports = new WCReportHelper();
+            Wait(done => reports.ReportChangedEvent += (s, e) =>
+            {
+                if (e.Report.Status != 0)
+                {
+                    done(string.Format("The system information report failed: 0x{0:X8}", e.Report.Status));
+                }
+                else if ((e.Flags & (int)WCReportProperty.wcreportpropAvailableReports) != 0)
+                {
+                    done(null);
+                }
+            }, reports.BeginSysInfoReport);
+            foreach (WCReport report in reports.GetReports())
+            {
+                Console.WriteLine("{0}: {1} bytes", report.Filename, report.SizeBytes);
+            }
         }
     }
 }
