@@ -9,12 +9,13 @@ using System;
 using System.IO;
 using Microsoft.Win32;
 using Proxy.Utility.PrxSysInfoNetLib;
+using ProxyHelperManaged;
 
 namespace PrxSysInfo
 {
     public static class Program
     {
-        const string WebConsoleKey = @"Software\Proxy Networks, Inc.\Proxy v10\Proxy Web";
+        static readonly string WebConsoleKey = CommonHelper.REGKEY_SOFTWARE_PROXYV10_HKLM + "\\" + CommonHelper.PROXYV10_WC_REG_PATH;
 
         static int Main(string[] Args)
         {
@@ -26,8 +27,8 @@ namespace PrxSysInfo
                     throw new Exception("usage: PRXSINFO.EXE /silent /dir <folder>");
                 }
                 RegistryKey product = Registry.LocalMachine.OpenSubKey(WebConsoleKey);
-                string server = product?.GetValue("SQLInstance") as string;
-                string database = product?.GetValue("SQLDatabase") as string;
+                string server = product?.GetValue(CommonHelper.REG_NAM_SQLINSTANCE) as string;
+                string database = product?.GetValue(CommonHelper.REG_NAM_SQLDATABASE) as string;
                 if (string.IsNullOrEmpty(server) || string.IsNullOrEmpty(database))
                 {
                     throw new Exception("The farm database is not named in the registry (SQLInstance, SQLDatabase under HKLM\\" + WebConsoleKey + ").");
