@@ -432,7 +432,15 @@ namespace Proxy.Mono.Transport.PrxNetClient
                 IAsfMediumHandlerIncoming incoming = app.MediumHandlerIncoming;
                 if (incoming != null)
                 {
-                    incoming.ProcessData(message, 1, message.Length - 1).GetAwaiter().GetResult();
+                    try
+                    {
+                        incoming.ProcessData(message, 1, message.Length - 1).GetAwaiter().GetResult();
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        // The application stopped its incoming (as its Close does first) while this
+                        // data waited for room: the data is dropped, as ProcessData drops it once stopped.
+                    }
                 }
                 return;
             }

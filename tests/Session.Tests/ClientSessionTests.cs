@@ -87,6 +87,12 @@ namespace Session.Tests
                 Assert.Equal(MediumType.GRAPHICS, served.CurrentConnection.WritableStream);
                 Assert.Equal(130, served.ActualProtocol);
 
+                // Data the viewer's medium cancels is dropped; the session goes on.
+                viewer.CancelData = true;
+                served.OutgoingStream.Write(new byte[10], 0, 10);
+                await viewer.DataCancelled.Task.WithTimeout();
+                viewer.CancelData = false;
+
                 await ExchangeData(viewer, served);
 
                 // The host's side ends the session with a reason the viewer reports.

@@ -24,6 +24,12 @@ namespace Session.Tests
         public TaskCompletionSource<bool> OutgoingStarted = New<bool>();
         public TaskCompletionSource<byte[]> Received = New<byte[]>();
 
+        /// <summary>
+        /// While set, ProcessData throws as 042's does when its Close cancels a write that waits for room.
+        /// </summary>
+        public volatile bool CancelData;
+        public TaskCompletionSource<bool> DataCancelled = New<bool>();
+
         static TaskCompletionSource<T> New<T>()
         {
             return new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -66,6 +72,11 @@ namespace Session.Tests
 
         public Task ProcessData(byte[] Data, int Offset, int Count)
         {
+            if (CancelData)
+            {
+                DataCancelled.TrySetResult(true);
+                throw new OperationCanceledException();
+            }
             lock (received)
             {
                 received.Write(Data, Offset, Count);
