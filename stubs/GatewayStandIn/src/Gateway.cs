@@ -96,20 +96,23 @@ namespace GatewayStandIn
         /// Invokes function on the host and returns the call, its ResultCode and ResultParams
         /// filled in.
         /// </summary>
-        public async Task<RpcClient> InvokeAsync(MessageServer host, uint function, params object[] args)
+        public Task<RpcClient> InvokeAsync(MessageServer host, uint function, params object[] args)
         {
-            var rpc = new RpcClient(host, function);
-            foreach (object arg in args)
+            return WhenReady(async () =>
             {
-                if (arg is string)
-                    rpc.AddParam((string)arg);
-                else if (arg is long)
-                    rpc.AddParam((long)arg);
-                else
-                    rpc.AddParam((int)arg);
-            }
-            await rpc.InvokeAsync().TimeoutAfter(timeout_);
-            return rpc;
+                var rpc = new RpcClient(host, function);
+                foreach (object arg in args)
+                {
+                    if (arg is string)
+                        rpc.AddParam((string)arg);
+                    else if (arg is long)
+                        rpc.AddParam((long)arg);
+                    else
+                        rpc.AddParam((int)arg);
+                }
+                await rpc.InvokeAsync().TimeoutAfter(timeout_);
+                return rpc;
+            }, rpc => rpc.ResultCode);
         }
 
         public async Task<RecordSet> ReadAsync(MessageServer host, string dataset)
@@ -121,13 +124,35 @@ namespace GatewayStandIn
             return read.Result;
         }
 
-        public async Task<int> WriteAsync(MessageServer host, string dataset, uint flags, Record record)
+        public Task<int> WriteAsync(MessageServer host, string dataset, uint flags, Record record)
         {
-            var table = new RemoteTable(host);
-            table.SetDataset(dataset, "");
-            Task<int> write = table.SetRecordAsync(flags, record);
-            await write.TimeoutAfter(timeout_);
-            return write.Result;
+            return WhenReady(async () =>
+            {
+                var table = new RemoteTable(host);
+                table.SetDataset(dataset, "");
+                Task<int> write = table.SetRecordAsync(flags, record);
+                await write.TimeoutAfter(timeout_);
+                return write.Result;
+            }, result => result);
+        }
+
+        /// <summary>
+        /// Makes the request again while the message server refuses it as not ready to send
+        /// (0x8A0F020A): its writer is made on a thread of its own, which may not have run yet
+        /// when the connection is reported.
+        /// </summary>
+        private async Task<T> WhenReady<T>(Func<Task<T>> request, Func<T, int> resultCode)
+        {
+            DateTime end = DateTime.UtcNow + timeout_;
+            while (true)
+            {
+                T answer = await request();
+                if (resultCode(answer) != unchecked((int)0x8A0F020A) || DateTime.UtcNow > end)
+                {
+                    return answer;
+                }
+                await Task.Delay(50);
+            }
         }
 
         /// <summary>
