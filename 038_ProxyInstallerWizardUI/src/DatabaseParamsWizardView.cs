@@ -97,10 +97,9 @@ namespace ProxyInstallerWizardUI
             sqlServerEntry.Text = sqlServerAndInstance;
             sqlUsernameEntry.Text = sqlUsername;
             sqlPasswordEntry.Text = sqlPassword;
-            // When this changes Checked, CheckedChanged fires and the credential fields' enabled
-            // state follows.
             sqlAuthWindowsEntry.Checked = (sqlAuthentication == SqlAuthenticationType.WindowsAuthentication);
             sqlAuthNativeEntry.Checked = (sqlAuthentication == SqlAuthenticationType.SqlAuthentication);
+            UpdatesSqlAuthUIState();
         }
 
         private void ExtractUI()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Database.Tests;
 using ProxyDbHelper;
 using ProxyHelperManaged;
@@ -28,6 +29,11 @@ namespace Installer.Tests
                 return true;
             });
             Bundle.Press("Next");
+        }
+
+        static bool[] CredentialBoxesEnabled(Bundle Bundle, DatabaseParamsWizardView View)
+        {
+            return Bundle.OnUI(() => new[] { "sqlUsernameEntry", "sqlPasswordEntry" }.Select(Name => View.Controls.Find(Name, true)[0].Enabled).ToArray());
         }
 
         static void SelectMode(Bundle Bundle, InstallationModeEnum Mode)
@@ -70,6 +76,9 @@ namespace Installer.Tests
             using (Bundle bundle = new Bundle())
             {
                 SelectMode(bundle, InstallationModeEnum.NewAdvanced);
+                DatabaseParamsWizardView view = bundle.Page<DatabaseParamsWizardView>();
+                Assert.Equal(SqlAuthenticationType.Windows, bundle.OnUI(() => view.AuthenticationType));
+                Assert.Equal(new[] { false, false }, CredentialBoxesEnabled(bundle, view));
                 EnterDatabase(bundle, Bundle.Argument);
                 bundle.Page<InstallationSummaryView>();
                 bundle.Press("Install");
@@ -87,6 +96,8 @@ namespace Installer.Tests
                 DatabaseParamsWizardView view = bundle.Page<DatabaseParamsWizardView>();
                 Assert.Equal(new[] { TestServer.Server, Bundle.Argument, TestServer.User },
                     bundle.OnUI(() => new[] { view.SQLServerAndInstance, view.SQLDatabase, view.Username }));
+                Assert.Equal(SqlAuthenticationType.Sql, bundle.OnUI(() => view.AuthenticationType));
+                Assert.Equal(new[] { true, true }, CredentialBoxesEnabled(bundle, view));
             }
         }
 
