@@ -253,17 +253,26 @@ namespace Proxy.Mono.Master.CommonMaster
 
         private void OnRemoteControlScreenRequestGetClipboard (object sender, EventArgs e)
         {
-            clipboardMsgServer.GetClipboard();
+            if (clipboardMsgServer != null)
+            {
+                clipboardMsgServer.GetClipboard();
+            }
         }
 
         private void OnRemoteControlScreenRequestPutClipboard (object sender, EventArgs e)
         {
-            clipboardMsgServer.PutClipboard();
+            if (clipboardMsgServer != null)
+            {
+                clipboardMsgServer.PutClipboard();
+            }
         }
 
         private void OnRemoteControlScreenRequestAutoShareClipboard (object sender, bool e)
         {
-            clipboardMsgServer.AutoShareClipboard = e;
+            if (clipboardMsgServer != null)
+            {
+                clipboardMsgServer.AutoShareClipboard = e;
+            }
         }
 
         /// <summary>
@@ -839,6 +848,12 @@ namespace Proxy.Mono.Master.CommonMaster
         {
             autoReconnectOnDisconnect = false;
 
+            CancellationTokenSource reconnectCts = autoReconnectTaskCancellationTokenSource;
+            if (reconnectCts != null)
+            {
+                reconnectCts.Cancel();
+            }
+
             RemoteControlApplication session = _rcSession;
 
             if (session == null)
@@ -886,6 +901,12 @@ namespace Proxy.Mono.Master.CommonMaster
                     _rcScreen.RequestQuitReconnect -= OnRemoteControlScreenRequestQuitReconnect;
 
                     _rcScreen = null;
+
+                    CancellationTokenSource reconnectCts = autoReconnectTaskCancellationTokenSource;
+                    if (reconnectCts != null)
+                    {
+                        reconnectCts.Cancel();
+                    }
 
                     NotifyConnectionDone();
                 });
@@ -987,12 +1008,12 @@ namespace Proxy.Mono.Master.CommonMaster
                 {
                     for (int i = 15; i > 0 && !autoReconnectTaskCancellationTokenSource.IsCancellationRequested && !reconnectImmediately; i--)
                     {
-                        _rcScreen.UpdateReconnectProgress("Reconnecting in {0} seconds", i);
+                        ExecIfValidScreen((rcScreen) => rcScreen.UpdateReconnectProgress("Reconnecting in {0} seconds", i));
 
                         autoReconnectTaskCancellationTokenSource.Token.WaitHandle.WaitOne(1000);
                     }
 
-                    _rcScreen.DismissErrorWithReconnect();
+                    ExecIfValidScreen((rcScreen) => rcScreen.DismissErrorWithReconnect());
 
                     if (autoReconnectTaskCancellationTokenSource.IsCancellationRequested)
                     {
@@ -1008,7 +1029,7 @@ namespace Proxy.Mono.Master.CommonMaster
                 {
                     if (obj.IsCanceled)
                     {
-                        _rcScreen.Deactivate();
+                        ExecIfValidScreen((rcScreen) => rcScreen.Deactivate());
                     }
 
                     autoReconnectTaskCancellationTokenSource = null;
