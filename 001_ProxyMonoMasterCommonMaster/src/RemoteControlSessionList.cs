@@ -90,9 +90,9 @@ namespace Proxy.Mono.Master.CommonMaster
                     result.SessionKey = sessionKey;
                     if (configurationKey != null)
                         result.PropertyChange += RemoteControlSessionInfoPropertyChange;
-                    // The new entry is only saved when the caller later calls Save or a property
-                    // change fires; this method does not write config.
+                    // The new entry is saved to config right away, so a later refresh keeps it.
                     sessionList[sessionKey] = result;
+                    UpdateConfig();
                     //
                     NotifyItemsAdded(result);
                 }
@@ -202,7 +202,7 @@ namespace Proxy.Mono.Master.CommonMaster
                     //
                     if (configurationKey != null)
                         Session.PropertyChange += RemoteControlSessionInfoPropertyChange;
-                    // Saves config right after adding, unlike CreateOrFind.
+                    // Saves config right after adding, as CreateOrFind does.
                     UpdateConfig();
                 }
             }
@@ -220,8 +220,8 @@ namespace Proxy.Mono.Master.CommonMaster
         }
 
         /// <summary>
-        /// Reconciles with config: entries missing from config are dropped from events and hooks,
-        /// and new config entries are added.
+        /// Reconciles with config: entries missing from config are dropped from the list, events
+        /// and hooks, and new config entries are added.
         /// </summary>
         private void RefreshListFromConfig()
         {
@@ -298,9 +298,10 @@ namespace Proxy.Mono.Master.CommonMaster
                 // unhook all those sessions that need to be removed
                 foreach (RemoteControlSessionInfo _rcsi in sessionsToBeRemoved)
                 {
-                    // Unhooked but never taken out of sessionList, so Find still returns them
+                    // Unhooked and taken out of sessionList, so Find no longer returns them
                     // after the refresh.
                     _rcsi.PropertyChange -= RemoteControlSessionInfoPropertyChange;
+                    sessionList.Remove(_rcsi.SessionKey);
                 }
                 // Both events fire even when the lists are empty.
                 this.NotifyItemsRemoved(sessionsToBeRemoved);

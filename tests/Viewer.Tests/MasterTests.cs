@@ -120,6 +120,25 @@ namespace Viewer.Tests
         }
 
         [Fact]
+        public void TheRecentListStoresNewEntriesAndDropsThoseAnotherInstanceRemoved()
+        {
+            var list = new RemoteControlSessionList("Recent");
+            RemoteControlSessionInfo a = list.CreateOrFind("WS", "gw", 1, ItemType.Host, "a", "u", "", "pc-a", "");
+            list.Save();
+            // b is stored when created, so the refresh made by creating c keeps it and its later changes.
+            RemoteControlSessionInfo b = list.CreateOrFind("WS", "gw", 1, ItemType.Host, "b", "u", "", "pc-b", "");
+            list.CreateOrFind("WS", "gw", 1, ItemType.Host, "c", "u", "", "pc-c", "");
+            b.LastConnectTime = DateTime.Now;
+            Assert.NotNull(new RemoteControlSessionList("Recent")[b.SessionKey]);
+
+            // Another instance removes a; the next refresh drops it here too and does not write it back.
+            new RemoteControlSessionList("Recent").Remove(a.SessionKey);
+            list.CreateOrFind("WS", "gw", 1, ItemType.Host, "d", "u", "", "pc-d", "");
+            Assert.Null(list[a.SessionKey]);
+            Assert.Null(new RemoteControlSessionList("Recent")[a.SessionKey]);
+        }
+
+        [Fact]
         public async Task CreateOrFindFromAWebConsoleLinkConnectsOverWebSocketsWithItsCredentials()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
