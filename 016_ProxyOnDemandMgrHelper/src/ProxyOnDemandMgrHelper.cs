@@ -54,6 +54,7 @@ namespace Proxy.OnDemandMgr.Helper
 
             ServerManager serverManager = new ServerManager();
             string appPoolName = string.Empty;
+            int matchLength = -1;
 
             foreach (Site site in serverManager.Sites)
             {
@@ -62,11 +63,13 @@ namespace Proxy.OnDemandMgr.Helper
                     foreach (VirtualDirectory vDir in app.VirtualDirectories)
                     {
                         // The match is a case-insensitive prefix on the physical path, so a
-                        // shorter directory path also matches deeper paths; the last match found
-                        // across all sites wins, because the break only leaves the innermost loop.
-                        if (appDomainAppPath.StartsWith(vDir.PhysicalPath, StringComparison.CurrentCultureIgnoreCase))
+                        // shorter directory path also matches deeper paths; the longest match found
+                        // across all sites wins.
+                        if (appDomainAppPath.StartsWith(vDir.PhysicalPath, StringComparison.CurrentCultureIgnoreCase)
+                            && vDir.PhysicalPath.Length > matchLength)
                         {
                             appPoolName = app.ApplicationPoolName;
+                            matchLength = vDir.PhysicalPath.Length;
                             break;
                         }
                     }
@@ -140,8 +143,8 @@ namespace Proxy.OnDemandMgr.Helper
                 {
                     logger_.WriteInfo("RecycleApplicationPool: Stopping {0}", appPoolName);
                     var state = pool.Stop();
-                    // These loops have no timeout: if the pool never reaches Stopped or Started,
-                    // the call blocks indefinitely.
+                    // These loops have no timeout: if the pool never reaches Stopped, or never
+                    // leaves the starting state, the call blocks indefinitely.
                     while (state != ObjectState.Stopped)
                     {
                         Thread.Sleep(500);
@@ -151,6 +154,11 @@ namespace Proxy.OnDemandMgr.Helper
                     state = pool.Start();
                     while (state != ObjectState.Started)
                     {
+                        if (state == ObjectState.Stopped)
+                        {
+                            logger_.WriteInfo("RecycleApplicationPool: Pool {0} failed to start, returning FALSE", appPoolName);
+                            return false;
+                        }
                         Thread.Sleep(500);
                         state = pool.State;
                     }
