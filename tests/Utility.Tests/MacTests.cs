@@ -175,6 +175,16 @@ namespace Utility.Tests
             Assert.IsType<InstallerDowngradeException>(Install("1.0.0"));
             Assert.Equal("1.3.0", Foundation.NSDictionary.FromFile(Installed("Contents/Info.plist"))["CFBundleVersion"].ToString());
 
+            // An upgrade whose registration fails rolls back to the app it replaced.
+            string registrations = Path.Combine(home, ".local/share/launchservices/registrations");
+            File.Move(registrations, registrations + ".saved");
+            Directory.CreateDirectory(registrations);
+            Assert.IsType<InstallerCompletedWithRollbackException>(Install("1.4.0"));
+            Assert.True(File.Exists(Installed("Contents/Info.plist")));
+            Assert.Equal("1.3.0", Foundation.NSDictionary.FromFile(Installed("Contents/Info.plist"))["CFBundleVersion"].ToString());
+            Directory.Delete(registrations);
+            File.Move(registrations + ".saved", registrations);
+
             // The same URL scheme registered by a copy in another folder.
             Directory.Move(Path.Combine(home, "Applications"), Path.Combine(home, "Elsewhere"));
             CoreFoundationMonoDevelop.RegisterApplication(Path.Combine(home, "Elsewhere/Foo.app"));

@@ -548,15 +548,6 @@ namespace Proxy.Mono.Mac.InstallerLogic
             // overwriting existing files.
             CopyFilesRecursively(true, payloadDirectory, config.InstallDirectory);
 
-            if (installType == InstallType.Upgrade)
-            {
-                // Delete the backup
-                log.WriteInfo("Removing backup {0}", backupAppDirectory.FullName);
-                // Once deleted the old app cannot be restored; a later failure in registration
-                // still triggers rollback, which then only removes the new app.
-                backupAppDirectory.Delete(true);
-            }
-
             // Register the app ,etc.
             NotifyProgressNewTask(InstallerTasks.RegisterApplication);
             UpdateProgress("Registering...", 0.0f);
@@ -567,6 +558,14 @@ namespace Proxy.Mono.Mac.InstallerLogic
             if (ret != 0)
             {
                 throw new InstallerRegistrationException(this.Config.ProductName, ret);
+            }
+
+            if (installType == InstallType.Upgrade)
+            {
+                // Delete the backup
+                log.WriteInfo("Removing backup {0}", backupAppDirectory.FullName);
+                // Deleted only after registration succeeds, so rollback can still restore it.
+                backupAppDirectory.Delete(true);
             }
 
             UpdateProgress("Registered", 100.0f);
@@ -610,7 +609,11 @@ namespace Proxy.Mono.Mac.InstallerLogic
         void Rollback()
         {
             // Delete new files any files
-            installationAppDirectory.Delete(true);
+            installationAppDirectory.Refresh();
+            if (installationAppDirectory.Exists)
+            {
+                installationAppDirectory.Delete(true);
+            }
             backupAppDirectory.Refresh();
             if (backupAppDirectory.Exists)
             {
