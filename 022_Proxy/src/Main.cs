@@ -162,6 +162,7 @@ namespace Proxy.Mono.Mac.Installer
 			{
 				// Only one alert is tracked at a time; any earlier one is hidden first.
 				CloseExistingAlert();
+				OKButton.Enabled = false;
 
 				// A cancel during setup is shown inline in the window instead of as a sheet.
 				if (ex.GetType() == typeof(Mono.Mac.InstallerLogic.InstallerCanceledByUserException))
@@ -321,9 +322,11 @@ namespace Proxy.Mono.Mac.Installer
 			var shScriptName = "com.brisarix.installer.eject_dmg.sh";
 			
 			var shScriptPath = NSBundle.MainBundle.PathForResource (shScriptName, "");
-			// The script is run from a copy in /tmp rather than from inside the disk image about
-			// to be ejected.
-			var tmpShScriptPath= Path.Combine ("/tmp", shScriptName);
+			// The script is run from a copy in a temporary folder rather than from inside the disk
+			// image about to be ejected.
+			var tmpShScriptDir = Path.Combine (Path.GetTempPath (), Guid.NewGuid ().ToString ("N"));
+			Directory.CreateDirectory (tmpShScriptDir);
+			var tmpShScriptPath= Path.Combine (tmpShScriptDir, shScriptName);
 			
 			//copy the script to the temp directory
 			File.Copy (shScriptPath, tmpShScriptPath, true);
