@@ -587,7 +587,7 @@ namespace ProxyHelperManaged
             }
             catch (Exception ex)
             {
-                msi.Log("Error deleting web site {0}: {1]", WebSiteId, ex.Message);
+                msi.Log("Error deleting web site {0}: {1}", WebSiteId, ex.Message);
             }
         }
 
@@ -644,7 +644,7 @@ namespace ProxyHelperManaged
         {
             try
             {
-                string name = Server.Sites[AppPoolName].Name;
+                string name = Server.ApplicationPools[AppPoolName].Name;
             }
             catch (Exception ex)
             {
