@@ -94,6 +94,7 @@ namespace ProxyHelperManaged
         public SystemIcon(uint siid, uint flags)
         {
             this.systemIcon = GetSystemIcon(siid, flags, out destroySystemIcon);
+            this.systemIconHandle = destroySystemIcon ? systemIcon.Handle : IntPtr.Zero;
         }
 
         public Icon Icon
@@ -103,6 +104,7 @@ namespace ProxyHelperManaged
 
         private Icon systemIcon;
         private bool destroySystemIcon;
+        private IntPtr systemIconHandle;
 
         #region IDisposable Support
 
@@ -110,7 +112,7 @@ namespace ProxyHelperManaged
 
         /// <summary>
         /// Shell-owned icons are released with DestroyIcon even from the finalizer. Fallback
-        /// SystemIcons are disposed only on an explicit Dispose call.
+        /// SystemIcons are shared, so an explicit Dispose call only drops the reference.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -118,12 +120,11 @@ namespace ProxyHelperManaged
             {
                 if (disposing)
                 {
-                    // discard the managed icon if we allocated one
+                    // drop the reference to the shared managed icon
                     if (systemIcon != null)
                     {
                         if (!destroySystemIcon)
                         {
-                            systemIcon.Dispose();
                             systemIcon = null;
                         }
                     }
@@ -134,7 +135,7 @@ namespace ProxyHelperManaged
                 {
                     if (destroySystemIcon)
                     {
-                        DestroyIcon(systemIcon.Handle);
+                        DestroyIcon(systemIconHandle);
                         systemIcon = null;
                     }
                 }
