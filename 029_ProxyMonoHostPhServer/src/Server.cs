@@ -367,6 +367,7 @@ namespace Proxy.Mono.Host.PhServer
 
 			// Drops the reverse-connected session, if any, with HostSuspended.
 			TerminateConnection(unchecked((int)ErrorCodes.HostSuspended));
+			status.State = HostState.stateRunningDisabled;
 
 			statrpt.UpdateStatusReportInternal(StatusReportType.STATUS_REPORT_STATE);
 		}
@@ -561,7 +562,7 @@ namespace Proxy.Mono.Host.PhServer
 			// Only the reverse-connected session resets host state and active users.
 			if (hostApplication.Application == "rev-cRC2")
 			{
-				Status.Instance.State = HostState.stateRunningNotConnected;
+				Status.Instance.State = suspend_ ? HostState.stateRunningDisabled : HostState.stateRunningNotConnected;
 				ActiveUsers.Instance.ClientApplicationDisconnected();
 			}
 		}
