@@ -796,8 +796,8 @@ namespace Proxy.Mono.Host.PhServer
 		    this.g_hEvent_ReportToGateways.Set();
 
 		    Log.WriteInfo(0x40000UL, "StatusReporting: UpdateStatusReport(0x{0:X}) - start waiting for SHUTDOWN report to be processed", dwEvent);
-                    // Waits up to 30000 ms for all gateways to be processed. Any set of
-                    // ShutdownProcessed also ends the wait.
+                    // Waits up to 30000 ms for all gateways to be processed. Each set of
+                    // ShutdownProcessed triggers a new completion check.
                     bool bFinished = StatusReportInternal_IsShutdownReportingComplete();
                     uint dwStart = GetStatReportTickCount();
                     uint dwNow = dwStart;
@@ -806,10 +806,7 @@ namespace Proxy.Mono.Host.PhServer
                         // Time left in the 30 s window. Example: with dwStart 1000 and dwNow
                         // 11000, the wait is 20000 ms.
                         uint dwDelta = 30000U - (dwNow - dwStart);
-                        if (g_hEvent_ShutdownProcessed.WaitOne((int) dwDelta))
-                        {
-                            break;
-                        }
+                        g_hEvent_ShutdownProcessed.WaitOne((int) dwDelta);
                         bFinished = StatusReportInternal_IsShutdownReportingComplete();
                         dwNow = GetStatReportTickCount();
                     }
