@@ -164,7 +164,7 @@ namespace Proxy.Mono.Host.PhServer
 			try
 			{
 				// Closes the application unless Cancel has already closed it.
-				if (!appCloseCalled)
+				if (!appCloseCalled && application != null)
 					application.Close(false);
 				// These result codes are rewritten to S_OK before reporting, so listeners and the
 				// reply target receive success for them.
