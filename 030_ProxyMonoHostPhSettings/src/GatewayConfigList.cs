@@ -92,9 +92,13 @@ namespace Proxy.Mono.Host.PhSettings
                     index = Count;
                 // Ordinal is set before the handler is attached, so this change raises no Reorder.
                 gateway.Ordinal = index;
-                // Ordinals of later entries are not shifted here, so after inserting at 0 in [0,1]
-                // the list holds Ordinals 0,0,1.
+                // Later entries are renumbered to their new positions; InReorder_ stops the
+                // Reorder raised by each Ordinal change from sorting in the middle of the rewrite.
                 base.Insert(index, gateway);
+                InReorder_ = true;
+                for (int i = index + 1; i < Count; i++)
+                    this[i].Ordinal = i;
+                InReorder_ = false;
             }
             // The handler is attached outside the lock, and a gateway inserted twice gets two
             // handlers.
