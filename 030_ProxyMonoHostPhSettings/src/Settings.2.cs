@@ -795,6 +795,7 @@ namespace Proxy.Mono.Host.PhSettings
 
                     // The timer is kept in a field so it stays reachable until it fires. A period
                     // of Timeout.Infinite makes it fire once, 500 ms after creation.
+                    if (m_Timer != null) m_Timer.Dispose();
                     m_Timer = new Timer(this.TimerCallback, null, 500, System.Threading.Timeout.Infinite);
                 }
             }
