@@ -81,9 +81,9 @@ namespace Proxy.Identity.DirectoryServices
                             continue;
                         }
 
-                        // This throws when FullName has no value; the exception propagates and the
-                        // whole search fails.
-                        if (entry.Properties["FullName"].Value.ToString().ToLower().StartsWith(sSearchToFind))
+                        // FullName may have no value; such an entry is then matched on its name only.
+                        object fullName = entry.Properties["FullName"].Value;
+                        if (fullName != null && fullName.ToString().ToLower().StartsWith(sSearchToFind))
                         {
                             results.Add(entry);
                             if (++userCount >= limit)
