@@ -41,7 +41,7 @@ namespace Proxy.Mono.Mac.Master
             }
 
             SecRecord record = new SecRecord(SecKind.GenericPassword);
-            record.Server = GatewayAddress;
+            record.Service = GatewayAddress;
             record.Account = Username;
 
             SecRecord queried = SecKeyChain.QueryAsRecord(record, out statusCode);
@@ -57,7 +57,7 @@ namespace Proxy.Mono.Mac.Master
 
         public void RemovePassword(string GatewayAddress, string Username)
         {
-            SecStatusCode statusCode = SecKeyChain.Remove(new SecRecord(SecKind.GenericPassword) { Server = GatewayAddress, Account = Username });
+            SecStatusCode statusCode = SecKeyChain.Remove(new SecRecord(SecKind.GenericPassword) { Service = GatewayAddress, Account = Username });
         }
     }
 }
