@@ -31,21 +31,21 @@ namespace Proxy.Mono.Mac.Master
 		private CTFont textFont;	//Current font
 		private CGColor[] TextModePalette = new CGColor[16] {	//16 color text mode palette
 			new CGColor(0, 0, 0), //Black
-			new CGColor(0, 0, 170), //Blue
-			new CGColor(0, 170, 0), //Green
-			new CGColor(0, 170, 170), //Cyan
-			new CGColor(170, 0, 0), //Red
-			new CGColor(170, 0, 170), //Magenta
-			new CGColor(170, 170, 0), //Brown
-			new CGColor(170, 170, 170), //Light Gray
-			new CGColor(170, 170, 170), //Dark Gray
-			new CGColor(0, 0, 255), //Light Blue
-			new CGColor(0, 255, 0), //Light Green
-			new CGColor(0, 255, 255), //Light Cyan
-			new CGColor(255, 0, 0), //Light Red
-			new CGColor(255, 0, 255), //Light Magenta
-			new CGColor(255, 255, 0), //Yellow
-			new CGColor(255, 255, 255) //White
+			new CGColor(0, 0, 170 / 255f), //Blue
+			new CGColor(0, 170 / 255f, 0), //Green
+			new CGColor(0, 170 / 255f, 170 / 255f), //Cyan
+			new CGColor(170 / 255f, 0, 0), //Red
+			new CGColor(170 / 255f, 0, 170 / 255f), //Magenta
+			new CGColor(170 / 255f, 170 / 255f, 0), //Brown
+			new CGColor(170 / 255f, 170 / 255f, 170 / 255f), //Light Gray
+			new CGColor(170 / 255f, 170 / 255f, 170 / 255f), //Dark Gray
+			new CGColor(0, 0, 255 / 255f), //Light Blue
+			new CGColor(0, 255 / 255f, 0), //Light Green
+			new CGColor(0, 255 / 255f, 255 / 255f), //Light Cyan
+			new CGColor(255 / 255f, 0, 0), //Light Red
+			new CGColor(255 / 255f, 0, 255 / 255f), //Light Magenta
+			new CGColor(255 / 255f, 255 / 255f, 0), //Yellow
+			new CGColor(255 / 255f, 255 / 255f, 255 / 255f) //White
 			};
 		private Dictionary<int, BitmapFormatEnum> bitmapFormatMap;	//Maps Bytes Per Pixel to format enum
 		private Dictionary<int, CursorCacheEntry> cursorCache;	//Cursor Cache
