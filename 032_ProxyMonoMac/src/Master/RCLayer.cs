@@ -73,6 +73,8 @@ namespace Proxy.Mono.Mac.Master
 		/// <param name="context">Context.</param>
 		public override void DrawInContext (CGContext context)
 		{
+			lock (this)
+			{
 			if (this.offscreen == null)
 			{
 				return;
@@ -105,7 +107,7 @@ namespace Proxy.Mono.Mac.Master
 					// The pointer is drawn in two passes: first black through the mask, then the
 					// cursor image XORed on top. This reproduces the classic AND/XOR cursor, where
 					// masked pixels can invert the screen.
-					if ((this.cursorImageNoMask != null) && (this.pointerFrame != CGRect.Empty))
+					if ((this.cursorImageNoMask != null) && (this.maskImage != null) && (this.blackImage != null) && (this.pointerFrame != CGRect.Empty))
 					{
 						CGRect PointerRect = this.pointerFrame;
 						context.SetBlendMode (CGBlendMode.Normal);
@@ -119,6 +121,7 @@ namespace Proxy.Mono.Mac.Master
 						context.DrawImage (PointerRect, this.cursorImageNoMask);
 					} // if
 				}// using
+			}
 			}
 		}
 
@@ -291,7 +294,7 @@ namespace Proxy.Mono.Mac.Master
 				{
 					// Moves the frame by the change in hotspot so the hotspot stays at the same
 					// screen point. X and Y have opposite signs because Y is flipped.
-					this.pointerFrame = new CGRect (new CGPoint (pointerFrame.X - (OldPointerHotPoint.X - this.pointerHotPoint.X), pointerFrame.Y + (OldPointerHotPoint.Y - this.pointerHotPoint.Y)),
+					this.pointerFrame = new CGRect (new CGPoint (pointerFrame.X + (OldPointerHotPoint.X - this.pointerHotPoint.X), pointerFrame.Y - (OldPointerHotPoint.Y - this.pointerHotPoint.Y)),
 					                                new CGSize (this.cursorImageNoMask.Width, this.cursorImageNoMask.Height));
 				}
 
