@@ -40,7 +40,8 @@ namespace Proxy.Mono.Mac.Master
                     item.Enabled = enabled.BoolValue;
                     // The menu form is updated as well, because the overflow menu uses that item
                     // rather than the toolbar button.
-                    item.MenuFormRepresentation.Enabled = enabled.BoolValue;
+                    if (item.MenuFormRepresentation != null)
+                        item.MenuFormRepresentation.Enabled = enabled.BoolValue;
                 }
             }
 		} // ValidateVisibleItems
