@@ -269,9 +269,9 @@ namespace Proxy.Mono.Mac.Master
 
 		public override void OtherMouseDragged (NSEvent theEvent)
 		{
-			// Only ButtonNumber 1 among the other buttons is forwarded, as the middle button.
+			// Only ButtonNumber 2 among the other buttons is forwarded, as the middle button.
 			// Other buttons are ignored.
-			if (!viewOnlyMode && OutboundManager != null && Display != null && theEvent.ButtonNumber == 1) {
+			if (!viewOnlyMode && OutboundManager != null && Display != null && theEvent.ButtonNumber == 2) {
 				Point ScaledPoint = CalculateRCPoint (theEvent.LocationInWindow);
 				OutboundManager.OnMouseMove (MouseKeyState.None, ScaledPoint);
 				Display.MoveCursor (ScaledPoint.X, ScaledPoint.Y, false);
@@ -280,7 +280,7 @@ namespace Proxy.Mono.Mac.Master
 
 		public override void OtherMouseDown (NSEvent theEvent)
 		{
-			if (!viewOnlyMode && OutboundManager != null && theEvent.ButtonNumber == 1) {
+			if (!viewOnlyMode && OutboundManager != null && theEvent.ButtonNumber == 2) {
 				Point ScaledPoint = CalculateRCPoint (theEvent.LocationInWindow);
 				OutboundManager.OnMButtonDown (MouseKeyState.None, ScaledPoint);
 			}
@@ -288,7 +288,7 @@ namespace Proxy.Mono.Mac.Master
 
 		public override void OtherMouseUp (NSEvent theEvent)
 		{
-			if (!viewOnlyMode && OutboundManager != null && theEvent.ButtonNumber == 1) {
+			if (!viewOnlyMode && OutboundManager != null && theEvent.ButtonNumber == 2) {
 				Point ScaledPoint = CalculateRCPoint (theEvent.LocationInWindow);
 				OutboundManager.OnMButtonUp (MouseKeyState.None, ScaledPoint);
 			}
