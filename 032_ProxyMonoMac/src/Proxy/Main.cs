@@ -336,27 +336,27 @@ namespace Proxy.Mono.Common.PrxClipboard
 			case (uint)PrxDataObject.StandardClipboardFormat.ExtendedHtml:
 				// HTML is decoded as UTF-8 and RTF and text as ASCII, matching the encodings used
 				// on capture in DataFromObject.
-				str = System.Text.Encoding.UTF8.GetString(fmtetc.data_);
+				str = System.Text.Encoding.UTF8.GetString(fmtetc.data_).TrimEnd ('\0');
 				str = FormatMacLineEndings (str);
 				ok = NSPasteboard.GeneralPasteboard.SetStringForType (str, typeName);
 				break;
 			case (uint)PrxDataObject.StandardClipboardFormat.ExtendedRtf:
-				str = System.Text.Encoding.ASCII.GetString(fmtetc.data_);
+				str = System.Text.Encoding.ASCII.GetString(fmtetc.data_).TrimEnd ('\0');
 				str = FormatMacLineEndings (str);
 				ok = NSPasteboard.GeneralPasteboard.SetStringForType (str, typeName);
 				break;
 			case (uint)PrxDataObject.StandardClipboardFormat.Text:
-				str = System.Text.Encoding.ASCII.GetString(fmtetc.data_);
+				str = System.Text.Encoding.ASCII.GetString(fmtetc.data_).TrimEnd ('\0');
 				str = FormatMacLineEndings (str);
 				ok = NSPasteboard.GeneralPasteboard.SetStringForType (str, typeName);
 				break;
 			case (uint)PrxDataObject.StandardClipboardFormat.OemText:
-				str = System.Text.Encoding.ASCII.GetString(fmtetc.data_);
+				str = System.Text.Encoding.ASCII.GetString(fmtetc.data_).TrimEnd ('\0');
 				str = FormatMacLineEndings (str);
 				ok = NSPasteboard.GeneralPasteboard.SetStringForType (str, typeName);
 				break;
 			case (uint)PrxDataObject.StandardClipboardFormat.UnicodeText:
-				str = System.Text.Encoding.Unicode.GetString (fmtetc.data_);
+				str = System.Text.Encoding.Unicode.GetString (fmtetc.data_).TrimEnd ('\0');
 				str = FormatMacLineEndings (str);
 				ok = NSPasteboard.GeneralPasteboard.SetStringForType (str, typeName);
 				break;
@@ -744,11 +744,11 @@ namespace Proxy.Mono.Mac.CommonControls
 		public override void WindowDidLoad ()
 		{
 			base.WindowDidLoad ();
-			UsernameEntry.StringValue = username;
-			PasswordEntry.StringValue = password;
-			MessageDisplay.StringValue = Message;
+			UsernameEntry.StringValue = username ?? "";
+			PasswordEntry.StringValue = password ?? "";
+			MessageDisplay.StringValue = Message ?? "";
 			// If a username is already filled in, focus moves to the password field.
-			if (username != "")
+			if (!string.IsNullOrEmpty (username))
 				PasswordEntry.BecomeFirstResponder ();
 			SavePermanentlyEntry.State = (savePermanently) ? NSCellStateValue.On : NSCellStateValue.Off;
 		}
