@@ -103,6 +103,8 @@ namespace Common.Tests
             Assert.Equal("203.0.113.9", ProxyUtils.EvaluateClientIpAddress("203.0.113.9, 192.168.1.7", "10.0.0.5",
                 "192.168.0.0/16", "192.168.1.100-192.168.1.200", "10.0.0.5"));
             Assert.Equal("10.0.0.6", ProxyUtils.EvaluateClientIpAddress("203.0.113.9", "10.0.0.6", "10.0.0.0/8", "", "10.0.0.5"));
+            // Hops after a comma and space are read without the space.
+            Assert.Equal("203.0.113.9", ProxyUtils.EvaluateClientIpAddress("198.51.100.1, 203.0.113.9", "10.0.0.5", "", "", "10.0.0.5"));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Proxy.Common.Utils
     public class ProxyUtils
     {
         /// <summary>
-        /// Lock object used only when the hasher is first created.
+        /// Lock object used when the hasher is first created and while it computes a hash.
         /// </summary>
         private static object syncObj = new Object();
         private static MD5Managed hasher;
@@ -404,7 +404,11 @@ namespace Proxy.Common.Utils
         /// </summary>
         public static string GetMd5Hash(string input)
         {
-            byte[] data = Hasher.ComputeHash(Encoding.UTF8.GetBytes(input));
+            byte[] data;
+            lock (syncObj)
+            {
+                data = Hasher.ComputeHash(Encoding.UTF8.GetBytes(input));
+            }
 
             StringBuilder sBuilder = new StringBuilder();
 
@@ -558,7 +562,7 @@ namespace Proxy.Common.Utils
                     // the directly connected peer.
                     string ipAddresses = string.Concat(xForwardedFor, ",", remoteAddr);
                     SymeVio.WriteInfo("ProxyUtils::EvaluateClientIpAddress - IPAddresslist before reversing {0}", ipAddresses);
-                    List<string> ipAddressList = new List<string>(ipAddresses.Split(','));
+                    List<string> ipAddressList = new List<string>(ipAddresses.Split(',').Select(s => s.Trim()));
                     ipAddressList.Reverse();
                     foreach (string ipAddress in ipAddressList)
                     {
