@@ -87,6 +87,7 @@ namespace Common.Tests
 
             Assert.Equal(new DateTime(2024, 3, 5, 10, 20, 30), parsed.Value);
             Assert.Null(TransformUtils.ParseDateTime(""));
+            Assert.Null(TransformUtils.ParseDateTime("not a date"));
         }
 
         [Fact]

@@ -40,8 +40,11 @@ namespace Proxy.Common.Utils
             }
             else
             {
-                // Ensure to parse the date time always even if it doesn't meet the universal date standard by assuming universal time if there is any date format mismatch or gmt error.
-                resultDateTime = DateTime.Parse(dateString, null, DateTimeStyles.AssumeUniversal);
+                // Try to parse the date time even if it doesn't meet the universal date standard by assuming universal time if there is any date format mismatch or gmt error.
+                if (DateTime.TryParse(dateString, null, DateTimeStyles.AssumeUniversal, out dateResult))
+                {
+                    resultDateTime = dateResult;
+                }
             }
             
             if(!resultDateTime.HasValue)
