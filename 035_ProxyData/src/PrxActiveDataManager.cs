@@ -777,7 +777,7 @@ namespace Proxy.Data
                         IpAddress = item.IpAddress,
                         WorkstationId = item.WorkstationId,
                         IsConnected = item.IsConnected,
-                        IsControlConnection = item.IsInbound,
+                        IsControlConnection = isControlConnection,
                         IsInbound = item.IsInbound,
                         IsEncrypted = item.IsEncrypted,
                         HostStatus = item.HostStatus,

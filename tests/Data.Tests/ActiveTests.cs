@@ -69,6 +69,9 @@ namespace Data.Tests
                 Assert.Equal(host, active.GetActiveHostConnectionById(host, true).WorkstationId);
                 Assert.Null(active.GetActiveHostConnectionById(host, false));
                 Assert.Contains(active.GetActiveHostConnectionData(token, 1, 100, null, out total, TimeSpan.Zero, true, "G"), c => c.Id == connection);
+                // An outbound control connection is still listed as a control connection.
+                farm.Execute("UPDATE PrxActiveHostConnection SET IsInbound = false WHERE Id = @p0", connection);
+                Assert.True(active.GetActiveHostConnectionData(token, 1, 100, null, out total, TimeSpan.Zero, true, "G").Single(c => c.Id == connection).IsControlConnection);
             }
         }
     }
