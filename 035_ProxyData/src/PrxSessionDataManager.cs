@@ -125,9 +125,6 @@ namespace Proxy.Data
             session.Transience = sv.Transience != null ? (int) sv.Transience : 0;
             session.WorkstationId = sv.WorkstationId;
             session.WorkstationUser = sv.WorkstationUser;
-            // This assigns the raw station name, replacing the encoded value set in the
-            // initializer above.
-            session.StationName = sv.StationName;
             session.MachineName = sv.MachineName;
             session.FileTypeVersion = sv.FileTypeVersion;
             session.MaxExtentsHeight = sv.MaxExtentsHeight;
