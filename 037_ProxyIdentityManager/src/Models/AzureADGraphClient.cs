@@ -87,8 +87,8 @@ namespace ProxyIdentityManager.Models
 					// The size limit is checked only between pages, so a whole page is added even
 					// when it passes the limit; with a limit of 10 and pages of 100, up to 100
 					// groups can come back.
-					for (groupsPage = adClient.Groups.Where(group => group.SecurityEnabled == true && group.DisplayName.StartsWith(SearchText)).ExecuteAsync().Result;
-						numGroups < SizeLimit && groupsPage != null; groupsPage = groupsPage.GetNextPageAsync().Result)
+					for (groupsPage = Task.Run(() => adClient.Groups.Where(group => group.SecurityEnabled == true && group.DisplayName.StartsWith(SearchText)).ExecuteAsync()).Result;
+						numGroups < SizeLimit && groupsPage != null; groupsPage = Task.Run(() => groupsPage.GetNextPageAsync()).Result)
 					{
 						// SecurityEnabled is checked again on each returned group, so only
 						// security groups are ever added, whatever the server-side filter lets
@@ -120,10 +120,10 @@ namespace ProxyIdentityManager.Models
 					// The user search matches on any of four name fields, and the counter is
 					// separate from the group counter, so groups and users each get up to
 					// SizeLimit results.
-					for (IPagedCollection<IUser> usersPage = adClient.Users.Where(user =>
+					for (IPagedCollection<IUser> usersPage = Task.Run(() => adClient.Users.Where(user =>
 							user.AccountEnabled == true && (user.UserPrincipalName.StartsWith(SearchText) ||
-								  user.DisplayName.StartsWith(SearchText) || user.GivenName.StartsWith(SearchText) || user.Surname.StartsWith(SearchText))).ExecuteAsync().Result;
-						numUsers < SizeLimit && usersPage != null; usersPage = usersPage.GetNextPageAsync().Result)
+								  user.DisplayName.StartsWith(SearchText) || user.GivenName.StartsWith(SearchText) || user.Surname.StartsWith(SearchText))).ExecuteAsync()).Result;
+						numUsers < SizeLimit && usersPage != null; usersPage = Task.Run(() => usersPage.GetNextPageAsync()).Result)
 					{
 						foreach (IUser user in usersPage.CurrentPage.ToList())
 						{
