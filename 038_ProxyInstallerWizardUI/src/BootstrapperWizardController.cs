@@ -117,12 +117,16 @@ namespace ProxyInstallerWizardUI
                 switch (previousWizardPage)
                 {
                     case WizardPages.IntallationMode:
-                        // Each mode sets flags only for the pages it cares about. Flags that a
-                        // mode does not set keep whatever value a previous pass left, for example
-                        // after the user goes back and picks another mode.
+                        // Each mode sets flags only for the pages it cares about. Existing and
+                        // Upgrade leave the FQDN, port, certificate and on-demand pages to the
+                        // summary page, which sets them when it is left.
                         if (wizardState.InstallationMode == InstallationModeEnum.NewQuick)
                         {
                             wizardState.FarmDbInstallationMode = FarmDbInstallationModeEnum.Create;
+                            wizardPageEnabled[WizardPages.PreferredFQDNEntry] = true;
+                            wizardPageEnabled[WizardPages.PortSelectionEntry] = true;
+                            wizardPageEnabled[WizardPages.OnDemandApplicationConfiguration] = true;
+                            wizardPageEnabled[WizardPages.CertificateSelection] = true;
                             if (wizardState.InstallSqlExpress)
                             {
                                 wizardPageEnabled[WizardPages.ExistingInstallationSummary] = false;
@@ -458,7 +462,7 @@ namespace ProxyInstallerWizardUI
             //move windows auto progression into controller, so we can keep track of pages where possible
             if(wizardState.Quiet)
             {
-                if (wizardPage == WizardPages.Finish)
+                if (wizardPage == WizardPages.Finish || wizardPage == WizardPages.Layout)
                 { 
                     NotifyRequestClose(false, 0);
                 }

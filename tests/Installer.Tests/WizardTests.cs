@@ -113,26 +113,41 @@ namespace Installer.Tests
             }
         }
 
+        /// <summary>
+        /// A second, quiet layout into the same folder ends too and replaces the first one's files.
+        /// </summary>
         [Fact]
         public void LayoutWritesTheLayoutIntoTheFolderGiven()
         {
-            Bundle.Isolated(Layout);
-        }
-
-        static void Layout()
-        {
             string folder = Path.Combine(Path.GetTempPath(), "installtest-" + Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(folder, "ServerCertificateWizard.exe");
             try
             {
-                using (Bundle bundle = new Bundle("/layout", folder))
-                {
-                    Assert.Equal(0, bundle.ExitCode);
-                }
-                Assert.True(File.Exists(Path.Combine(folder, "ServerCertificateWizard.exe")));
+                Bundle.Isolated(Layout, folder);
+                File.WriteAllText(file, "");
+                Bundle.Isolated(QuietLayout, folder);
+                Assert.NotEqual(0, new FileInfo(file).Length);
             }
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        static void Layout()
+        {
+            using (Bundle bundle = new Bundle("/layout", Bundle.Argument))
+            {
+                Assert.Equal(0, bundle.ExitCode);
+            }
+            Assert.True(File.Exists(Path.Combine(Bundle.Argument, "ServerCertificateWizard.exe")));
+        }
+
+        static void QuietLayout()
+        {
+            using (Bundle bundle = new Bundle("/layout", Bundle.Argument, "/quiet"))
+            {
+                Assert.Equal(0, bundle.ExitCode);
             }
         }
 
