@@ -13,6 +13,8 @@ namespace CERTENROLLLib
 	[TypeIdentifier]
 	public interface IX500DistinguishedName 
 	{
+		void _VtblGap1_1();
+
 		[DispId(1610743809)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void Encode(
