@@ -61,6 +61,21 @@ namespace ProxyInstallerWizardUI
         }
 
         /// <summary>
+        /// Catch the control being created
+        /// </summary>
+        /// <param name="e"></param>
+        protected override void OnHandleCreated( EventArgs e )
+        {
+            base.OnHandleCreated( e );
+
+            // Recreate icons released by an earlier handle destruction
+            if( systemIconInformation == null )
+                systemIconInformation = new SystemIcon( 79u, 257u );
+            if( systemIconError == null )
+                systemIconError = new SystemIcon( 80u, 257u );
+        }
+
+        /// <summary>
         /// Catch the control being destroyed
         /// </summary>
         /// <param name="e"></param>
@@ -77,6 +92,8 @@ namespace ProxyInstallerWizardUI
                 systemIconError.Dispose( );
                 systemIconError = null;
             }
+
+            base.OnHandleDestroyed( e );
         }
 
         /// <summary>

@@ -122,6 +122,21 @@ namespace ServerConfigCheck.Pages
                 systemIconError.Dispose();
                 systemIconError = null;
             }
+
+            base.OnHandleDestroyed(e);
+        }
+
+        /// <summary>
+        /// Recreates the icons released by an earlier handle destruction.
+        /// </summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+
+            if (systemIconInformation == null)
+                systemIconInformation = new ProxyHelperManaged.SystemIcon(79, (uint)ProxyHelperManaged.SystemIcon.SystemIconSize.Small);
+            if (systemIconError == null)
+                systemIconError = new ProxyHelperManaged.SystemIcon(80, (uint)ProxyHelperManaged.SystemIcon.SystemIconSize.Small);
         }
 
 
