@@ -83,9 +83,9 @@ namespace ProxyInstallerWizardUI
 
                 try
                 {
-                    // The event is auto-reset, so each Set releases a single waiting thread and
-                    // then clears itself.
-                    engineOperationComplete = new EventWaitHandle(false, EventResetMode.AutoReset);
+                    // The event is manual-reset, so one Set releases every waiting thread and
+                    // stays signalled.
+                    engineOperationComplete = new EventWaitHandle(false, EventResetMode.ManualReset);
 
                     // Hook up all the events related to execution
                     gwModel.Bootstrapper.ExecuteProgress += Bootstrapper_ExecuteProgress;
