@@ -176,14 +176,14 @@ namespace ProxyInstallerWizardUI
                     view.SQLDatabase = gwModel.Sql.SqlDatabaseName;
                     
                     // Signalled only after the view is updated, so a waiting Cancel returns once
-                    // the page is consistent. An exception skips this, and Cancel would then wait
-                    // on the handle.
-                    operationComplete.Set();
+                    // the page is consistent. An exception signals from the catch blocks instead.
+                    SignalOperationComplete();
 
                     SymeVio.WriteInfo("ExistingInstallationSummaryPresenter.Load() - done");
                 }
                 catch (ProxySqlLoginFailed e)
                 {
+                    SignalOperationComplete();
                     // A SQL login failure is rethrown with a message about user rights rather than
                     // wrapped as FailInstallException.
                     throw new Exception(
@@ -192,6 +192,7 @@ namespace ProxyInstallerWizardUI
                 }
                 catch (Exception e)
                 {
+                    SignalOperationComplete();
                     SymeVio.WriteInfo("ExistingInstallationSummaryPresenter.Load() - Exception: {0}", e.Message);
                     SymeVio.WriteException(e);
                     throw new FailInstallException(e);
@@ -301,11 +302,11 @@ namespace ProxyInstallerWizardUI
                 {   // db says installed, but we don't see it on this machine
                     SymeVio.WriteInfo("ExistingInstallationSummaryPresenter.ProcessProductComponent: In case#2, db says installed, but local installation not found");
 
-                    // The workstation id differs from this machine, so the component is registered
-                    // elsewhere and can be installed here in Existing, Modify or Upgrade mode.
-                    if (DbComponent.WorkstationId != myWksID)
+                    // The workstation id matches this machine, so the registered component is
+                    // missing here and can be installed in Existing, Modify or Upgrade mode.
+                    if (DbComponent.WorkstationId == myWksID)
                     {
-                        // installed remotely
+                        // registered to this machine
                         ComponentInfo.InstalledLocation = "Not Installed but Database says its on this machine";
                         if (gwModel.InstallationMode == InstallationModeEnum.Existing || gwModel.InstallationMode == InstallationModeEnum.Modify || gwModel.InstallationMode == InstallationModeEnum.Upgrade)
                         {
@@ -316,7 +317,7 @@ namespace ProxyInstallerWizardUI
                     }
                     else
                     {
-                        // installed on this machine
+                        // installed remotely
                         ComponentInfo.InstalledLocation = DbComponent.ServerName;
                         ComponentInfo.InstalledVersion = DbComponent.Version;
                     }
@@ -440,6 +441,15 @@ namespace ProxyInstallerWizardUI
             });
         }
 
+
+        private void SignalOperationComplete()
+        {
+            if (isBusy)
+            {
+                isBusy = false;
+                operationComplete.Set();
+            }
+        }
 
         private bool LocallyInstalled(string pid)
         {

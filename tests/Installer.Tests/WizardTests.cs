@@ -261,5 +261,22 @@ namespace Installer.Tests
                 Assert.Equal(1602, bundle.ExitCode);
             }
         }
+
+        /// <summary>
+        /// The installed components page fails to load when the database named is not there;
+        /// a cancel after that returns.
+        /// </summary>
+        [Fact]
+        public void CancelReturnsAfterTheInstalledComponentsFailedToLoad()
+        {
+            TestServer.CheckReachable();
+            ProxyGWSBundleWizardStateModel model = new ProxyGWSBundleWizardStateModel(null);
+            model.Sql = new SqlConnectionParameters { SqlServerAndInstance = TestServer.Server, SqlDatabaseName = TestServer.NewDatabaseName(),
+                authType = SqlAuthenticationType.Sql, authUsername = TestServer.User, authPassword = TestServer.Password };
+            ExistingInstallationSummaryView view = new ExistingInstallationSummaryView();
+            ExistingInstallationSummaryPresenter presenter = new ExistingInstallationSummaryPresenter(view, view, model);
+            Assert.Throws<AggregateException>(() => presenter.Load().Wait());
+            Assert.True(presenter.Cancel().Wait(TimeSpan.FromSeconds(10)));
+        }
     }
 }
