@@ -73,6 +73,12 @@ namespace ProxyInstallerWizardUI
             LogManager.SymeVio.WriteInfo("StartDetection");
             gotError = false;
             detectError = null;
+            lock (this)
+            {
+                cancelFlag = false;
+                isDetecting = false;
+                detectCompleteEvent.Reset();
+            }
 
             return Task.Factory.StartNew(() =>
             {

@@ -21,7 +21,7 @@ namespace ProxyInstallerWizardUI
         INotificationView notificationView;
         /// <summary>
         /// Manual-reset so that once set, both the layout task and a pending Cancel stay released;
-        /// it is never reset, so a second Load would not block.
+        /// it is reset at the start of each Load.
         /// </summary>
         System.Threading.EventWaitHandle layoutCompleteEvent;
         private bool cancelFlag;
@@ -64,6 +64,12 @@ namespace ProxyInstallerWizardUI
             LogManager.SymeVio.WriteInfo("Start Layout");
             gotError = false;
             layoutError = null;
+            lock (this)
+            {
+                cancelFlag = false;
+                isRunning = false;
+                layoutCompleteEvent.Reset();
+            }
 
             return Task.Factory.StartNew(
                              () =>
@@ -400,9 +406,8 @@ namespace ProxyInstallerWizardUI
             string source = Path.Combine(originalSourceFolder, fileName);
             string dest = Path.Combine(layoutDirectory, fileName);
             LogManager.SymeVio.WriteInfo("Manual copy: {0} -> {1}", source, dest);
-            // File.Copy without overwrite throws if the file is already in the layout folder,
-            // which makes the layout fail.
-            File.Copy(source, dest);
+            // File.Copy with overwrite replaces a copy left in the layout folder by an earlier run.
+            File.Copy(source, dest, true);
         }
     }
 }
