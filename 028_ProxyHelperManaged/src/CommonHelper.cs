@@ -512,7 +512,7 @@ namespace ProxyHelperManaged
                     return;
                 }
 
-                msi.Log(e.Message);
+                msi.Log("{0}", e.Message);
                 throw e;
             }
         }

@@ -35,11 +35,11 @@ namespace ProxyInstallerWizardUI
         {
             // After the outer exception, each inner exception is written as its own "--" entry,
             // from the outermost to the innermost.
-            this.Log(String.Format("{0}: Exception {1} generated: {2}\nCall stack:\n{3}", FindCallingMethod(), exc.Message, exc.GetType().FullName, exc.StackTrace));
+            this.Log("{0}", String.Format("{0}: Exception {1} generated: {2}\nCall stack:\n{3}", FindCallingMethod(), exc.Message, exc.GetType().FullName, exc.StackTrace));
             Exception inner = exc.InnerException;
             while (inner != null)
             {
-                this.Log(String.Format("-- Exception {0} generated: {1}\nCall stack:\n{2}", inner.Message, inner.GetType().FullName, inner.StackTrace));
+                this.Log("{0}", String.Format("-- Exception {0} generated: {1}\nCall stack:\n{2}", inner.Message, inner.GetType().FullName, inner.StackTrace));
                 inner = inner.InnerException;
             }
         }
