@@ -119,6 +119,11 @@ namespace ProxyInstallerWizardUI
             }
             set
             {
+                if (this.InvokeRequired)
+                {
+                    this.Invoke((MethodInvoker)delegate { this.WebSitePorts = value; });
+                    return;
+                }
                 // A duplicate in the list breaks the primary key and throws part way, leaving the
                 // earlier ports in the table.
                 this.webSitePorts.Rows.Clear();
