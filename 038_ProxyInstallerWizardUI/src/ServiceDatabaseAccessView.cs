@@ -44,6 +44,14 @@ namespace ProxyInstallerWizardUI
             }
             else
             {
+                // Fill the boxes before checking a radio button, because the CheckedChanged handler
+                // reads them back into the fields.
+                if (type != SqlAuthenticationType.WINDOWS_AS_SERVICE_ACCT)
+                {
+                    sqlUsernameEntry.Text = username;
+                    sqlPasswordEntry.Text = password;
+                }
+
                 switch (type)
                 {
                     case SqlAuthenticationType.WINDOWS_AS_SERVICE_ACCT:
@@ -162,6 +170,15 @@ namespace ProxyInstallerWizardUI
         /// </summary>
         private void OnAuthenticationChanged(object sender, EventArgs e)
         {
+            // Leaving service-account mode: the boxes were blanked, so show the stored values
+            // before they are read back.
+            if (type == SqlAuthenticationType.WINDOWS_AS_SERVICE_ACCT &&
+                (sqlAuthNativeEntry.Checked || sqlAuthWindowsExplicit.Checked) &&
+                sqlUsernameEntry.Text == "" && sqlPasswordEntry.Text == "")
+            {
+                sqlUsernameEntry.Text = username;
+                sqlPasswordEntry.Text = password;
+            }
             ExtractUI();
             EnableControlsAppropriately();
         }
