@@ -99,8 +99,9 @@ namespace Proxy.Mono.Common.PrxClipboard
         Log.WriteInfo (ClipboardServerEventId, "Start");
         TransportProtocols protocol;
         int port;
-        // If no protocol is reported, nothing listens but the server still counts as running.
-        if (clipboardservices_.GetClipboardProtocol(out protocol, out port))
+        // If there are no services or no protocol is reported, nothing listens but the server still
+        // counts as running.
+        if (clipboardservices_ != null && clipboardservices_.GetClipboardProtocol(out protocol, out port))
         {
           try
           {
