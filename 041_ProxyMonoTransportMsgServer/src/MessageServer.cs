@@ -106,6 +106,7 @@ namespace Proxy.Mono.Transport.MsgServer
                 // to null so that a later Start can create a new thread.
                 if (msgServerThread == null)
                 {
+                    m_TerminateThread = false;
                     msgServerThread = new Task(ThreadProc, TaskCreationOptions.LongRunning);
                     msgServerThread.Start();
                     m_ReadyToAcceptRequests = true;
@@ -263,6 +264,7 @@ namespace Proxy.Mono.Transport.MsgServer
 
             m_BeginReading.Reset();
             m_BeginWriting.Reset();
+            m_ConnectSucceededFired = false;
 
             m_OnServerSideOfConnection = false;
             application = new ClientApplication(noEvents: false, crypto: null, m_AutoStart, m_AutoStop, AppSpecificProcessId);
@@ -396,8 +398,11 @@ namespace Proxy.Mono.Transport.MsgServer
                                     m_CriticalSection.Lock(() =>
                                     {
                                         Log.WriteDebug(0x8000UL, "ThreadProc freeing reply, request slot({0})", nRequestSlot);
-                                        pRequest.m_ReplyTarget = null;
-                                        FreeRequest(nRequestSlot);
+                                        if (!pRequest.m_IsFree && pRequest.m_ID == message.ID)
+                                        {
+                                            pRequest.m_ReplyTarget = null;
+                                            FreeRequest(nRequestSlot);
+                                        }
                                         // This wakes one RequestMessageID caller that is waiting
                                         // for a free slot.
                                         m_Signal.Set();
@@ -746,14 +751,18 @@ namespace Proxy.Mono.Transport.MsgServer
                     Log.WriteDebug(0x8000UL, "SignalAllRequests replying with disconnect, request slot({0})", i);
 
                     var target = pRequest.m_ReplyTarget;
+                    var id = pRequest.m_ID;
                     // The lock is released around Reply so the target can call back into this
                     // object without deadlocking. The slot is freed only after the lock is taken
                     // again.
                     ulock.Unlock();
                     target.Reply(msg);
                     ulock.Lock();
-                    pRequest.m_ReplyTarget = null;
-                    FreeRequest(i);
+                    if (!pRequest.m_IsFree && pRequest.m_ID == id)
+                    {
+                        pRequest.m_ReplyTarget = null;
+                        FreeRequest(i);
+                    }
                     m_Signal.Set();
                 }
             }

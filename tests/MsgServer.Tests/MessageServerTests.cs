@@ -104,9 +104,9 @@ namespace MsgServer.Tests
             this.server = server;
         }
 
-        async Task<MessageServer> ConnectAsync()
+        async Task<MessageServer> ConnectAsync(MessageServer client = null)
         {
-            var client = new MessageServer();
+            client = client ?? new MessageServer();
             var connected = new TaskCompletionSource<bool>();
             client.ConnectSucceeded += (s, e) => connected.TrySetResult(true);
             client.ConnectFailed += (s, e) => connected.TrySetException(e.Exception);
@@ -127,6 +127,31 @@ namespace MsgServer.Tests
                 rpc.AddParam(5);
                 rpc.AddOutParam((byte)Const.RPC_OUT_PTR);
 
+                Assert.Equal(HRESULT.S_OK, await rpc.InvokeAsync().WithTimeout(Timeout));
+                Assert.Equal(new object[] { null, null, "abc5" }, rpc.ResultParams);
+            }
+            finally
+            {
+                client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public async Task RpcCallIsAnsweredAfterTheSameClientReconnects()
+        {
+            MessageServer client = await ConnectAsync();
+            try
+            {
+                var disconnected = new TaskCompletionSource<bool>();
+                client.Disconnected += (s, e) => disconnected.TrySetResult(true);
+                client.Disconnect();
+                await disconnected.Task.WithTimeout(Timeout);
+                await ConnectAsync(client);
+
+                var rpc = new RpcClient(client, 7);
+                rpc.AddParam("abc");
+                rpc.AddParam(5);
+                rpc.AddOutParam((byte)Const.RPC_OUT_PTR);
                 Assert.Equal(HRESULT.S_OK, await rpc.InvokeAsync().WithTimeout(Timeout));
                 Assert.Equal(new object[] { null, null, "abc5" }, rpc.ResultParams);
             }
