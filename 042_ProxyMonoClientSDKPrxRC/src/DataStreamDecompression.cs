@@ -68,7 +68,7 @@ public DataStreamDecompression(int CompressionLevel)
 				// The finish pass repeats until a pass leaves space unused, so all buffered output
 				// reaches StreamDest.
 				int DeflateRes = zlib.Inflate(FlushType.Finish);
-				if (DeflateRes != (int)ZlibConstants.Z_OK && DeflateRes != (int)ZlibConstants.Z_STREAM_END)
+				if (DeflateRes != (int)ZlibConstants.Z_OK && DeflateRes != (int)ZlibConstants.Z_STREAM_END && DeflateRes != (int)ZlibConstants.Z_BUF_ERROR)
 					{
 					throw new Exception("inflating: " + zlib.Message);
 					}
