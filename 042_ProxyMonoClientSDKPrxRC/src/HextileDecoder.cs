@@ -19,6 +19,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 
 		HextileDecoderWriter writer;
 		HextileDecoderReader reader;
+		bool pixelFormatBigEndian;
 
 		HextileDecoderWriter writer16Bit;
 		HextileDecoderWriter writer24Bit;
@@ -135,6 +136,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 			}
 
 			int _readerBytesPerPixel = BytesPerPixel;
+			pixelFormatBigEndian = ProtocolPixelFormatBigEndian;
 			byte[] _colorBytes;
 
 			// Preserve the colors across blocks that lack them
@@ -388,7 +390,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 				_dataSourceLineWidth * _height );
 
 			// Direct copy is possible
-			if( reader.BytesPerPixel == writer.BytesPerPixel && !writer.BigEndian )
+			if( reader.BytesPerPixel == writer.BytesPerPixel && !writer.BigEndian && !pixelFormatBigEndian )
 			{
 				for( int line = 0; line < _height; line++ )
 				{
@@ -414,6 +416,13 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 						uint color32 = reader.ConvertColorTo32(
 							sourceBytes,
 							reader.BytesPerPixel * ( line * _width + pixel ) );
+
+						if( pixelFormatBigEndian )
+						{
+							color32 = reader.ConvertPixelFormat(
+								color32,
+								pixelFormatBigEndian );
+						}
 
 						// Copy the converted color to the destination
 						writer.ConvertColor32ToDestination(
