@@ -242,6 +242,9 @@ namespace Proxy.Mono.ClientSDK.PrxRC
             ReadIntoStruct (out caretPos);
             Debug.Log.WriteInfo (0x800000UL, "METADATA Caret Position: {0}x{1} - {2}x{3}", caretPos.CaretRect.Left, caretPos.CaretRect.Top, caretPos.CaretRect.Right, caretPos.CaretRect.Bottom);
             display.SetCaretPosition (caretPos.CaretRect);
+         } else if (metaData.DataSize > 0) {
+            Byte[] skipped = reader.ReadBytes ((int)metaData.DataSize);
+            ValidateReadCount (skipped, (UInt32)metaData.DataSize);
          }
       }
 

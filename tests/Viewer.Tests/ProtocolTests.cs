@@ -19,6 +19,8 @@ namespace Viewer.Tests
             var display = new TestDisplay();
             byte[] stream = Concat(
                 ScreenData.Enable(64, 48, 16),
+                // Metadata opcode 33 (not caret position) with a 4-byte payload to skip.
+                new byte[] { 67, 10, 0, 0, 0, 33, 0, 4, 0, 0, 0, 1, 2, 3, 4 },
                 // 16-bit green (RGB565 0x07E0) on the left half, a red JPEG on the right half.
                 ScreenData.Rect(5, 0, 0, 32, 48, ScreenData.Hextile(new byte[] { 0xE0, 0x07 }, 32, 48)),
                 ScreenData.Rect(3, 32, 0, 64, 48, ScreenData.Jpeg(Color.Red, 32, 48)),
@@ -26,7 +28,7 @@ namespace Viewer.Tests
                 ScreenData.Rect(7, 0, 0, 64, 48, new byte[] { 1, 2, 3, 4 }),
                 ScreenData.Complete());
             var handler = new InboundHandlerSSP2007(new MemoryStream(stream), display);
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 6; i++)
             {
                 Assert.Equal(ScreenProtocol.UMSC, handler.InterpretNextCommand());
             }
