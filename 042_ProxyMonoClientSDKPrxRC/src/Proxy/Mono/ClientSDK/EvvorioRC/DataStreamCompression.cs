@@ -11,7 +11,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
     class DataStreamCompression
     {
         /// <summary>
-        /// One deflate stream per instance. Each DeflateToStream call ends it with Finish.
+        /// One deflate codec per instance. Each DeflateToStream call ends its stream with Finish, then resets it.
         /// </summary>
         private ZlibCodec zlib;
 
@@ -55,6 +55,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
                     if (PageOut.Length - this.zlib.AvailableBytesOut > 0)
                         StreamDest.Write (PageOut, 0, PageOut.Length - this.zlib.AvailableBytesOut);
                 } while (this.zlib.AvailableBytesIn > 0 || this.zlib.AvailableBytesOut == 0);
+                this.zlib.ResetDeflate ();
             }
 
     }
