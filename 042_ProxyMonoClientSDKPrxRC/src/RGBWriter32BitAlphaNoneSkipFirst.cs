@@ -33,15 +33,15 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 			}
 			else
 			{
-				DestinationColor[DestinationColorOffset] = 0;
-
-				DestinationColor[3 + DestinationColorOffset] =
-					(byte)( ( Color32 & 0x00FF0000) >> 16 );
+				DestinationColor[3 + DestinationColorOffset] = 0;
 
 				DestinationColor[2 + DestinationColorOffset] =
-					(byte)( ( Color32 & 0x0000FF00) >> 8 );
+					(byte)( ( Color32 & 0x00FF0000) >> 16 );
 
 				DestinationColor[1 + DestinationColorOffset] =
+					(byte)( ( Color32 & 0x0000FF00) >> 8 );
+
+				DestinationColor[DestinationColorOffset] =
 					(byte)(Color32 & 0x000000FF);
 			}
 		}
