@@ -68,6 +68,50 @@ namespace Transport.Tests
         }
 
         [Fact]
+        public async Task DiskTransportHoldsAtTheFirstRecordedTimeAndEndsAtATruncatedLastMessage()
+        {
+            TransportDiskReader.Initialize();
+            string path = Path.GetTempFileName();
+            try
+            {
+                // Block A recorded at 200 ms, block B at 300 ms, and a data message cut short at the end.
+                byte[] recording = RecordingFile.Recording(new byte[] { 3, (byte)'a', (byte)'b', (byte)'c' }, null, 30);
+                BitConverter.GetBytes(200u).CopyTo(recording, Array.IndexOf(recording, (byte)0xFE) + 1);
+                File.WriteAllBytes(path, RecordingFile.Concat(recording, new byte[] { 3, (byte)'x' }));
+
+                using (ITransport transport = TransportManager.Instance.CreateTransport(TransportProtocols.DISK))
+                {
+                    await transport.OpenAsync(TransportProtocols.DISK, path, 0, null).WithTimeout(Timeout);
+                    Stream stream = transport.GetStream();
+                    stream.Write(SetPlay(SYSTEM_CONTROL_SUBCODE.SUBCODE_SYS_SET_PLAYLIMIT, 50), 0, 7);
+                    for (int i = 0; i < 4; i++)
+                    {
+                        Next(stream); // FYI version, app sink, session length, medium start
+                    }
+
+                    // The first recorded time is sent as is, and is already past the play limit.
+                    Assert.Equal(RecordingFile.Time(200), Next(stream));
+                    Task<byte[]> waiting = Task.Run(() => Next(stream));
+                    Assert.NotSame(waiting, await Task.WhenAny(waiting, Task.Delay(300)));
+                    stream.Write(SetPlay(SYSTEM_CONTROL_SUBCODE.SUBCODE_SYS_SET_PLAYLIMIT, 10000), 0, 7);
+                    Assert.Equal(new byte[] { 3, (byte)'a', (byte)'b', (byte)'c' }, await waiting.WithTimeout(Timeout));
+                    Assert.Equal(new byte[] { 0xFF, 30 }, Next(stream));
+                    Assert.Equal(new byte[] { 0xFB, 1 }, Next(stream));
+                    Assert.Equal(RecordingFile.Time(300), Next(stream));
+                    Assert.Equal(new byte[] { 2, (byte)'d', (byte)'e' }, Next(stream));
+
+                    // The truncated message ends the file.
+                    Assert.Equal(new byte[] { 0x00, 1, 67 }, Next(stream));
+                    transport.Close();
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public async Task DiskTransportJoinsSmallDataMessagesIntoOne()
         {
             TransportDiskReader.Initialize();

@@ -139,6 +139,7 @@ namespace Proxy.Mono.Transport.TransportDisk
             IsClosing = false;
             ReadingBuffer = new MemoryBuffer(16 * 1024);
             FileBufferPosition = 0;
+            SyntheticTime = UNINITIALIZED_TIME;
             RecordingInfo = new RecordingInfo();
             DeliveringBuffer = new MemoryBuffer(16 * 1024);
 
@@ -437,10 +438,11 @@ namespace Proxy.Mono.Transport.TransportDisk
                             // Until a whole message is buffered, more is read from disk first.
                             if (size == 0 || size > ReadingBuffer.DataSize)
                             {
+                                int dataBefore = ReadingBuffer.DataSize;
                                 int bytesRead = await ReadFromDiskToBuffer(RecordingFileStream, ReadingBuffer, async);
                                 // ReadFromDiskToBuffer returns the total buffered data, not the
                                 // bytes just read. Zero means nothing is left to parse at all.
-                                if (bytesRead == 0)
+                                if (bytesRead == 0 || bytesRead == dataBefore)
                                 {
                                     // The header must end with an end-of-header index message.
                                     // Running out of file before that point counts as a corrupt
@@ -457,6 +459,8 @@ namespace Proxy.Mono.Transport.TransportDisk
                                         break;
                                     }
                                 }
+                                // Check the message size again on the next pass.
+                                break;
                             }
 
                             // We are guaranteed at this point that there is at least one MSG_ASF_DATA in s_aReadingBuffer
