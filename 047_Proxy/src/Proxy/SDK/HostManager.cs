@@ -431,8 +431,8 @@ namespace Proxy.SDK
             ProxyHostPermission proxyHostPermission = null;
             lock (syncObj)
             {
-                // Permissions are parsed once per connection. ClearObjects resets them to null so
-                // the next read parses the current settings again.
+                // Permissions are parsed once per connection and mode. ClearObjects or a mode
+                // switch resets them to null so the next read parses the current settings again.
                 if (this.m_ProxyHostPermission == null)
                 {
                     LogManager.SymeVio.WriteDebug("ReadHostPermission - Parseing Host Permissions.");
@@ -734,6 +734,7 @@ namespace Proxy.SDK
 
                 if (overWriteFlag)
                 {
+                    this.m_ProxyHostPermission = null;
                     this.ReadEnumerations(hostSettings);
                     if (hostSettings[SupportedSettings.supportTSSettings] != 0)
                     {
@@ -1084,7 +1085,7 @@ namespace Proxy.SDK
                                 }
                             }
 
-                            if (hostSetting.HostPermission.AdminSecurityEditable)
+                            if (hostSetting.HostPermission.AdminPasswordEditable)
                             {
                                 if (hostSetting.AdminPassword.ValueSet)
                                 {
@@ -1914,7 +1915,8 @@ namespace Proxy.SDK
             hostPermission.UseWindowsSecurityEditable = settings.get_isSettingLocked(LockedSettings.lockUseWindowsSecurity) == 0 && hostPermission.HostsettingsWriteAccess;
             hostPermission.SecurityProxyEditable = settings.get_isSettingLocked(LockedSettings.lockSecurityProxy) == 0 && hostPermission.HostsettingsWriteAccess;
             // Protocols are never editable in terminal-services template mode. This depends on
-            // m_IsTSTemplateMode at parse time, and the result stays cached until ClearObjects.
+            // m_IsTSTemplateMode at parse time, and the result stays cached until ClearObjects or
+            // a template-mode switch.
             hostPermission.ProtocolsEditable = settings.get_isSettingLocked(LockedSettings.lockProtocols) == 0 && hostPermission.HostsettingsWrite && !m_IsTSTemplateMode;
             hostPermission.GatewayConfigsEditable = settings.get_isSettingLocked(LockedSettings.lockGatewayConfigs) == 0 && hostPermission.HostsettingsWriteGatewayConfigs;
             hostPermission.ServiceSecurityEditable = settings.get_isSettingLocked(LockedSettings.lockServiceSecurity) == 0 && hostPermission.HostserviceWritePermissions;
