@@ -218,6 +218,12 @@ namespace Gateway.Tests
                 HostSettingsRights = new HostSettingsRightsCollection(),
             }, false, false, false, false, true, true);
             Assert.Equal(2, hostSecurity.GetRemoteSecurityForUser(farm.Sid, Locale).Single().HostAdminRights.AccessMask);
+
+            hostSecurity.SetTSUsersSecurity(new TSUsersSecurity
+            {
+                TSUsersRights = new TSUsersRightsCollection { new TSUsersRights(1, farm.Identity, farm.Account, farm.Sid, ProxyAccountType.User, false, Guid.Empty, null, PropagationType.None, AceType.AccessAllowed, null) { CurrentState = DataState.Created } },
+            }, true, true);
+            Assert.Equal(farm.Account, hostSecurity.GetTSUsersSecurity(Locale).TSUsersRights.Single().AccountName);
         }
 
         [Fact]

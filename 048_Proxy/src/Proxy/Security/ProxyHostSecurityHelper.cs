@@ -374,11 +374,11 @@ namespace Proxy.Security
 				{
 					if (right.ComputedAccessMask > 0)
 					{
-						// Both accountID and accountName are filled from AccountId here.
+						// accountID and accountName are filled from AccountId and AccountName here.
 						IProxyUserAccount user = new ProxyUserAccount()
 						{
 							accountID = right.AccountId,
-							accountName = right.AccountId,
+							accountName = right.AccountName,
 							accountType = (ProxySDKv10.ProxyAccountType)right.AccountType
 						};
 						entries.addItem(user, right.ComputedAccessMask, 0, 0, (right.AceType == AceType.AccessAllowed) ? (byte)0 : (byte)1);
