@@ -238,6 +238,24 @@ namespace Gateway.Tests
         }
 
         [Fact]
+        public void TheFirstServiceUserOnAFreshMachineIsPutInTheProxyGroup()
+        {
+            string accounts = Environment.GetEnvironmentVariable("PROXY_ACCOUNTS"), fresh = Path.Combine(Path.GetTempPath(), farm.Farm.Name + ".fresh.accounts");
+            Environment.SetEnvironmentVariable("PROXY_ACCOUNTS", fresh);
+            try
+            {
+                var users = new ServiceUserManager();
+                Assert.Equal(string.Empty, users.CreateServiceUser("First", "svc3", "pw", "a@b", "1", true));
+                Assert.Equal("svc3", users.GetProxyServiceUsers().Single().ServiceUserSAMName);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PROXY_ACCOUNTS", accounts);
+                File.Delete(fresh);
+            }
+        }
+
+        [Fact]
         public void NoLicenceIsValidAndALicenceAddedIsRefused()
         {
             GatewayLicense licence = gateway.GetLicenses(true);

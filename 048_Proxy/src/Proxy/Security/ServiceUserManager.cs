@@ -204,6 +204,7 @@ namespace Proxy.Security
         }
         private void AddUserToProxyGroup(PrincipalContext pContext, UserPrincipal uPrincipal)
         {
+            CreateProxyGroup(pContext);
             var group =  GroupPrincipal.FindByIdentity(pContext, IdentityType.Name, PROXYGROUPNAME);
             // The membership check keeps repeated calls from adding the same user twice.
             if (!group.Members.Contains(uPrincipal))
