@@ -213,7 +213,12 @@ namespace GardaTro {
          // Set before StartEncoding so that a cancel arriving while encoding goes to
          // CancelEncoding instead of closing the form at once.
          running = true;
-         prxEncoder.StartEncoding();
+         try {
+            prxEncoder.StartEncoding();
+         } catch {
+            running = false;
+            throw;
+         }
 
          // execution will continue through events onEncodeProgress (multiple times) and onEncodeComplete (once)
       }
@@ -320,6 +325,10 @@ namespace GardaTro {
 
       private void ExportDialog_FormClosing(object sender, FormClosingEventArgs e) {
          CloseExportDialog();
+         // The form stays open until the download or encoder reports that it has stopped.
+         if(downloading_audio == true || running == true) {
+            e.Cancel = true;
+         }
       }
 
       private void ExportDialog_FormClosed(object sender, FormClosedEventArgs e) {
@@ -363,6 +372,7 @@ namespace GardaTro {
                prxEncoder.CancelEncoding();
             } catch(System.Runtime.InteropServices.COMException) {
                // we are in the process of closing the encoder.
+               running = false;
                Close();
             }
             return;
@@ -385,8 +395,8 @@ namespace GardaTro {
          }
 
          // Both values are in milliseconds, e.g. 45000 of 180000 gives 25. A time past the
-         // reported length would give more than 100, which ProgressBar.Value rejects.
-         progressBar.Value = (int)(((float)e.ulTime / (float)encoding_length) * 100.0);
+         // reported length is capped at 100, since ProgressBar.Value rejects more.
+         progressBar.Value = Math.Min(100, (int)(((float)e.ulTime / (float)encoding_length) * 100.0));
          labelStatus.Text = String.Format("Converted {0} seconds ({1}%).", (e.ulTime / 1000), progressBar.Value.ToString());
          Text = String.Format("{0}% of {1}", progressBar.Value.ToString(), session_key);
       }
