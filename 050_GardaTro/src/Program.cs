@@ -351,7 +351,7 @@ namespace GardaTro
                 if (proxyViewer.sessionPosition == proxyViewer.sessionLength)
                 {
                     SetVideoStatus(MediaStatus.End);
-                    SeekAudio(lastVideoSeekPosition+videoStartPosition-audioStartPosition, seekVideoRestoreState);
+                    SeekAudio(Math.Max(0.0, lastVideoSeekPosition+videoStartPosition-audioStartPosition), seekVideoRestoreState);
                 }
                 else
                 {
@@ -360,13 +360,14 @@ namespace GardaTro
                     // resume the proxy and clear seekInProgressWhenPlaying.
                     if ( seekVideoRestoreState == MediaStatus.Playing )
                         SetVideoStatus( MediaStatus.Paused );
-                    // Audio follows only when the target lies at or past the video offset and the
-                    // player isn't being stopped.
-                    if (lastVideoSeekPosition >= videoStartPosition && seekVideoRestoreState != MediaStatus.Stopped)
+                    // Audio follows unless the video was only parked at 0 for a target before the
+                    // video offset (Seek then seeks the audio itself) or the player is being
+                    // stopped. A target before the audio offset holds the audio at 0.
+                    if ((lastVideoSeekPosition > 0.0 || videoStartPosition <= 0.0) && seekVideoRestoreState != MediaStatus.Stopped)
                     {
                         // SeekAudio returns false when the audio isn't open. No audio
                         // PositionChange will then come to resume playback, so it is resumed here.
-                        if (!SeekAudio(GetVideoPosition() + videoStartPosition - audioStartPosition, seekVideoRestoreState))
+                        if (!SeekAudio(Math.Max(0.0, GetVideoPosition() + videoStartPosition - audioStartPosition), seekVideoRestoreState))
                         {
                             if (seekVideoRestoreState == MediaStatus.Playing)
                                 Resume();
@@ -899,7 +900,7 @@ namespace GardaTro
                     // Audio past its end is marked End, not sought.
                     if (position <= audioStartPosition + windowsMediaPlayer.currentMedia.duration)
                     {
-                         SeekAudio(position-audioStartPosition, audioRestoreState);
+                         SeekAudio(Math.Max(0.0, position-audioStartPosition), audioRestoreState);
                     }
                     else
                     {
