@@ -608,7 +608,7 @@ namespace ServerConfigCheck
                     found = false;
                     foreach (var reservation in existingBindings)
                     {
-                        if (urlWithWebServicesGatewayPath == reservation)
+                        if (string.Equals(urlWithWebServicesGatewayPath, reservation, StringComparison.CurrentCultureIgnoreCase))
                         {
                             found = true;
                         }
@@ -885,7 +885,7 @@ namespace ServerConfigCheck
                         return x.Equals(urlForReservation, StringComparison.CurrentCultureIgnoreCase);
                     }) != null)
                     {
-                        existingBindings.Remove(urlForReservation);
+                        existingBindings.Remove(existingBindings.Find(x => x.Equals(urlForReservation, StringComparison.CurrentCultureIgnoreCase)));
                     }
                     else
                     {
