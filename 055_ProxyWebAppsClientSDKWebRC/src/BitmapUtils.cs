@@ -29,18 +29,16 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                 IntPtr sourceHbitmap = sourceBitmap.GetHbitmap();
                 IntPtr sourceSelectedObject = GDI.SelectObject(sourcecompDC, sourceHbitmap);
 
-                // The copy always starts at the origin of both bitmaps and covers the
-                // destination's full size. The position and size arguments are not passed to
-                // BitBlt.
-                bResult = GDI.BitBlt(destDC, 0, 0, destBitmap.Width, destBitmap.Height,
-                    sourcecompDC, 0, 0, (int)operation);
+                // The copy uses the given source and destination positions and size.
+                bResult = GDI.BitBlt(destDC, xDest, yDest, width, height,
+                    sourcecompDC, xSrc, ySrc, (int)operation);
 
                 // The original objects are selected back into the memory DCs before the bitmaps
                 // are deleted, because GDI will not free a bitmap while it is still selected.
                 GDI.SelectObject(destcompDC, destSelectedObject);
                 GDI.SelectObject(sourcecompDC, sourceSelectedObject);
-                GDI.DeleteObject(destcompDC);
-                GDI.DeleteObject(sourcecompDC);
+                GDI.DeleteDC(destcompDC);
+                GDI.DeleteDC(sourcecompDC);
                 GDI.DeleteObject(destHbitmap);
                 GDI.DeleteObject(sourceHbitmap);
 

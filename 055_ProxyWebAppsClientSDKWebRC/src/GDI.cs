@@ -32,6 +32,9 @@ namespace Proxy.WebApps.ClientSDK.WebRC
         [DllImport("gdi32.dll", SetLastError = true)]
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, Flags = System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode)]
         public static extern void DeleteObject(IntPtr obj);
+        [DllImport("gdi32.dll", SetLastError = true)]
+        [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, Flags = System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode)]
+        public static extern bool DeleteDC(IntPtr hdc);
         [DllImport("user32.dll", SetLastError = true)]
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, Flags = System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode)]
         public static extern IntPtr GetDesktopWindow();
