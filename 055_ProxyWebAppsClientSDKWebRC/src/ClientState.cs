@@ -136,15 +136,15 @@ namespace Proxy.WebApps.ClientSDK.WebRC
         }
 
         /// <summary>
-        /// Each field holds the previous value only when it changed, and null when it did not. The
+        /// Each field holds the new value only when it changed, and null when it did not. The
         /// current values then become the baseline for the next call.
         /// </summary>
         public CursorDiff GetCursorDiff(CursorPos? currentCursorPos, int? currentCursorShape)
         {
             CursorDiff result = new CursorDiff
                 (
-                LastCursorPos != currentCursorPos ? LastCursorPos : null,
-                LastCursorShape != currentCursorShape ? LastCursorShape : null
+                LastCursorPos != currentCursorPos ? currentCursorPos : null,
+                LastCursorShape != currentCursorShape ? currentCursorShape : null
                 );
 
             LastCursorPos = currentCursorPos;
