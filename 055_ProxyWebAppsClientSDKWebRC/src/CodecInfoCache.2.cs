@@ -53,8 +53,8 @@ namespace Proxy.WebApps.ClientSDK.WebRC
 
         public void Store(EncoderParameters encoderParameters, int ticks)
         {
-            // Updates are serialized on the cached codec object.
-            lock (CachedCodecInfo)
+            // Updates are serialized on a private lock object.
+            lock (syncRoot)
             {
                 EncodingProcessingInfo encodingProcessingInfo = null;
                 if (Cache.TryGetValue(encoderParameters, out encodingProcessingInfo))
@@ -71,6 +71,8 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                 Cache[encoderParameters] = encodingProcessingInfo;
             }
         }
+
+        private readonly object syncRoot = new object();
 
         private Dictionary<EncoderParameters, EncodingProcessingInfo> Cache { get; set; } = new Dictionary<EncoderParameters, EncodingProcessingInfo>();
 
