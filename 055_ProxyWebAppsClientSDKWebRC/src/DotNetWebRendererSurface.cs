@@ -127,12 +127,14 @@ namespace Proxy.WebApps.ClientSDK.WebRC
             {
                 // A GDI+ bitmap built from a stream needs that stream open, so the bitmap is drawn
                 // inside this using block.
-                var overlayBitmap = new Bitmap(ms);
-                var rect = new System.Drawing.Rectangle(leftTop.X, leftTop.Y, overlayBitmap.Width, overlayBitmap.Height);
+                using (var overlayBitmap = new Bitmap(ms))
+                {
+                    var rect = new System.Drawing.Rectangle(leftTop.X, leftTop.Y, overlayBitmap.Width, overlayBitmap.Height);
 
-                BitmapGraphics.DrawImage(overlayBitmap, rect);
+                    BitmapGraphics.DrawImage(overlayBitmap, rect);
 
-                return rect;
+                    return rect;
+                }
             }
         }
 
