@@ -33,6 +33,7 @@ namespace Proxy.WebApps.ClientSDK.WebRC
                     // stays at 0 and the next constructor tries init again.
                     if (ret != 0)
                     {
+                        GC.SuppressFinalize(this);
                         throw new Exception(string.Format("WebRenderer.init() failed, error: {0}", ret));
                     }
                 }
