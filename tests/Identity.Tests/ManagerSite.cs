@@ -70,11 +70,11 @@ namespace Identity.Tests
         {
             for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                string site = Path.Combine(dir.FullName, "037_ProxyIdentityManager");
+                string site = Path.Combine(dir.FullName, "ProxyIdentityManager");
                 if (Directory.Exists(site))
                     return site;
             }
-            throw new DirectoryNotFoundException("037_ProxyIdentityManager");
+            throw new DirectoryNotFoundException("ProxyIdentityManager");
         }
 
         static void Copy(string from, string to)
