@@ -848,11 +848,7 @@ namespace Proxy.Mono.Master.CommonMaster
         {
             autoReconnectOnDisconnect = false;
 
-            CancellationTokenSource reconnectCts = autoReconnectTaskCancellationTokenSource;
-            if (reconnectCts != null)
-            {
-                reconnectCts.Cancel();
-            }
+            CancelAutoReconnect();
 
             RemoteControlApplication session = _rcSession;
 
@@ -902,11 +898,7 @@ namespace Proxy.Mono.Master.CommonMaster
 
                     _rcScreen = null;
 
-                    CancellationTokenSource reconnectCts = autoReconnectTaskCancellationTokenSource;
-                    if (reconnectCts != null)
-                    {
-                        reconnectCts.Cancel();
-                    }
+                    CancelAutoReconnect();
 
                     NotifyConnectionDone();
                 });
@@ -1037,6 +1029,19 @@ namespace Proxy.Mono.Master.CommonMaster
                 });
 
             autoReconnectTask.Start();
+        }
+
+        /// <summary>
+        /// Cancels a running auto-reconnect countdown, if any. The field is read once, because the
+        /// countdown's continuation sets it to null.
+        /// </summary>
+        private void CancelAutoReconnect()
+        {
+            CancellationTokenSource reconnectCts = autoReconnectTaskCancellationTokenSource;
+            if (reconnectCts != null)
+            {
+                reconnectCts.Cancel();
+            }
         }
 
         /// <summary>
