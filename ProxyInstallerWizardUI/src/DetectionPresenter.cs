@@ -251,7 +251,7 @@ namespace ProxyInstallerWizardUI
                     else if (e.PackageId.Equals("proxybundlesettings"))
                     {
                         Version bundled = model.PackagesInfo[e.PackageId].BundledVersion;
-                        model.PackagesInfo[e.PackageId].InstalledVersion = new Version(bundled.Major, bundled.Minor, bundled.Revision);
+                        model.PackagesInfo[e.PackageId].InstalledVersion = new Version(bundled.Major, bundled.Minor, bundled.Build);
                     }
                     else
                     {

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Database.Tests;
+using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using ProxyDbHelper;
 using ProxyHelperManaged;
 using ProxyInstallerWizardUI;
@@ -277,6 +279,21 @@ namespace Installer.Tests
             ExistingInstallationSummaryPresenter presenter = new ExistingInstallationSummaryPresenter(view, view, model);
             Assert.Throws<AggregateException>(() => presenter.Load().Wait());
             Assert.True(presenter.Cancel().Wait(TimeSpan.FromSeconds(10)));
+        }
+
+        /// <summary>
+        /// The bundle settings detected present take their installed version from the bundled
+        /// one: its major, minor and build numbers.
+        /// </summary>
+        [Fact]
+        public void DetectionGivesThePresentBundleSettingsTheirBundledVersion()
+        {
+            ProxyGWSBundleWizardStateModel model = new ProxyGWSBundleWizardStateModel(null);
+            model.PackagesInfo[PackageIds.BundleSettings] = new PackageInfo(PackageIds.BundleSettings, "Bundle Settings", "10.3.2");
+            DetectionPresenter presenter = new DetectionPresenter(null, null, model);
+            typeof(DetectionPresenter).GetMethod("Bootstrapper_DetectPackageComplete", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(presenter,
+                new object[] { null, new DetectPackageCompleteEventArgs(PackageIds.BundleSettings, 0, PackageState.Present) });
+            Assert.Equal(new Version(10, 3, 2), model.PackagesInfo[PackageIds.BundleSettings].InstalledVersion);
         }
     }
 }
