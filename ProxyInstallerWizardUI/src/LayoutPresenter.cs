@@ -85,6 +85,7 @@ namespace ProxyInstallerWizardUI
                                      model.Bootstrapper.ApplyBegin += Bootstrapper_ApplyBegin;
                                      model.Bootstrapper.ApplyComplete += Bootstrapper_ApplyComplete;
                                      model.Bootstrapper.Error += Bootstrapper_Error;
+                                     model.Bootstrapper.CacheAcquireProgress += Bootstrapper_CacheAcquireProgress;
                                      model.Bootstrapper.CacheAcquireComplete += Bootstrapper_CacheAcquireComplete;
                                      model.Bootstrapper.CacheVerifyComplete += Bootstrapper_CacheVerifyComplete;
                                      model.Bootstrapper.CachePackageComplete += Bootstrapper_CachePackageComplete;
@@ -136,6 +137,7 @@ namespace ProxyInstallerWizardUI
                                      model.Bootstrapper.ApplyBegin -= Bootstrapper_ApplyBegin;
                                      model.Bootstrapper.ApplyComplete -= Bootstrapper_ApplyComplete;
                                      model.Bootstrapper.Error -= Bootstrapper_Error;
+                                     model.Bootstrapper.CacheAcquireProgress -= Bootstrapper_CacheAcquireProgress;
                                      model.Bootstrapper.CacheAcquireComplete -= Bootstrapper_CacheAcquireComplete;
                                      model.Bootstrapper.CacheVerifyComplete -= Bootstrapper_CacheVerifyComplete;
                                      model.Bootstrapper.CachePackageComplete -= Bootstrapper_CachePackageComplete;
@@ -257,9 +259,10 @@ namespace ProxyInstallerWizardUI
             LogManager.SymeVio.WriteInfo("Bootstrapper_ApplyComplete Restart: {0}, Result: {1}, Status: {2}",
                 e.Restart, e.Result, e.Status
                 );
-            // Abort or cancel outranks any status code, and a status error never overwrites an
-            // error already recorded by Bootstrapper_Error.
-            if (e.Result == Result.Abort || e.Result == Result.Cancel)
+            // Abort or cancel outranks any status code, as does the status the engine ends with
+            // after a cancel, and a status error never overwrites an error already recorded by
+            // Bootstrapper_Error.
+            if (e.Result == Result.Abort || e.Result == Result.Cancel || (cancelFlag && e.Status != 0))
             {
                 gotError = true;
                 layoutError = new OperationCanceledException();
@@ -357,6 +360,19 @@ namespace ProxyInstallerWizardUI
                     e.Result = Result.TryAgain;
                     LogManager.SymeVio.WriteInfo("Bootstrapper_CacheVerifyComplete: trying again.");
                 }
+            }
+        }
+
+        /// <summary>
+        /// A cancel reaches the engine by answering Cancel here; setting the flag alone does not
+        /// stop it.
+        /// </summary>
+        private void Bootstrapper_CacheAcquireProgress(object sender, CacheAcquireProgressEventArgs e)
+        {
+            if (cancelFlag)
+            {
+                LogManager.SymeVio.WriteInfo("Bootstrapper_CacheAcquireProgress: Detected cancel");
+                e.Result = Result.Cancel;
             }
         }
 
