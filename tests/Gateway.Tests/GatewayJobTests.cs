@@ -2,6 +2,9 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Security.AccessControl;
 using System.Threading;
 using Data.Tests;
@@ -111,6 +114,34 @@ namespace Gateway.Tests
             string error;
             farm.SignIn("nobody", out error);
             Assert.Contains("has been imported into the system", error);
+        }
+
+        [Fact]
+        public void ASignInRejectsAGatewayCertificateWithErrors()
+        {
+            var signIn = new GatewayManager();
+            var service = new GatewayCalls();
+            typeof(GatewayManager).GetField("m_ProxyGW", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(signIn, service.GetTransparentProxy());
+            signIn.ConnectToGatewayByName("SSL", "localhost", farm.Account, farm.Password, "127.0.0.1", "test");
+            Assert.Equal(ProxySDKv10.CertErrorAction.certReject, service.CertError.action);
+        }
+
+        /// <summary>The gateway service as a sign-in calls it, keeping the certificate policy it is handed.</summary>
+        class GatewayCalls : RealProxy
+        {
+            public ProxySDKv10.IProxyCertError CertError;
+
+            public GatewayCalls() : base(typeof(ProxySDKv10.ProxyGW)) { }
+
+            public override IMessage Invoke(IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                if (call.MethodName == "connectToGatewayByName")
+                {
+                    CertError = (ProxySDKv10.IProxyCertError)call.Args[3];
+                }
+                return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+            }
         }
 
         [Fact]

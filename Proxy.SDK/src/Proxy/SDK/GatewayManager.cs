@@ -557,7 +557,7 @@ namespace Proxy.SDK
 			((ProxySDKv10.IProxyGW)m_ProxyGW)[1] = "PROXYClientAddress=" + clientIpAddress + "|" + _appContext;
 
 			ProxySDKv10.ProxyCertError _certError = new ProxySDKv10.ProxyCertError();
-			_certError.action = ProxySDKv10.CertErrorAction.certAcceptAny;
+			_certError.action = ProxySDKv10.CertErrorAction.certReject;
 			m_ProxyGW.connectToGatewayByName(protocol, gatewaySpecifier, "[<Token>]|" + password, _certError);
 		}
 
