@@ -44,6 +44,15 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void JsonWithoutAdditionalGatewaysHoldsTheFixedOnes()
+        {
+            string json = new ProxyJsonUtils().CreateJsonString(HODFileDeliveryMode.Inline, "station1", 0, 0, 0,
+                "tag", "value", "gw:443", "AG_aSSL", "gw:443", "AG_aSSL", null, 0, "id", null, "1", null);
+
+            Assert.Equal("gw:443", (string)JObject.Parse(json)["gatewayConfigs"].Single()["stationspecifier"]);
+        }
+
+        [Fact]
         public void EncodingHelpersEncodeDecodeAndHash()
         {
             string encoded = ProxyUtils.EncodeString("<b>Tom & \"Jerry\"</b>");

@@ -50,7 +50,7 @@ namespace Proxy.Common.Utils
             {
                 // A null or empty input string makes Parse throw, which the JsonException handler
                 // below swallows, leaving gateways and ordinal unchanged.
-                Newtonsoft.Json.Linq.JToken token = Newtonsoft.Json.Linq.JToken.Parse(additionalGatewayConfigs);
+                Newtonsoft.Json.Linq.JToken token = Newtonsoft.Json.Linq.JToken.Parse(additionalGatewayConfigs ?? "");
                 if (token != null)
                 {
                     Newtonsoft.Json.Linq.JArray obj = null;
