@@ -239,13 +239,12 @@ namespace Proxy.Mono.Host.PhSettings
                     // Logs at flag 0x80000 each time a value is read in. A null value throws here.
                     Log.WriteInfo(0x80000ul, "Setting Protocol {0}", value.ToString());
                     ProtocolAndPort pp = new ProtocolAndPort(value);
-                    // The port field is set directly, without its setter, so a port change alone
-                    // clears nothing and raises no event. Only a protocol change clears derived
-                    // fields.
+                    // Both fields are set directly, without their setters, so reading them in
+                    // clears nothing and raises no event: the name and address read before
+                    // them are kept.
                     m_lGatewayPort = pp.Port;
-                    // Goes through the Protocol setter, which takes the same lock again while this
-                    // one is still held.
-                    Protocol = pp.Protocol;
+                    m_bstrGatewayProtocol = pp.Protocol;
+                    EnforceGWConfigControlModeForProtocol();
                 }
             }
         }

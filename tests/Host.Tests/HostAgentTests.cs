@@ -134,6 +134,23 @@ namespace Host.Tests
         }
 
         [Fact]
+        public void SavedGatewayKeepsItsNameAndAddressWhenLoaded()
+        {
+            var gateway = new GatewayConfig();
+            gateway.Protocol = "TCP";
+            gateway.Port = 443;
+            gateway.Name = "gw-1";
+            gateway.Address = "192.0.2.1";
+
+            var loaded = Newtonsoft.Json.JsonConvert.DeserializeObject<GatewayConfig>(Newtonsoft.Json.JsonConvert.SerializeObject(gateway));
+
+            Assert.Equal("TCP", loaded.Protocol);
+            Assert.Equal(443, loaded.Port);
+            Assert.Equal("gw-1", loaded.Name);
+            Assert.Equal("192.0.2.1", loaded.Address);
+        }
+
+        [Fact]
         public async Task ClipboardServerAnswersAClipboardLink()
         {
             var viewerClipboard = new ClipboardServicesForWindows();
