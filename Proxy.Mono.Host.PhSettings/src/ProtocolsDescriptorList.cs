@@ -185,6 +185,7 @@ namespace Proxy.Mono.Host.PhSettings
             new SchemaField("serveraccessmode", 'i', 7),
             new SchemaField("serverrestrictions", 's', 8),
             new SchemaField("hostcrc", 'i', 9),
+            new SchemaField("status", 'i', 10),
         };
 
         /// <summary>

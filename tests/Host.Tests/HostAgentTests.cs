@@ -151,6 +151,21 @@ namespace Host.Tests
         }
 
         [Fact]
+        public async Task ProtocolDatasetListsEachProtocolWithItsStatus()
+        {
+            using (HostProcess host = await HostProcess.StartAsync(home, Timeout))
+            {
+                MessageServer control = await gateway.ConnectAsync(host.Port, "");
+                Record tcp = (await gateway.ReadAsync(control, "protocol")).Single();
+                string name;
+                int status;
+                Assert.True(tcp.GetField(ProtocolDataset.GetFieldIndex("key"), out name));
+                Assert.Equal("TCP", name);
+                Assert.True(tcp.GetField(ProtocolDataset.GetFieldIndex("status"), out status), "no status field");
+            }
+        }
+
+        [Fact]
         public async Task ClipboardServerAnswersAClipboardLink()
         {
             var viewerClipboard = new ClipboardServicesForWindows();
