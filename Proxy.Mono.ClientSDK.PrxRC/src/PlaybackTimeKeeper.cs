@@ -754,11 +754,13 @@ namespace Proxy.Mono.ClientSDK.PrxRC
                     {
                         currentSlot = firstSlot;
                         // Converts the slot's media offset from the baseline into real time at the
-                        // current speed. For example, a slot at 10 s with baseline 4 s at 2x is
-                        // due at 3 s.
+                        // current speed, counted from the baseline as realTimePosition is. For
+                        // example, a slot at 10 s with baseline 4 s at 2x is due 3 s after the
+                        // timer started, at 7 s.
                         actualTime = TimeSpan.FromMilliseconds(
                             (currentSlot.timePosition.TotalMilliseconds -
-                             timerStartTimerPosition.TotalMilliseconds) / multiplier);
+                             timerStartTimerPosition.TotalMilliseconds) / multiplier +
+                            timerStartTimerPosition.TotalMilliseconds);
 
                         break;
                     }

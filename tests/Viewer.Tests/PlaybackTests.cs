@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
@@ -76,6 +77,35 @@ namespace Viewer.Tests
             {
                 rc.Close();
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AfterASeekTheRendererWaitsUntilTheNextSlotIsDue()
+        {
+            var keeper = new PlaybackTimeKeeper();
+            keeper.Enabled = true;
+            try
+            {
+                keeper.ReceivedMediumStart();
+                // A seek to 10 s, the medium restarted there, then a slot at 10 s and one at 11 s.
+                keeper.Seek(10);
+                keeper.ReceivedMediumStart();
+                keeper.ReceivedTime(10000);
+                keeper.QueuedBytes(100);
+                keeper.ReceivedTime(11000);
+                keeper.QueuedBytes(100);
+                Assert.Equal(PlaybackTimeKeeperStateEnum.Playing, keeper.State);
+
+                // The renderer has drawn the 10 s slot; the 11 s one is due a second later.
+                keeper.UpdateRendererDataPosition(100);
+                var watch = Stopwatch.StartNew();
+                keeper.PerformRenderWait();
+                Assert.InRange(watch.ElapsedMilliseconds, 700, 5000);
+            }
+            finally
+            {
+                keeper.Enabled = false;
             }
         }
 
