@@ -604,8 +604,9 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 
 
         /// <summary>
-        /// The timekeeper handlers are removed here. Only the constructor adds them, so after a
-        /// disconnect this instance no longer forwards timekeeper progress, state or seek events.
+        /// The timekeeper handlers are removed here, so after a disconnect this instance no longer
+        /// forwards timekeeper progress, state or seek events until InitIncoming adds them back for
+        /// the next session.
         /// </summary>
         private void OnClientSessionDisconnected(object sender, NetClient.DisconnectedEventArgs e)
         {
@@ -751,6 +752,15 @@ namespace Proxy.Mono.ClientSDK.PrxRC
         public void InitIncoming(IAsfDataWriter AsfDataWriter)
         {
             asfDataWriter = AsfDataWriter;
+
+            // Each session forwards the timekeeper's events again after a disconnect removed the
+            // handlers; removing first keeps the constructor's from being added twice.
+            timeKeeper.PositionChanged -= OnTimeKeeperPositionChanged;
+            timeKeeper.PositionChanged += OnTimeKeeperPositionChanged;
+            timeKeeper.StateChanged -= OnTimeKeeperStateChanged;
+            timeKeeper.StateChanged += OnTimeKeeperStateChanged;
+            timeKeeper.SeekComplete -= OnTimeKeeperSeekComplete;
+            timeKeeper.SeekComplete += OnTimeKeeperSeekComplete;
         }
 
         public void OnStartIncoming()

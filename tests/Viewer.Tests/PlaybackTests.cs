@@ -81,6 +81,51 @@ namespace Viewer.Tests
         }
 
         [Fact]
+        public async Task ARecordingOpenedAgainOnTheSameViewerReportsItsPlayback()
+        {
+            TransportDiskReader.Initialize();
+            string path = Path.GetTempFileName();
+            var rc = new RemoteControlApplication();
+            try
+            {
+                File.WriteAllBytes(path, Transport.Tests.RecordingFile.Recording(
+                    ScreenData.RecordedFrame(Color.Red, 64, 48), ScreenData.RecordedFrame(Color.Blue, 64, 48), 200));
+                var states = new List<PlaybackStateEnum>();
+                var playing = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var ended = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var disconnected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                rc.PlaybackStateChanged += (s, e) =>
+                {
+                    lock (states) states.Add(e.PlaybackState);
+                    if (e.PlaybackState == PlaybackStateEnum.Playing) playing.TrySetResult(true);
+                    if (e.PlaybackState == PlaybackStateEnum.Stopped) ended.TrySetResult(true);
+                };
+                rc.Disconnected += (s, e) => disconnected.TrySetResult(true);
+                rc.Display = new TestDisplay();
+                rc.ChangePlaybackSpeed(4);
+
+                rc.ConnectToRecordingSessionOnDisk(path);
+                await Within(ended.Task);
+                rc.Close();
+                await Within(disconnected.Task);
+
+                playing = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                ended = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                rc.ConnectToRecordingSessionOnDisk(path);
+                await Within(playing.Task);
+                lock (states)
+                {
+                    Assert.Equal("Playing,Stopped,NoConnection,Playing", string.Join(",", states));
+                }
+            }
+            finally
+            {
+                rc.Close();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void AfterASeekTheRendererWaitsUntilTheNextSlotIsDue()
         {
             var keeper = new PlaybackTimeKeeper();
