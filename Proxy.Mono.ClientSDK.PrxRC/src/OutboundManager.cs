@@ -27,6 +27,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
       public Stream Stream {
          set {
             if (value == null) {
+               outgoingStreamWriter = null;
                outboundHandler = null;
             } else {
                outgoingStreamWriter = new BinaryWriter (value);

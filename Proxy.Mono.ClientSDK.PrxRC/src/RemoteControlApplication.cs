@@ -919,10 +919,11 @@ namespace Proxy.Mono.ClientSDK.PrxRC
                     outgoingStreamExternal.CancelCurrentOperations();
                 }
 
-                // Both references are dropped, so a later OnStartOutgoing builds a fresh
-                // compressor.
+                // Both references, and the outbound manager's, are dropped, so input has nowhere
+                // to go until a later OnStartOutgoing builds a fresh compressor.
                 outgoingStreamExternal = null;
                 outgoingStreamInternal = null;
+                outboundManager.Stream = null;
 
                 if(asfDataWriter != null)
                 {

@@ -95,6 +95,8 @@ namespace Host.Tests
 
                 viewer.Rc.Close();
                 Assert.Equal(HRESULT.S_OK, await Within(viewer.Disconnected.Task));
+                // Input after the disconnect has nowhere to go and is dropped.
+                viewer.Rc.Outbound.OnKeyDown(0x51, 1, 0x10);
             }
         }
 

@@ -64,5 +64,25 @@ namespace Viewer.Tests
             outbound.OnKeyUp(0x41, 1, 0x1E);
             Assert.Equal(new byte[] { 17, 8, 0, 0x41, 0x00, 0x1E, 0, 0, 0, 0, 0, 17, 8, 0, 0x41, 0x80, 0x1E, 0, 0, 0, 0, 0 }, restarted.ToArray());
         }
+
+        [Fact]
+        public void InputIsDroppedWhileTheStreamIsClearedThoughTheModeSwitches()
+        {
+            var outbound = new OutboundManager();
+            var closed = new MemoryStream();
+            outbound.Stream = closed;
+            outbound.SwitchMode(ScreenProtocol.UMSC);
+            outbound.Stream = null;
+            closed.Dispose();
+
+            // The inbound task still switches mode after the disconnect.
+            outbound.SwitchMode(ScreenProtocol.Windows);
+            outbound.OnKeyDown(0x41, 1, 0x1E);
+
+            var restarted = new MemoryStream();
+            outbound.Stream = restarted;
+            outbound.OnKeyUp(0x41, 1, 0x1E);
+            Assert.Equal(new byte[] { 17, 8, 0, 0x41, 0x80, 0x1E, 0, 0, 0, 0, 0 }, restarted.ToArray());
+        }
     }
 }
