@@ -24,16 +24,23 @@ namespace Viewer.Tests
             await task;
         }
 
-        [Fact]
-        public async Task ARecordingOnDiskDrawsItsFramesPausesResumesSeeksAndEnds()
+        /// <summary>A recording on disk, in a temporary file: a red frame, then a blue one 2 s later.</summary>
+        static string RedThenBlueRecording()
         {
             TransportDiskReader.Initialize();
             string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, Transport.Tests.RecordingFile.Recording(
+                ScreenData.RecordedFrame(Color.Red, 64, 48), ScreenData.RecordedFrame(Color.Blue, 64, 48), 200));
+            return path;
+        }
+
+        [Fact]
+        public async Task ARecordingOnDiskDrawsItsFramesPausesResumesSeeksAndEnds()
+        {
+            string path = RedThenBlueRecording();
             var rc = new RemoteControlApplication();
             try
             {
-                File.WriteAllBytes(path, Transport.Tests.RecordingFile.Recording(
-                    ScreenData.RecordedFrame(Color.Red, 64, 48), ScreenData.RecordedFrame(Color.Blue, 64, 48), 200));
                 var display = new TestDisplay();
                 var states = new List<PlaybackStateEnum>();
                 var connected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -83,13 +90,10 @@ namespace Viewer.Tests
         [Fact]
         public async Task ARecordingOpenedAgainOnTheSameViewerReportsItsPlayback()
         {
-            TransportDiskReader.Initialize();
-            string path = Path.GetTempFileName();
+            string path = RedThenBlueRecording();
             var rc = new RemoteControlApplication();
             try
             {
-                File.WriteAllBytes(path, Transport.Tests.RecordingFile.Recording(
-                    ScreenData.RecordedFrame(Color.Red, 64, 48), ScreenData.RecordedFrame(Color.Blue, 64, 48), 200));
                 var states = new List<PlaybackStateEnum>();
                 var playing = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
                 var ended = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
